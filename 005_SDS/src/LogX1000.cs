@@ -1,0 +1,156 @@
+using System;
+
+namespace SDS
+{
+	/// <summary>
+	/// contains an index of a log, used by the SDS.Logs object.
+	/// </summary>
+	public class LogX1000
+	{
+		/// <summary>
+		/// The length of most of the information in the serialization of the index.
+		/// </summary>
+		public const int IndexLength = 20; // ID, Date, Cache ID, Offset
+
+		// The index.
+		private int vID;      // Unique ID of the Log_
+		/// <summary>
+		/// Same layout and rules as LogX, paired with Log_1000.
+		/// </summary>
+		private int vCacheID;     // ID of the associated cache object
+		private DateTime vDate; // The logging date of the cache
+		private int vIOffset;	  // The offset of this logs index within the index file.
+		private int vOffset;  // The offset of the corresponding Log_ within the log data file
+		private byte vValid; // 0 = Deleted, other = active.
+		private Log_1000 vL; // Report this Log is associated with (this is a reference, not a value).
+
+		/// <summary>
+		/// The default constructor (invalid).
+		/// </summary>
+		public LogX1000()
+		{
+			// Authorization comes from the same static flag on Logs.
+			if (!Logs.Authorized) { throw new SDSAuthorizedException(); }
+			vID = -1;
+			vDate = DateTime.MinValue;
+			vCacheID = -1;
+			vIOffset = -1;
+			vOffset = -1;
+			vValid = 1;
+			vL = null;
+		}
+
+		/// <summary>
+		/// Sets the ID of this LogX after creation.
+		/// </summary>
+		/// <param name="TheID">A valid ID.</param>
+		public void SetID(int TheID)
+		{
+			vID = TheID;
+		}
+
+		/// <summary>
+		/// This logs index ID.
+		/// </summary>
+		public int ID
+		{
+			get { return vID; }
+		}
+
+		/// <summary>
+		/// The ID of the cache this log belongs to.
+		/// </summary>
+		public int CacheID
+		{
+			get { return vCacheID; }
+			set { vCacheID = value; }
+		}
+
+		/// <summary>
+		/// This logs date.
+		/// </summary>
+		public DateTime LogDate
+		{
+			get { return vDate; }
+			set { vDate = value; }
+		}
+
+		/// <summary>
+		/// This logs validity as a byte (0 if invalid).
+		/// </summary>
+		public byte Valid
+		{
+			set { vValid = value; }
+		}
+
+		/// <summary>
+		/// The offset of this logs record within the record file, -1 if it is unknown.
+		/// </summary>
+		public int Offset
+		{
+			get { return vOffset; }
+			set { vOffset = value; }
+		}
+
+		/// <summary>
+		/// The offset of this logs index within the index file, -1 if it is unknown.
+		/// </summary>
+		public int IOffset
+		{
+			get { return vIOffset; }
+			set { vIOffset = value; }
+		}
+
+		/// <summary>
+		/// This logs record, will be null if the record has not yet been loaded.
+		/// Set this property with caution (when you don't want it to be null) 
+		/// because the system uses this property as a reference to the record if loaded.
+		/// </summary>
+		public Log_1000 Log
+		{
+			get { return vL; }
+			set { vL = value; }
+		}
+
+		/// <summary>
+		/// The status (Index, Log, or None) of this LogX.
+		/// </summary>
+		public Logs.LoadStatus Status
+		{
+			get 
+			{ 
+				if (vL != null) { return Logs.LoadStatus.Log; }
+				if (vID < 0) { return Logs.LoadStatus.None; }
+				return Logs.LoadStatus.Index;
+			}
+		}
+
+		/// <summary>
+		/// The binary representation of this index in the index file.
+		/// </summary>
+		public byte[] FileString
+		{
+			get 
+			{
+				// Sized by LogX.IndexLength, which equals this class's own IndexLength of 20. The
+				// 21-byte layout matches LogX.
+				byte[] ind = new byte[LogX.IndexLength + 1];
+				ind[0] = vValid;
+				BitConverter.GetBytes(vID).CopyTo(ind, 1);
+				BitConverter.GetBytes(vDate.Ticks).CopyTo(ind, 5);
+				BitConverter.GetBytes(vCacheID).CopyTo(ind, 13);
+				BitConverter.GetBytes(vOffset).CopyTo(ind, 17);
+				return ind;
+			}
+		}
+
+		/// <summary>
+		/// Reduces the associated record to null without changing the index.  Used for reducing required memory.
+		/// </summary>
+		public void Reduce()
+		{
+			// Drops the record only; the index fields are kept.
+			vL = null;
+		}
+	}
+}
