@@ -314,7 +314,7 @@ namespace FentaRio
 			// Stuff the shapetype
 			if(this.ValidCount > 0)
 			{
-				System.BitConverter.GetBytes((int)ShapeTypes.Polyline).CopyTo(Result,8);
+				System.BitConverter.GetBytes((int)ShapeTypes.Line).CopyTo(Result,8);
 			}
 			else
 			{

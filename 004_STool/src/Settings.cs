@@ -5,7 +5,6 @@ using System.Reflection;
 using OpenNETCF;
 using OpenNETCF.Win32;
 
-using stool;
 
 namespace STool
 {
@@ -575,8 +574,8 @@ namespace STool
 				WptGPX.Type = DEF_WE_GPXType;
 
 				// Each entry holds a heading index, and the starting order is 0, 1, 2 and so on.
-				this.Details = new byte[Settings.CacheHeadingCount];
-				for(int i=0; i < Settings.CacheHeadingCount; i++)
+				this.Details = new byte[Settings.DetailHeadingCount];
+				for(int i=0; i < Settings.DetailHeadingCount; i++)
 				{
 					this.Details[i] = (byte)i;
 				}
