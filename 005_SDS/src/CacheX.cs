@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.IO;
 using STool;
-using STool.stool;
+using static STool.stool;
 
 namespace SDS
 {
