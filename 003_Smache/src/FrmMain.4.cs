@@ -567,7 +567,7 @@ namespace Smache
                 // from can be found and its version shown.
                 System.Type TypeSEx = new ExportService().GetType();
                 AssemblyName NameSEx = TypeSEx.Assembly.GetName();
-                System.Type TypeSds = new DataStore().GetType();
+                System.Type TypeSds = new SDS.sds().GetType();
                 AssemblyName NameSds = TypeSds.Assembly.GetName();
                 System.Type TypeStool = new STool.stool().GetType();
                 AssemblyName NameStool = TypeStool.Assembly.GetName();

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Reflection;
 using System.Threading;
+using System.Media;
 using OpenNETCF.Windows.Forms;
 using STool;
 using SDS;

@@ -987,8 +987,8 @@ namespace Smache
 			Visits Vs;
 			CacheWaypoints CWPs;
 			CacheX1000 x1000;
-			LegacyCacheRecord c1000 = null;
-			LegacyDetailRecord d1000 = null;
+			Cache_1000 c1000 = null;
+			Detail_1000 d1000 = null;
 			stool.DoublePoint DPt;
 			string Result;
 			try
@@ -1094,7 +1094,7 @@ namespace Smache
 									Dt = new Detail_(Cx.Cache, TmpV);
 								else
 								{
-									d1000 = new LegacyDetailRecord(c1000, TmpV);
+									d1000 = new Detail_1000(c1000, TmpV);
 									Dt = new Detail_(Cx.Cache);
 									Dt.Country = d1000.Country;
 									Dt.Hint = d1000.Hint;
@@ -1217,7 +1217,7 @@ namespace Smache
 			FileStream StreamI;
 			BinaryReader Reader;
 			Bugs B;
-			BugEntry Bx;
+			BugX Bx;
 			int IOff, Idx;
 			byte Flag;
 			byte[] TmpV;
@@ -1238,7 +1238,7 @@ namespace Smache
 						Flag = Reader.ReadByte();
 						if (Flag == 1)
 						{
-							Bx = new BugEntry(Reader.ReadBytes(IOff), -1);
+							Bx = new BugX(Reader.ReadBytes(IOff), -1);
 							Bx.Offset = -1;
 							// Same rule as logs: a bug is kept only if its cache is kept, and only
 							// if its record was read.
@@ -1265,7 +1265,7 @@ namespace Smache
 						if (B.Contains(Idx))
 						{
 							Bx = B[Idx];
-							BugRecord Bc = new BugRecord(Bx, TmpV);
+							Bug_ Bc = new Bug_(Bx, TmpV);
 						}
 					}
 					catch {}
@@ -1273,7 +1273,7 @@ namespace Smache
 				StreamI.Close();
 
 				List = B.List;
-				foreach (BugEntry Bxx in List)
+				foreach (BugX Bxx in List)
 				{
 					if (Bxx.Status != Bugs.LoadStatus.Users)
 						B.Remove(Bxx);

@@ -525,8 +525,8 @@ namespace Smache
 					{
 						// A parse failure in either conversion shows NaN in both target boxes
 						// rather than leaving stale values.
-						txtM.Text = STool.stool.ToDegreesMinutes( Double.Parse( txtD.Text ), 4, true );
-						txtS.Text = STool.stool.ToDegreesMinutesSeconds( Double.Parse( txtD.Text ), 2, true );
+						txtM.Text = STool.stool.DDtoDM( Double.Parse( txtD.Text ), 4, true );
+						txtS.Text = STool.stool.DDtoDMS( Double.Parse( txtD.Text ), 2, true );
 					}
 					catch
 					{

@@ -470,7 +470,7 @@ namespace Smache
                 if (!File.Exists(p))
                 {
                     cnt = 1;
-                    fs = DataStore.NewFile(p, FileMode.Create);
+                    fs = SDS.sds.NewFile(p, FileMode.Create);
                     bw = new BinaryWriter(fs);
                     for (int i = 0; i < 6; i++)
                         bw.Write(MapController.GetRandomNumber(int.MinValue, int.MaxValue));
@@ -482,7 +482,7 @@ namespace Smache
                 }
                 else
                 {
-                    fs = DataStore.NewFile(p, FileMode.Open, FileAccess.ReadWrite);
+                    fs = SDS.sds.NewFile(p, FileMode.Open, FileAccess.ReadWrite);
                     br = new BinaryReader(fs);
                     bw = new BinaryWriter(fs);
                     // Offset 24 skips the six leading 4-byte ints, so the read lands on the stored

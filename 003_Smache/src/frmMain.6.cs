@@ -5,12 +5,8 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using Microsoft.WindowsCE.Forms;
 using SDS;
-using SDS.InfoForms;
-using SDS.WinCE;
 using OpenNETCF.Windows.Forms;
-using SmacheRegistration;
 using STool;
-using SmacheCfg;
 
 namespace Smache
 {
@@ -304,48 +300,48 @@ namespace Smache
 					Filters = new string[MapController.CurLoc.Recent.Count];
 					for(i=0;i<MapController.CurLoc.Recent.Count;i++)
 						Filters[i] = MapController.CurLoc.Recent[i].GCID;
-                    SetFilters(FilterTypes.Combo, "=".Split('|'), "=", Filters);
+                    SetFilters(FilterTypes.ComboNormal, "=".Split('|'), "=", Filters);
 					break;
 				case (1): //Recent Names
 					Filters = new string[MapController.CurLoc.Recent.Count];
 					for(i=0;i<MapController.CurLoc.Recent.Count;i++)
 						Filters[i] = MapController.CurLoc.Recent[i].Name;
-                    SetFilters(FilterTypes.Combo, "=".Split('|'), "=", Filters);
+                    SetFilters(FilterTypes.ComboNormal, "=".Split('|'), "=", Filters);
 					break;
 				case (2): //Special
-                    SetFilters(FilterTypes.Combo, "=".Split('|'), "=", "Bookmarked|Ignored Caches|My Caches|New Caches".Split('|'));
+                    SetFilters(FilterTypes.ComboNormal, "=".Split('|'), "=", "Bookmarked|Ignored Caches|My Caches|New Caches".Split('|'));
 					break;
 				case (3): //Availability
-                    SetFilters(FilterTypes.Combo, "=".Split('|'), "=", "Available|Unavailable".Split('|'));
+                    SetFilters(FilterTypes.ComboNormal, "=".Split('|'), "=", "Available|Unavailable".Split('|'));
 					break;
 				case (4): //Type
-                    SetFilters(FilterTypes.Combo, "=".Split('|'), "=", "CITO|Earth|Event|Letterbox|Locationless|Multi|Traditional|Virtual|Webcam|Unknown".Split('|'));
+                    SetFilters(FilterTypes.ComboNormal, "=".Split('|'), "=", "CITO|Earth|Event|Letterbox|Locationless|Multi|Traditional|Virtual|Webcam|Unknown".Split('|'));
 					break;
 				case (5): //Size
                     // Ordered operators are offered only where the value list has an order: size
                     // runs Unknown through Large, and difficulty and terrain run 1 through 5.
-                    SetFilters(FilterTypes.Combo, "<|<=|=|>=|>".Split('|'), "=", "Unknown|Micro|Small|Regular|Large".Split('|'));
+                    SetFilters(FilterTypes.ComboNormal, "<|<=|=|>=|>".Split('|'), "=", "Unknown|Micro|Small|Regular|Large".Split('|'));
 					break;
 				case (6): //Diff
-                    SetFilters(FilterTypes.Combo, "<|<=|=|>=|>".Split('|'), "=", "1|1.5|2|2.5|3|3.5|4|4.5|5".Split('|'));
+                    SetFilters(FilterTypes.ComboNormal, "<|<=|=|>=|>".Split('|'), "=", "1|1.5|2|2.5|3|3.5|4|4.5|5".Split('|'));
 					break;
 				case (7): //Terr
-                    SetFilters(FilterTypes.Combo, "<|<=|=|>=|>".Split('|'), "=", "1|1.5|2|2.5|3|3.5|4|4.5|5".Split('|'));
+                    SetFilters(FilterTypes.ComboNormal, "<|<=|=|>=|>".Split('|'), "=", "1|1.5|2|2.5|3|3.5|4|4.5|5".Split('|'));
 					break;
 				case (8): //Visit Type
-                    SetFilters(FilterTypes.Combo, "=".Split('|'), "=", "Visited|Not Visited|Attended|Did Not Find|Write Note|First to Find|Found (w/FTF)|Unknown".Split('|'));
+                    SetFilters(FilterTypes.ComboNormal, "=".Split('|'), "=", "Visited|Not Visited|Attended|Did Not Find|Write Note|First to Find|Found (w/FTF)|Unknown".Split('|'));
 					break;
 				case (9): //Visit Date
-                    SetFilters(FilterTypes.Numeric, "<|<=|=|>=|>".Split('|'), "=", null);
+                    SetFilters(FilterTypes.TextDistance, "<|<=|=|>=|>".Split('|'), "=", null);
 					break;
 				case (10): //Distance
-                    SetFilters(FilterTypes.Numeric, "<|<=|=|>=|>".Split('|'), "=", null);
+                    SetFilters(FilterTypes.TextDistance, "<|<=|=|>=|>".Split('|'), "=", null);
 					break;
 				case (11): //Travelbugs
-                    SetFilters(FilterTypes.Combo, "=".Split('|'), "=", "Travelbugs|None".Split('|'));
+                    SetFilters(FilterTypes.ComboNormal, "=".Split('|'), "=", "Travelbugs|None".Split('|'));
 					break;
 				case (12): //Stale
-                    SetFilters(FilterTypes.Combo, "=".Split('|'), "=", "Stale|Active".Split('|'));
+                    SetFilters(FilterTypes.ComboNormal, "=".Split('|'), "=", "Stale|Active".Split('|'));
 					break;
 				default: //EMPTY, ID, Name, Contains, etc.
 					SetFilters(FilterTypes.TextNormal, null, null, null);

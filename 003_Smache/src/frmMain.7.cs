@@ -761,12 +761,12 @@ namespace Smache
 					MapController.LatLongCB.Y = MapController.CurCache.Position.Y.ToString();
 					break;
 				case STool.Settings.LatLongFormats.DegreesDecimalMinutes:
-					MapController.LatLongCB.X = STool.stool.ToDegreesMinutes(MapController.CurCache.Position.X, 4, true);
-					MapController.LatLongCB.Y = STool.stool.ToDegreesMinutes(MapController.CurCache.Position.Y, 4, true);
+					MapController.LatLongCB.X = STool.stool.DDtoDM(MapController.CurCache.Position.X, 4, true);
+					MapController.LatLongCB.Y = STool.stool.DDtoDM(MapController.CurCache.Position.Y, 4, true);
 					break;
 				case STool.Settings.LatLongFormats.DegreesMinutesSeconds:
-					MapController.LatLongCB.X = STool.stool.ToDegreesMinutesSeconds(MapController.CurCache.Position.X, 2, true);
-					MapController.LatLongCB.Y = STool.stool.ToDegreesMinutesSeconds(MapController.CurCache.Position.Y, 2, true);
+					MapController.LatLongCB.X = STool.stool.DDtoDMS(MapController.CurCache.Position.X, 2, true);
+					MapController.LatLongCB.Y = STool.stool.DDtoDMS(MapController.CurCache.Position.Y, 2, true);
 					break;
 			}
 

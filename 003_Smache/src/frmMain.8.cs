@@ -40,12 +40,12 @@ namespace Smache
 						if (InArray(STool.Settings.DetailHeadings.Longitude)) TheText += "LONGITUDE:\t" + Ca.Position.X + "\r\n";
 						break;
 					case STool.Settings.LatLongFormats.DECDEGREE:
-						if (InArray(STool.Settings.DetailHeadings.Latitude)) TheText += "LATITUDE:\t" + STool.stool.ToDegreesMinutes(Ca.Position.Y, 4, true) + "\r\n";
-						if (InArray(STool.Settings.DetailHeadings.Longitude)) TheText += "LONGITUDE:\t" + STool.stool.ToDegreesMinutes(Ca.Position.X, 4, true) + "\r\n";
+						if (InArray(STool.Settings.DetailHeadings.Latitude)) TheText += "LATITUDE:\t" + STool.stool.DDtoDM(Ca.Position.Y, 4, true) + "\r\n";
+						if (InArray(STool.Settings.DetailHeadings.Longitude)) TheText += "LONGITUDE:\t" + STool.stool.DDtoDM(Ca.Position.X, 4, true) + "\r\n";
 						break;
 					case STool.Settings.LatLongFormats.DEGDECMIN:
-						if (InArray(STool.Settings.DetailHeadings.Latitude)) TheText += "LATITUDE:\t" + STool.stool.ToDegreesMinutesSeconds(Ca.Position.Y, 2, true) + "\r\n";
-						if (InArray(STool.Settings.DetailHeadings.Longitude)) TheText += "LONGITUDE:\t" + STool.stool.ToDegreesMinutesSeconds(Ca.Position.X, 2, true) + "\r\n";
+						if (InArray(STool.Settings.DetailHeadings.Latitude)) TheText += "LATITUDE:\t" + STool.stool.DDtoDMS(Ca.Position.Y, 2, true) + "\r\n";
+						if (InArray(STool.Settings.DetailHeadings.Longitude)) TheText += "LONGITUDE:\t" + STool.stool.DDtoDMS(Ca.Position.X, 2, true) + "\r\n";
 						break;
 				}
 				if (InArray(STool.Settings.DetailHeadings.State)) TheText += "STATE:\t\t" + Ca.Detail.State + "\r\n";
@@ -70,7 +70,7 @@ namespace Smache
 					// empty.
 					if (PosType == "Bugs") PosPos = TheText.Length;
 					TheText += "\r\n\r\nTRAVELBUGS:\r\n\r\n";
-					foreach(SDS.BugEntry TheBug in Ca.Detail.Bugs)
+					foreach(SDS.BugX TheBug in Ca.Detail.Bugs)
 					{
 						TheText += "  ID:\t" + TheBug.Bug.TBID + "\r\n  NAME:\t" + TheBug.Bug.Name + "\r\n\r\n";
 					}
@@ -90,10 +90,10 @@ namespace Smache
 								TheText += "\r\n  POSITION:\t" + TheWaypoint.CacheWaypoint.Position.Y + ", " + TheWaypoint.CacheWaypoint.Position.X;
 								break;
 							case STool.Settings.LatLongFormats.DECDEGREE:
-								TheText += "\r\n  POSITION:\t" + STool.stool.ToDegreesMinutes(TheWaypoint.CacheWaypoint.Position.Y, 4, true) + ", " + STool.stool.ToDegreesMinutes(TheWaypoint.CacheWaypoint.Position.X, 4, true);
+								TheText += "\r\n  POSITION:\t" + STool.stool.DDtoDM(TheWaypoint.CacheWaypoint.Position.Y, 4, true) + ", " + STool.stool.DDtoDM(TheWaypoint.CacheWaypoint.Position.X, 4, true);
 								break;
 							case STool.Settings.LatLongFormats.DEGDECMIN:
-								TheText += "\r\n  POSITION:\t" + STool.stool.ToDegreesMinutesSeconds(TheWaypoint.CacheWaypoint.Position.Y, 2, true) + ", " + STool.stool.ToDegreesMinutesSeconds(TheWaypoint.CacheWaypoint.Position.X, 2, true);
+								TheText += "\r\n  POSITION:\t" + STool.stool.DDtoDMS(TheWaypoint.CacheWaypoint.Position.Y, 2, true) + ", " + STool.stool.DDtoDMS(TheWaypoint.CacheWaypoint.Position.X, 2, true);
 								break;
 						}
 						TheText += "\r\n  DESCRIPTION:\t" + TheWaypoint.CacheWaypoint.Description + "\r\n  COMMENT:\t" + TheWaypoint.CacheWaypoint.Comment + "\r\n\r\n";

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Collections;
 using OpenNETCF.Windows.Forms;
 using OpenNETCF.Win32;
-using OpenNETCF.Drawing;
 using SDS;
 using STool;
 
@@ -51,16 +50,16 @@ namespace Smache
 					case STool.Settings.LatLongFormats.DegreesMinutes:
             //* Option: we can update position as a function of degrees and 
             // minutes to four decimal places.
-            this.lblLatitude.Text = stool.ToDegreesMinutes(Lat, 4, true);
-						this.lblLongitude.Text = stool.ToDegreesMinutes(Lon, 4, true);
+            this.lblLatitude.Text = stool.DDtoDM(Lat, 4, true);
+						this.lblLongitude.Text = stool.DDtoDM(Lon, 4, true);
 
 						break;
 
 					case STool.Settings.LatLongFormats.DegreesMinutesSeconds:
             //* Option: we can update position as degrees, minutes, and seconds
             // to two decimal places.
-            this.lblLatitude.Text = stool.ToDegreesMinutesSeconds(Lat, 2, true);
-						this.lblLongitude.Text = stool.ToDegreesMinutesSeconds(Lon, 2, true);
+            this.lblLatitude.Text = stool.DDtoDMS(Lat, 2, true);
+						this.lblLongitude.Text = stool.DDtoDMS(Lon, 2, true);
 						break;
 				}
 
@@ -526,11 +525,11 @@ namespace Smache
 							break;
 
 						case STool.Settings.LatLongFormats.DegreesMinutes:
-							s = s + "Lat: " + stool.ToDegreesMinutes(w.Waypoint.Position.Y, 4, true) + "\nLong: " + stool.ToDegreesMinutes(w.Waypoint.Position.X, 4, true);
+							s = s + "Lat: " + stool.DDtoDM(w.Waypoint.Position.Y, 4, true) + "\nLong: " + stool.DDtoDM(w.Waypoint.Position.X, 4, true);
 							break;
 
 						case STool.Settings.LatLongFormats.DegreesMinutesSeconds:
-							s = s + "Lat: " + stool.ToDegreesMinutesSeconds(w.Waypoint.Position.Y, 2, true) + "\nLong: " + stool.ToDegreesMinutesSeconds(w.Waypoint.Position.X, 2, true);
+							s = s + "Lat: " + stool.DDtoDMS(w.Waypoint.Position.Y, 2, true) + "\nLong: " + stool.DDtoDMS(w.Waypoint.Position.X, 2, true);
 							break;
 					}
 
@@ -625,13 +624,13 @@ namespace Smache
 						break;
 
 					case STool.Settings.LatLongFormats.DegreesMinutes:
-						MapController.LatLongCB.X = stool.ToDegreesMinutes(w.Waypoint.Position.X, 4, true);
-						MapController.LatLongCB.Y = stool.ToDegreesMinutes(w.Waypoint.Position.Y, 4, true);
+						MapController.LatLongCB.X = stool.DDtoDM(w.Waypoint.Position.X, 4, true);
+						MapController.LatLongCB.Y = stool.DDtoDM(w.Waypoint.Position.Y, 4, true);
 						break;
 
 					case STool.Settings.LatLongFormats.DegreesMinutesSeconds:
-						MapController.LatLongCB.X = stool.ToDegreesMinutesSeconds(w.Waypoint.Position.X, 2, true);
-						MapController.LatLongCB.Y = stool.ToDegreesMinutesSeconds(w.Waypoint.Position.Y, 2, true);
+						MapController.LatLongCB.X = stool.DDtoDMS(w.Waypoint.Position.X, 2, true);
+						MapController.LatLongCB.Y = stool.DDtoDMS(w.Waypoint.Position.Y, 2, true);
 						break;
 				}
 

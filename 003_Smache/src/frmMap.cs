@@ -418,20 +418,20 @@ namespace Smache
                             this.txtLong.Text = cLon.ToString();
                             break;
                         case STool.Settings.LatLongFormats.Minutes:
-                            this.txtNorthLat.Text = STool.stool.ToDegreesMinutes(TheLoc.MaxY, 4, true);
-                            this.txtSouthLat.Text = STool.stool.ToDegreesMinutes(TheLoc.MinY, 4, true);
-                            this.txtEastLong.Text = STool.stool.ToDegreesMinutes(TheLoc.MaxX, 4, true);
-                            this.txtWestLong.Text = STool.stool.ToDegreesMinutes(TheLoc.MinX, 4, true);
-                            this.txtLat.Text = STool.stool.ToDegreesMinutes(cLat, 4, true);
-                            this.txtLong.Text = STool.stool.ToDegreesMinutes(cLon, 4, true);
+                            this.txtNorthLat.Text = STool.stool.DDtoDM(TheLoc.MaxY, 4, true);
+                            this.txtSouthLat.Text = STool.stool.DDtoDM(TheLoc.MinY, 4, true);
+                            this.txtEastLong.Text = STool.stool.DDtoDM(TheLoc.MaxX, 4, true);
+                            this.txtWestLong.Text = STool.stool.DDtoDM(TheLoc.MinX, 4, true);
+                            this.txtLat.Text = STool.stool.DDtoDM(cLat, 4, true);
+                            this.txtLong.Text = STool.stool.DDtoDM(cLon, 4, true);
                             break;
                         case STool.Settings.LatLongFormats.Seconds:
-                            this.txtNorthLat.Text = STool.stool.ToDegreesMinutesSeconds(TheLoc.MaxY, 2, true);
-                            this.txtSouthLat.Text = STool.stool.ToDegreesMinutesSeconds(TheLoc.MinY, 2, true);
-                            this.txtEastLong.Text = STool.stool.ToDegreesMinutesSeconds(TheLoc.MaxX, 2, true);
-                            this.txtWestLong.Text = STool.stool.ToDegreesMinutesSeconds(TheLoc.MinX, 2, true);
-                            this.txtLat.Text = STool.stool.ToDegreesMinutesSeconds(cLat, 2, true);
-                            this.txtLong.Text = STool.stool.ToDegreesMinutesSeconds(cLon, 2, true);
+                            this.txtNorthLat.Text = STool.stool.DDtoDMS(TheLoc.MaxY, 2, true);
+                            this.txtSouthLat.Text = STool.stool.DDtoDMS(TheLoc.MinY, 2, true);
+                            this.txtEastLong.Text = STool.stool.DDtoDMS(TheLoc.MaxX, 2, true);
+                            this.txtWestLong.Text = STool.stool.DDtoDMS(TheLoc.MinX, 2, true);
+                            this.txtLat.Text = STool.stool.DDtoDMS(cLat, 2, true);
+                            this.txtLong.Text = STool.stool.DDtoDMS(cLon, 2, true);
                             break;
                     }
                     switch (MapController.Setts.MetricMapUnits)
@@ -688,9 +688,9 @@ namespace Smache
                         EditLoc.MaxX = MaxX;
                         MapController.sLocations.Add(EditLoc);
                         if (pnlFromSquare.Visible == true)
-                            EditLoc.Type = SDS.Locations.Types.Square;
+                            EditLoc.Type = SDS.Locations.Types.FromRect;
                         else
-                            EditLoc.Type = SDS.Locations.Types.Distance;
+                            EditLoc.Type = SDS.Locations.Types.FromPoint;
                         EditLoc.UpdateRecentList();
                         MapController.sLocations.WriteIndexFile();
 
@@ -808,16 +808,16 @@ namespace Smache
                                 this.txtEastLong.Text = BottomRight.Lon.ToString();
                                 break;
                             case STool.Settings.LatLongFormats.Minutes:
-                                this.txtNorthLat.Text = STool.stool.ToDegreesMinutes(TopLeft.Lat, 4, true);
-                                this.txtWestLong.Text = STool.stool.ToDegreesMinutes(TopLeft.Lon, 4, true);
-                                this.txtSouthLat.Text = STool.stool.ToDegreesMinutes(BottomRight.Lat, 4, true);
-                                this.txtEastLong.Text = STool.stool.ToDegreesMinutes(BottomRight.Lon, 4, true);
+                                this.txtNorthLat.Text = STool.stool.DDtoDM(TopLeft.Lat, 4, true);
+                                this.txtWestLong.Text = STool.stool.DDtoDM(TopLeft.Lon, 4, true);
+                                this.txtSouthLat.Text = STool.stool.DDtoDM(BottomRight.Lat, 4, true);
+                                this.txtEastLong.Text = STool.stool.DDtoDM(BottomRight.Lon, 4, true);
                                 break;
                             case STool.Settings.LatLongFormats.Seconds:
-                                this.txtNorthLat.Text = STool.stool.ToDegreesMinutesSeconds(TopLeft.Lat, 2, true);
-                                this.txtWestLong.Text = STool.stool.ToDegreesMinutesSeconds(TopLeft.Lon, 2, true);
-                                this.txtSouthLat.Text = STool.stool.ToDegreesMinutesSeconds(BottomRight.Lat, 2, true);
-                                this.txtEastLong.Text = STool.stool.ToDegreesMinutesSeconds(BottomRight.Lon, 2, true);
+                                this.txtNorthLat.Text = STool.stool.DDtoDMS(TopLeft.Lat, 2, true);
+                                this.txtWestLong.Text = STool.stool.DDtoDMS(TopLeft.Lon, 2, true);
+                                this.txtSouthLat.Text = STool.stool.DDtoDMS(BottomRight.Lat, 2, true);
+                                this.txtEastLong.Text = STool.stool.DDtoDMS(BottomRight.Lon, 2, true);
                                 break;
                         }
                         // The imported bounds and name are locked, so they match the map file that

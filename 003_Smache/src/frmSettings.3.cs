@@ -56,12 +56,12 @@ namespace Smache
 						txtHomeLong.Text=s.Home.X.ToString();
 						break;
 					case Settings.LatLongFormats.Minutes:
-						txtHomeLat.Text=stool.ToDegreesMinutes(s.Home.Y,4,true);
-						txtHomeLong.Text=stool.ToDegreesMinutes(s.Home.X,4,true);
+						txtHomeLat.Text=stool.DDtoDM(s.Home.Y,4,true);
+						txtHomeLong.Text=stool.DDtoDM(s.Home.X,4,true);
 						break;
 					case Settings.LatLongFormats.Seconds:
-						txtHomeLat.Text=stool.ToDegreesMinutesSeconds(s.Home.Y,2,true);
-						txtHomeLong.Text=stool.ToDegreesMinutesSeconds(s.Home.X,2,true);
+						txtHomeLat.Text=stool.DDtoDMS(s.Home.Y,2,true);
+						txtHomeLong.Text=stool.DDtoDMS(s.Home.X,2,true);
 						break;
 				}
 				chkDelGPX.Checked=s.DelGPX==1;
@@ -187,10 +187,10 @@ namespace Smache
 				chkWMPLShow.Checked=s.WptMPL.Show==1;
 				nudWMPLSymbol.Value=int.Parse(s.WptMPL.Symbols);
 				
-				SetFieldList(lvCSHPFields,CacheExportValues.GetList(),s.CacheSHP.Fields);
-				SetFieldList(lvWSHPFields,WaypointExportValues.GetList(),s.WptSHP.Fields);
-				SetFieldList(lvCTXTFields,CacheExportValues.GetList(),s.CacheTXT.Fields);
-				SetFieldList(lvWTXTFields,WaypointExportValues.GetList(),s.WptTXT.Fields);
+				SetFieldList(lvCSHPFields,CacheFieldNames.GetList(),s.CacheSHP.Fields);
+				SetFieldList(lvWSHPFields,WaypointFieldNames.GetList(),s.WptSHP.Fields);
+				SetFieldList(lvCTXTFields,CacheFieldNames.GetList(),s.CacheTXT.Fields);
+				SetFieldList(lvWTXTFields,WaypointFieldNames.GetList(),s.WptTXT.Fields);
 				
 				txtCGPXName.Text=s.CacheGPX.Name;
 				txtCGPXType.Text=s.CacheGPX.Type;
@@ -226,7 +226,7 @@ namespace Smache
 		/// </summary>
 		private void SetCacheFieldMenu()
 		{
-			ArrayList list=CacheExportValues.GetList();
+			ArrayList list=CacheFieldNames.GetList();
 			CacheFieldMenu=new MenuItem();
 			CacheFieldMenu.Text="Insert Value";
 			MenuItem mnu;
@@ -241,7 +241,7 @@ namespace Smache
 
 		private void SetWptFieldMenu()
 		{
-			ArrayList list=WaypointExportValues.GetList();
+			ArrayList list=WaypointFieldNames.GetList();
 			WptFieldMenu=new MenuItem();
 			WptFieldMenu.Text="Insert Value";
 			MenuItem mnu;

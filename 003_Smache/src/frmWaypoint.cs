@@ -241,12 +241,12 @@ namespace Smache
 								txtLongitude.Text = Wpt.Waypoint.Position.X.ToString();
 								break;
 							case STool.Settings.LatLongFormats.DegMinDec:
-								txtLatitude.Text = STool.stool.ToDegreesMinutes(Wpt.Waypoint.Position.Y, 4, true);
-								txtLongitude.Text = STool.stool.ToDegreesMinutes(Wpt.Waypoint.Position.X, 4, true);
+								txtLatitude.Text = STool.stool.DDtoDM(Wpt.Waypoint.Position.Y, 4, true);
+								txtLongitude.Text = STool.stool.DDtoDM(Wpt.Waypoint.Position.X, 4, true);
 								break;
 							case STool.Settings.LatLongFormats.DegMinSec:
-								txtLatitude.Text = STool.stool.ToDegreesMinutesSeconds(Wpt.Waypoint.Position.Y, 2, true);
-								txtLongitude.Text = STool.stool.ToDegreesMinutesSeconds(Wpt.Waypoint.Position.X, 2, true);
+								txtLatitude.Text = STool.stool.DDtoDMS(Wpt.Waypoint.Position.Y, 2, true);
+								txtLongitude.Text = STool.stool.DDtoDMS(Wpt.Waypoint.Position.X, 2, true);
 								break;
 						} //switch
 						txtLatitude.Enabled = true;

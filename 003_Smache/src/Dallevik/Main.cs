@@ -13,25 +13,15 @@ internal class LookupTables
     internal static System.Collections.Hashtable ValueTable;
 }
 
-namespace Dallevik
+namespace Smache
 {
-    using Cynefen.SDS;
     using Microsoft.Win32;
     using Microsoft.WindowsCE.Forms;
-    using Microsoft.WindowsCE.Win32.WinSock;
-    using OneEye;
-    using OpenNETCF.Net;
     using OpenNETCF.Win32;
     using OpenNETCF.Windows.Forms;
-    using DallevikTools;
-    using DallevikTools.Iridium;
-    using DallevikTools.Secure;
-    using DallevikTools.Telematics;
     using STool;
-    using STool.Tools;
     using System;
     using System.Collections;
-    using System.Data.SqlServerCe;
     using System.IO.Ports;
     using System.Security.Cryptography;
     using System.Timers;
