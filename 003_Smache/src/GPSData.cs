@@ -511,9 +511,85 @@ namespace Smache
 		private bool vStatus;
 		private double vLat;
 		private double vLon;
-		private double vSpeed;	// in nmi
+		private double vSpeed;	// in mph
 		private double vAzimuth;	// from true north
 		private double vMagVar;	// deviation of compass north from true north
+
+		public GPRMC(string[] Words)
+		{
+			try
+			{
+				// Field 9 is ddmmyy and field 1 hhmmss(.sss), both UTC.
+				vDate = new DateTime(2000 + int.Parse(Words[9].Substring(4, 2)), int.Parse(Words[9].Substring(2, 2)), int.Parse(Words[9].Substring(0, 2)),
+					int.Parse(Words[1].Substring(0, 2)), int.Parse(Words[1].Substring(2, 2)), int.Parse(Words[1].Substring(4, 2)));
+			}
+			catch
+			{
+				vDate = DateTime.MinValue;
+			}
+
+			// A is a valid fix, V a warning.
+			vStatus = (Words.Length > 2 && Words[2] == "A");
+
+			try
+			{
+				// ddmm.mmmm, as in GPGGA.
+				vLat = double.Parse(Words[3].Substring(0, Words[3].IndexOf(".") - 2)) + (double.Parse(Words[3].Substring(Words[3].IndexOf(".") - 2)) / (double)60);
+				if (Words[4] == "S")
+				{
+					vLat = vLat * -1;
+				}
+			}
+			catch
+			{
+				vLat = 0;
+			}
+
+			try
+			{
+				vLon = double.Parse(Words[5].Substring(0, Words[5].IndexOf(".") - 2)) + (double.Parse(Words[5].Substring(Words[5].IndexOf(".") - 2)) / (double)60);
+				if (Words[6] == "W")
+				{
+					vLon = vLon * -1;
+				}
+			}
+			catch
+			{
+				vLon = 0;
+			}
+
+			try
+			{
+				// Knots arrive and miles per hour are kept, as the position tab shows them.
+				vSpeed = double.Parse(Words[7]) * 1.150779;
+			}
+			catch
+			{
+				vSpeed = 0;
+			}
+
+			try
+			{
+				vAzimuth = double.Parse(Words[8]);
+			}
+			catch
+			{
+				vAzimuth = 0;
+			}
+
+			try
+			{
+				vMagVar = double.Parse(Words[10]);
+				if (Words[11].StartsWith("W"))
+				{
+					vMagVar = vMagVar * -1;
+				}
+			}
+			catch
+			{
+				vMagVar = 0;
+			}
+		} //sub new
 
 		public DateTime GPSDate
 		{

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -349,6 +350,30 @@ namespace Smache
 
 			InitializeComponent();
 			Initialize();
+		}
+
+		/// <summary>
+		/// Pens, brushes and fonts the map and its popups are drawn with. The position dots fade
+		/// from brush 0 (the newest point) to brush 9 (the oldest kept).
+		/// </summary>
+		private void MapSettings()
+		{
+			MapController.Map.Initialize();
+			for (int i = 0; i < MapController.Map.BrPos.Length; i++)
+				MapController.Map.BrPos[i] = new SolidBrush(Color.FromArgb(0, 0, Math.Min(255, 60 + i * 20)));
+			MapController.Map.PnCurPos = new Pen(Color.Red);
+			MapController.Map.PnTrack = new Pen(Color.Blue);
+			MapController.Map.PnScale = new Pen(Color.Black);
+			MapController.Map.PnPopup = new Pen(Color.Black);
+			MapController.Map.BrMapBack = new SolidBrush(Color.White);
+			MapController.Map.BrText = new SolidBrush(Color.Black);
+			MapController.Map.BrScale = new SolidBrush(Color.Black);
+			MapController.Map.BrPopup = new SolidBrush(Color.LightYellow);
+			MapController.Map.BrPopupText = new SolidBrush(Color.Black);
+			MapController.Map.Fnt = new Font("Tahoma", 7, FontStyle.Regular);
+			MapController.Map.ScaleFnt = new Font("Tahoma", 6, FontStyle.Regular);
+			MapController.Map.Pos = new Rectangle(0, 0, 5, 5);
+			MapController.Map.CurPos = new Rectangle(0, 0, 9, 9);
 		}
 	}
 }
