@@ -312,7 +312,6 @@ namespace Smache
 
             //filter panel
             pbFilter.MouseDown += new MouseEventHandler(pbFilter_MouseDown);
-            pbFilter.MouseDown += new MouseEventHandler(pbFilter_MouseDown);
             pbFilter.MouseUp += new MouseEventHandler(pbFilter_MouseUp);
             pbClearFilter.MouseDown += new MouseEventHandler(pbClearFilter_MouseDown);
             pbClearFilter.MouseUp += new MouseEventHandler(pbClearFilter_MouseUp);

@@ -233,10 +233,10 @@ namespace Smache
 		}
 		private void pbPauseTrack_MouseDown(object sender, MouseEventArgs e)
 		{
-			if ((Image)this.pbPauseTrack.Image == MapController.Imgs.PauseTrack.Reg)
-				this.pbPauseTrack.Image = MapController.Imgs.PauseTrack.Inv;
+			if ((Image)this.pbPauseTrack.Image == MapController.Imgs.PauseSampleTrack.Reg)
+				this.pbPauseTrack.Image = MapController.Imgs.PauseSampleTrack.Inv;
 			else
-				this.pbPauseTrack.Image = MapController.Imgs.ResumeTrack.Inv;
+				this.pbPauseTrack.Image = MapController.Imgs.ResumeSampleTrack.Inv;
 		}
 		private void pbPauseTrack_MouseUp(object sender, MouseEventArgs e)
 		{

@@ -737,10 +737,10 @@ namespace STool
 			{
 				// Reset first, so any exception thrown below leaves ValidDB false.
 				vValidDB = false;
-				// If the key does not exist, OpenSubKey returns null. The next line then throws,
-				// and the caller gets an SToolException.
+				// If the key does not exist (the first run), OpenSubKey returns null and every
+				// field keeps its default.
 				MyPrefs = Registry.CurrentUser.OpenSubKey(KEYPATH);
-				string[] Values = MyPrefs.GetValueNames();
+				string[] Values = MyPrefs == null ? new string[0] : MyPrefs.GetValueNames();
 				foreach(string Name in Values)
 				{
 					// Each value is read in its own try. A value of the wrong type or with
