@@ -24,7 +24,7 @@ namespace Smache
 
             try
             {
-                dlgOpen.Filter = "GPX Files|.gpx";
+                dlgOpen.Filter = "GPX Files|*.gpx";
                 DRes = dlgOpen.ShowDialog();
                 if (DRes == DialogResult.OK)
                 {
@@ -399,7 +399,7 @@ namespace Smache
                     // The path is written to the registry before loading, so it is remembered on
                     // the next start. If LoadDB then throws, the new path stays recorded, and
                     // DBOpenStatus(false) marks the database as not open.
-                    Key = OpenNETCF.Win32.Registry.CurrentUser.CreateSubKey("Software\\RenvoLin\\Smache");
+                    Key = OpenNETCF.Win32.Registry.CurrentUser.CreateSubKey(STool.Settings.KEYPATH);
                     Key.SetValue("DBPath", DBPath);
                     MapController.Setts.DBPath = DBPath;
                     // Open Database
@@ -458,7 +458,7 @@ namespace Smache
                     lvLocations.Items.Clear();
                     MapController.MapWaypoints.Clear();
                     // Record name 
-                    Key = OpenNETCF.Win32.Registry.CurrentUser.CreateSubKey("Software\\RenvoLin\\Smache");
+                    Key = OpenNETCF.Win32.Registry.CurrentUser.CreateSubKey(STool.Settings.KEYPATH);
                     Key.SetValue("DBPath", FDir);
                     MapController.Setts.DBPath = FDir;
                     // Load as new because we know this is a new database
@@ -732,7 +732,7 @@ namespace Smache
             try
             {
                 MapController.CurLoc = null;
-                lblLocationName.Text = "Visited Caches";
+                lblLocationName.Text = "Unlogged Caches";
                 System.Collections.ArrayList AList = new System.Collections.ArrayList();
                 foreach (VisitX V in MapController.sVisits)
                 {
