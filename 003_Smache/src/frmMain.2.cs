@@ -235,6 +235,8 @@ namespace Smache
             MapController.sCacheWaypoints = new SDS.CacheWaypoints(MapController.CacheWaypointRecordFile, MapController.CacheWaypointIndexFile);
             MapController.sCaches = new SDS.Caches(MapController.CacheRecordFile, MapController.DetailFile, MapController.CacheIndexFile, MapController.sLogs, MapController.sBugs, MapController.sVisits, MapController.sCacheWaypoints);
             MapController.sCacheMap = new SDS.CacheMap(MapController.CacheMapFile);
+            // Total Caches follows the collections of the database being loaded.
+            CreateWorldMap();
 
             MapController.sWaypoints = new SDS.Waypoints(MapController.WaypointRecordFile, MapController.WaypointTrackFile, MapController.WaypointIndexFile);
             MapController.sBookmarks = new SDS.Bookmarks(MapController.BookmarkFile);
