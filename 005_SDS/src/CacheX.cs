@@ -63,6 +63,24 @@ namespace SDS
 			vC = null;
 		}
 		/// <summary>
+		/// Create a CacheX from the 96 bytes of an index entry that follow the valid byte,
+		/// in the layout of IndexLength. Padding NULs are trimmed from the owner.
+		/// IndexOffset is the position of the entry in the index file.
+		/// </summary>
+		public CacheX(byte[] IndexData, int IndexOffset)
+		{
+			if (!Caches.Authorized) throw new SDSAuthorizedException();
+			vID = BitConverter.ToInt32(IndexData,0);
+			vOffset = BitConverter.ToInt32(IndexData,4);
+			vLastUpdate = new DateTime(BitConverter.ToInt64(IndexData,8));
+			vPosition.X = BitConverter.ToDouble(IndexData,16);
+			vPosition.Y = BitConverter.ToDouble(IndexData,24);
+			vOwner = Encoding.ASCII.GetString(IndexData,32,64).Trim('\0');
+			vIOffset = IndexOffset;
+			vValid = 1;
+			vC = null;
+		}
+		/// <summary>
 		/// Set the ID with this method. Once the ID is set, this cache must be
 		/// added to the Caches object vCs in order to use the ReadWrite for 
 		/// records, details, logs, bugs, visits.

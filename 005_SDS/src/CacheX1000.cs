@@ -31,6 +31,23 @@ namespace SDS
 			vOwner = "";
 			vC = null;
 		}
+		/// <summary>
+		/// IndexData is the 96 bytes after the valid byte: ID at 0, record offset at 4, update
+		/// ticks at 8, position X and Y at 16 and 24, owner (NUL padded) at 32.
+		/// </summary>
+		public CacheX1000(byte[] IndexData, int IndexOffset)
+		{
+			if(! Caches.Authorized) throw new SDSAuthorizedException();
+			vID = BitConverter.ToInt32(IndexData, 0);
+			vOffset = BitConverter.ToInt32(IndexData, 4);
+			vLastUpdate = new DateTime(BitConverter.ToInt64(IndexData, 8));
+			vPosition.X = BitConverter.ToDouble(IndexData, 16);
+			vPosition.Y = BitConverter.ToDouble(IndexData, 24);
+			vOwner = System.Text.Encoding.ASCII.GetString(IndexData, 32, 64).Trim('\0');
+			vIOffset = IndexOffset;
+			vValid = (byte)1;
+			vC = null;
+		}
 		public void SetID(int TheID)
 		{
 			vID = TheID;

@@ -43,6 +43,33 @@ namespace SDS
 			vOffset = -1;
 		}
 
+		/// <summary>
+		/// Reads the layout FileString writes, without the two-byte length: index ID at 0 (skipped,
+		/// the ID comes from the index), offset at 4, available at 8, ignored at 9, placed ticks at
+		/// 10, type, size, difficulty and terrain at 18 to 21, then the ID and the name, each after
+		/// a length byte.
+		/// </summary>
+		public Cache_(CacheX TheIndex, byte[] FileData)
+		{
+			if(!Caches.Authorized) throw new SDSAuthorizedException();
+			vIndex = TheIndex;													// Assign index
+			vIndex.Cache = this;												// Assign cache
+			vOffset = BitConverter.ToInt32(FileData, 4);						// Get offset
+			vAvailable = FileData[8];											// Get available, ignored
+			vIgnored = FileData[9];
+			vPlaced = new DateTime(BitConverter.ToInt64(FileData, 10));		// Get placed date
+			vType = FileData[18];												// Get type, size, diff, & terr
+			vSize = FileData[19];
+			vDiff = FileData[20];
+			vTerr = FileData[21];
+			int Temp = FileData[22];											// Get cache ID
+			vCacheID = Encoding.ASCII.GetString(FileData, 23, Temp);
+			Temp = 23 + Temp;													// Move index forward
+			vName = Encoding.ASCII.GetString(FileData, Temp+1, FileData[Temp]);	// Get cache name
+			vAbrevVisits = new ArrayList();
+			vHasBugs = false;
+		}
+
 		public int DetailOffset
 		{
 			get { return vOffset; }
@@ -291,9 +318,9 @@ namespace SDS
 				{
 					switch((STool.Settings.CacheColumnHeadings)i)
 					{
-						case STool.Settings.CacheColumnHeadings.SubItemDifficulty:
-						case STool.Settings.CacheColumnHeadings.SubItemTerrain:
-						case STool.Settings.CacheColumnHeadings.SubItemDistance:
+						case STool.Settings.CacheColumnHeadings.Difficulty:
+						case STool.Settings.CacheColumnHeadings.Terrain:
+						case STool.Settings.CacheColumnHeadings.Distance:
 						{
 							LVI.SubItems.Add("0");
 							break;
@@ -375,54 +402,54 @@ namespace SDS
 
 					switch((STool.Settings.CacheColumnHeadings)j)
 					{
-						case STool.Settings.CacheColumnHeadings.SubItemAvailable:			// Set availability
+						case STool.Settings.CacheColumnHeadings.Available:			// Set availability
 							if(this.Available) vLVI.SubItems[i].Text = "×";
 							else vLVI.SubItems[i].Text = "";
 							break;
-						case STool.Settings.CacheColumnHeadings.SubItemID:					// Set ID
+						case STool.Settings.CacheColumnHeadings.CacheID:					// Set ID
 							vLVI.SubItems[i].Text = this.vCacheID;
 							break;
-						case STool.Settings.CacheColumnHeadings.SubItemDifficulty:			// Set difficulty
+						case STool.Settings.CacheColumnHeadings.Difficulty:			// Set difficulty
 							vLVI.SubItems[i].Text = this.Difficulty.ToString();
 							break;
-						case STool.Settings.CacheColumnHeadings.SubItemVisitType:			// Set visit type
+						case STool.Settings.CacheColumnHeadings.VisitType:			// Set visit type
 							if(TheVisit.Type == Visits.VisitTypes.None) vLVI.SubItems[i].Text = "-";
 							else vLVI.SubItems[i].Text = Visits.TypeToText(TheVisit.Type);
 							break;
-						case STool.Settings.CacheColumnHeadings.SubItemVisitDate:			// Set visit date
+						case STool.Settings.CacheColumnHeadings.VisitDate:			// Set visit date
 							if(TheVisit.Type == Visits.VisitTypes.None) vLVI.SubItems[i].Text = "-";
 							else vLVI.SubItems[i].Text = TheVisit.VisitDate.ToString("M/d/yy");
 							break;
-						case STool.Settings.CacheColumnHeadings.SubItemName:				// Set name
+						case STool.Settings.CacheColumnHeadings.Name:				// Set name
 							// A cache placed DaysNew days ago or less is marked new; a placed date
 							// of MinValue never counts as new.
 							TS = DateTime.Now.Subtract(this.vPlaced);						// TimeSpan since cache placed
 							if(TS.TotalDays <= DaysNew) vLVI.SubItems[i].Text = "(NEW!)" + this.vName;	// If new, show new
 							else vLVI.SubItems[i].Text = this.vName;						// Otherwise show regular
 							break;
-						case STool.Settings.CacheColumnHeadings.SubItemOwner:				// Set owner
+						case STool.Settings.CacheColumnHeadings.Owner:				// Set owner
 							vLVI.SubItems[i].Text = this.Owner;
 							break;
-						case STool.Settings.CacheColumnHeadings.SubItemSize:				// Set size
+						case STool.Settings.CacheColumnHeadings.Size:				// Set size
 							vLVI.SubItems[i].Text = this.Size;
 							break;
-						case STool.Settings.CacheColumnHeadings.SubItemTerrain:				// Set terrain
+						case STool.Settings.CacheColumnHeadings.Terrain:				// Set terrain
 							vLVI.SubItems[i].Text = this.Terrain.ToString();
 							break;
-						case STool.Settings.CacheColumnHeadings.SubItemType:				// Set type
+						case STool.Settings.CacheColumnHeadings.Type:				// Set type
 							vLVI.SubItems[i].Text = this.Type;
 							break;
-						case STool.Settings.CacheColumnHeadings.SubItemDistance:			// Set distance
+						case STool.Settings.CacheColumnHeadings.Distance:			// Set distance
 							if(UseMetric)
 								vLVI.SubItems[i].Text = Math.Round(ST.ToKilometers(this.Distance(Home)), 2).ToString();
 							else
 								vLVI.SubItems[i].Text = Math.Round(ST.ToMiles(this.Distance(Home)), 2).ToString();
 							break;
-						case STool.Settings.CacheColumnHeadings.SubItemBugs:				//  Set if has bugs
+						case STool.Settings.CacheColumnHeadings.BugCount:				//  Set if has bugs
 							if(this.vHasBugs) vLVI.SubItems[i].Text = "¤";
 							else vLVI.SubItems[i].Text = "";
 							break;
-						case STool.Settings.CacheColumnHeadings.SubItemStale:				// Set if is stale
+						case STool.Settings.CacheColumnHeadings.Stale:				// Set if is stale
 							if(this.IsStale(DaysStale)) vLVI.SubItems[i].Text = "×";
 							else vLVI.SubItems[i].Text = "";
 							break;

@@ -551,7 +551,7 @@ namespace SDS
                     LVIMode = ib;
                     switch ((Settings.CacheColumnHeadings)LVIMode)
                     {
-                        case Settings.CacheColumnHeadings.Availability:
+                        case Settings.CacheColumnHeadings.Available:
                             if (this.Available)
                             { vLVI.SubItems[i].Text = "×"; }
                             else
@@ -566,14 +566,14 @@ namespace SDS
                             vLVI.SubItems[i].Text = this.Difficulty.ToString();
                             break;
 
-                        case Settings.CacheColumnHeadings.LastVisitType:
+                        case Settings.CacheColumnHeadings.VisitType:
                             if (LV.Type == Visits.VisitTypes.None)
                             { vLVI.SubItems[i].Text = "-"; }
                             else
                             { vLVI.SubItems[i].Text = Visits.TypeToText(LV.Type); }
                             break;
 
-                        case Settings.CacheColumnHeadings.LastVisit:
+                        case Settings.CacheColumnHeadings.VisitDate:
                             if (LV.Type == Visits.VisitTypes.None)
                             { vLVI.SubItems[i].Text = "-"; }
                             else
@@ -611,7 +611,7 @@ namespace SDS
                             vLVI.SubItems[i].Text = Math.Round((UseMetric) ? stool.ToKilometers(this.Distance(Home)) : stool.ToMiles(this.Distance(Home)), 2).ToString();
                             break;
 
-                        case Settings.CacheColumnHeadings.HasBugs:
+                        case Settings.CacheColumnHeadings.BugCount:
                             if (this.vHasBugs)
                             { vLVI.SubItems[i].Text = "¤"; }
                             else

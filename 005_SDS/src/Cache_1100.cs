@@ -353,7 +353,7 @@ namespace SDS
 
 						#region cache ID
 
-						case Settings.CacheColumnHeadings.ID:
+						case Settings.CacheColumnHeadings.CacheID:
 							vLVI.SubItems[j].Text = CacheID;
 							break;
 						#endregion
@@ -366,14 +366,14 @@ namespace SDS
 						#endregion
 
 						#region last visit
-						case Settings.CacheColumnHeadings.LastVisit:
+						case Settings.CacheColumnHeadings.VisitType:
 							if(lastVisit.Type == Visits.VisitTypes.None) vLVI.SubItems[j].Text = "-";
 							else vLVI.SubItems[j].Text = Visits.TypeToText(lastVisit.Type);
 							break;
 						#endregion
 
 						#region last visit date
-						case Settings.CacheColumnHeadings.LastVisitDate:
+						case Settings.CacheColumnHeadings.VisitDate:
 							if(lastVisit.Type == Visits.VisitTypes.None) vLVI.SubItems[j].Text = "-";
 							else vLVI.SubItems[j].Text = lastVisit.VisitDate.ToString("M/d/yy");
 							break;
@@ -427,7 +427,7 @@ namespace SDS
 
 						#region splc
 
-						case Settings.CacheColumnHeadings.Splcs:
+						case Settings.CacheColumnHeadings.BugCount:
 							if(vHasBugs) vLVI.SubItems[j].Text = "¤";
 							else vLVI.SubItems[j].Text = "";
 							break;

@@ -40,6 +40,24 @@ namespace SDS
 		}
 
 		/// <summary>
+		/// Creates a LogX from the 20 bytes after the valid flag of an index entry: ID at 0, date
+		/// ticks at 4, cache ID at 12 and record offset at 16.
+		/// </summary>
+		/// <param name="IndexData">The index entry without its valid flag.</param>
+		/// <param name="IndexOffset">The position of the entry within the index file.</param>
+		public LogX(byte[] IndexData, int IndexOffset)
+		{
+			if (!Logs.Authorized) { throw new SDSAuthorizedException(); }
+			vID = BitConverter.ToInt32(IndexData, 0);
+			vDate = new DateTime(BitConverter.ToInt64(IndexData, 4));
+			vCacheID = BitConverter.ToInt32(IndexData, 12);
+			vIOffset = IndexOffset;
+			vOffset = BitConverter.ToInt32(IndexData, 16);
+			vValid = 1;
+			vL = null;
+		}
+
+		/// <summary>
 		/// Sets the ID of this LogX after creation.
 		/// </summary>
 		/// <param name="TheID">A valid ID.</param>

@@ -41,6 +41,25 @@ namespace SDS
 			vNotes = "";
 		}
 
+		/// <summary>
+		/// FileData is the record without its two-byte length: ID at 0 (the ID comes from the
+		/// index), type byte at 4, date ticks at 5, notes length at 13, ASCII notes from 15.
+		/// </summary>
+		public Visit_(VisitX TheIndex, byte[] FileData)
+		{
+			if (!Visits.Authorized)
+			{
+				throw new SDSAuthorizedException();
+			}
+
+			vIndex = TheIndex;
+			TheIndex.Visit = this;
+
+			vType = (Visits.VisitTypes)FileData[4];
+			vDate = new DateTime(BitConverter.ToInt64(FileData, 5));
+			vNotes = Encoding.ASCII.GetString(FileData, 15, BitConverter.ToInt16(FileData, 13));
+		}
+
 		public Visits.VisitTypes Type
 		{
 			set { vType = value; }
