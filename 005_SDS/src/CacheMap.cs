@@ -550,15 +550,14 @@ namespace SDS
 		}
 
 		/// <summary>
-		/// The area ID and cache ID are joined as text with no separator, so different pairs can
-		/// produce the same string. For example, area 1 with cache 23 and area 12 with cache 3 both
-		/// give "123".
+		/// The area ID and cache ID joined as text with a ':' between them, so each pair gives its
+		/// own string: area 1 with cache 23 gives "1:23", area 12 with cache 3 gives "12:3".
 		/// </summary>
 		public string ID
 		{
 			get
 			{
-				return vMapID.ToString() + vCacheID.ToString();
+				return vMapID.ToString() + ":" + vCacheID.ToString();
 			}
 		}
 		public int CacheID
