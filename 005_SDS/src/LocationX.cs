@@ -517,10 +517,16 @@ namespace SDS
 			ArrayList MapList;
 
 
-			// The map table for this ID is used directly, so the area must already have at least
-			// one link here.
+			// An area with no links has no map table, and gives an empty list.
 			Maps = vCacheMap[ID];
-			MapList = new ArrayList(Maps.Keys);
+			if (Maps != null)
+			{
+				MapList = new ArrayList(Maps.Keys);
+			}
+			else
+			{
+				MapList = new ArrayList();
+			}
 			return vCaches.GetCaches(MapList, WithDetail);
 		}
 		public void Reduce()
