@@ -878,7 +878,8 @@ namespace SDS
 
 				foreach (WaypointX TheWaypoint in WaypointList)
 				{
-					if (TheWaypoint.Waypoint.Type == Waypoints.WaypointTypes.Track)
+					// Index-only items have no record loaded, so no type to read.
+					if (TheWaypoint.Waypoint != null && TheWaypoint.Waypoint.Type == Waypoints.WaypointTypes.Track)
 					{
 						TrackList.Add( TheWaypoint );
 					}
