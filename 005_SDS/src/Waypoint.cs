@@ -440,6 +440,8 @@ namespace SDS {
                 Base.Add(DP);
             }
 
+            // Attached once the points are read, since the owner copies their box and length.
+            vOwner.Track = this;
         }
 
         /// <summary>

@@ -539,7 +539,6 @@ namespace SDS
 					FS.Seek( TheWaypoint.Waypoint.TrackOffset, SeekOrigin.Begin );
 					TLen = BR.ReadInt16();
 					TrackPoints tTrack = new TrackPoints( TheWaypoint.Waypoint, BR.ReadBytes( TLen ) );
-					TheWaypoint.Waypoint.Track = tTrack;
 				}
 			}
 			catch( Exception e )
@@ -588,7 +587,6 @@ namespace SDS
                         FS.Seek(TheWaypoint.Waypoint.TrackOffset, SeekOrigin.Begin);
                         TLen = BR.ReadInt16();
                         TrackPoints tTrack = new TrackPoints(TheWaypoint.Waypoint, BR.ReadBytes(TLen));
-                        TheWaypoint.Waypoint.Track = tTrack;
                     }
                 }
             }
