@@ -6,11 +6,6 @@ using System.Collections;
 namespace SExport
 {
 	/// <summary>
-	/// Count runs from 1 up to MaxCount, and a Count of -1 signals that writing has finished.
-	/// </summary>
-	internal delegate void WriteProgress(long Count, long MaxCount);
-
-	/// <summary>
 	/// One of two ways to write LandMarks to a Garmin device. This supplies the two data files necessary to display
 	/// landmarks, EmptyBase.PDB and DataBlock.PDB. EmptyBase specifies a maximum 
 	/// rectangle within which the landmarks are valid, while DataBlock provides the points within those grids.
