@@ -16,7 +16,7 @@ namespace SExport
     /// assembly, then writes the file, and wraps any failure in SExportException with a message
     /// naming the format.
     /// </summary>
-    public class SEx
+    public class ExportService
     {
         /// <summary>
         /// DLLVersion should be changed to the current version of the DLL

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 
 namespace SExport
 {
-	public class SIm
+	public class Importer
 	{
 		/// <summary>
 		/// Only assemblies whose full name starts with one of these four names may call the public
