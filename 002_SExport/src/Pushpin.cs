@@ -406,15 +406,15 @@ namespace SExport
 				{
 					Symb = 10;
 				}
-				else if (Type == SDS.Visits.VisitTypes.DNF) 
+				else if (Type == SDS.Visits.VisitTypes.DidNotFind) 
 				{
 					Symb=36;
 				}
-				else if (Type == SDS.Visits.VisitTypes.InvalidAttemptTB)
+				else if (Type == SDS.Visits.VisitTypes.WriteNote)
 				{
 					Symb=15;
 				}
-				else if (Type == SDS.Visits.VisitTypes.BRFound || Type == SDS.Visits.VisitTypes.EREvent || Type == SDS.Visits.VisitTypes.Found)
+				else if (Type == SDS.Visits.VisitTypes.FirstToFind || Type == SDS.Visits.VisitTypes.Attended || Type == SDS.Visits.VisitTypes.Found)
 				{
 					Symb = 38;
 				}
@@ -489,7 +489,7 @@ namespace SExport
 				{
 					try
 					{
-						if (WX.Waypoint.Type == SDS.Waypoints.WaypointTypes.GenWaypoint)
+						if (WX.Waypoint.Type == SDS.Waypoints.WaypointTypes.Waypoint)
 						{
 							// The counter is incremented before SetPushpin, so a waypoint that
 							// throws still uses up a number. Its exception is swallowed and it is

@@ -206,11 +206,11 @@ namespace SExport
             // ToString uses the current culture, so some locales write a decimal comma. The two
             // minute formats pass 4 and 2 as their precision arguments. An unrecognised format
             // gives an empty string, not an exception.
-            if (s.LatLongFormat == Settings.LatLongFormats.DecimalDegrees) // Decimal Degrees
+            if (s.LatLongFormat == Settings.LatLongFormats.DD) // Decimal Degrees
                 return Math.Round(val, 6).ToString();
-            else if (s.LatLongFormat == Settings.LatLongFormats.DegreesMinutes) // Degrees Minutes
+            else if (s.LatLongFormat == Settings.LatLongFormats.DM) // Degrees Minutes
                 return STool.stool.DDtoDM(val, 4, true);
-            else if (s.LatLongFormat == Settings.LatLongFormats.DegreesMinutesSeconds) // Degrees Minutes Seconds
+            else if (s.LatLongFormat == Settings.LatLongFormats.DMS) // Degrees Minutes Seconds
                 return STool.stool.DDtoDMS(val, 2, true);
             else
                 return "";
@@ -1106,13 +1106,13 @@ namespace SExport
                         lm.Icon = setts.CacheMPL.Symbol(4);
                     }
                     else if ((Ca.Cache.LastVisit(Visits.VisitTypes.Found).Type == Visits.VisitTypes.Found ||
-                        Ca.Cache.LastVisit(Visits.VisitTypes.DNF).Type == Visits.VisitTypes.DNF ||
+                        Ca.Cache.LastVisit(Visits.VisitTypes.DidNotFind).Type == Visits.VisitTypes.DidNotFind ||
                         Ca.Cache.LastVisit(Visits.VisitTypes.Maintenance).Type == Visits.VisitTypes.Maintenance)
                         && setts.CacheMPL.Symbol(1) < 255)
                     {
                         lm.Icon = setts.CacheMPL.Symbol(1);
                     }
-                    else if (Ca.Cache.LastVisit(Visits.VisitTypes.Note).Type == Visits.VisitTypes.Note
+                    else if (Ca.Cache.LastVisit(Visits.VisitTypes.WriteNote).Type == Visits.VisitTypes.WriteNote
                         && setts.CacheMPL.Symbol(2) < 255)
                     {
                         lm.Icon = setts.CacheMPL.Symbol(2);
@@ -1271,13 +1271,13 @@ namespace SExport
                         Icon = setts.CachePSP.Symbol(4);
                     }
                     else if ((Ca.Cache.LastVisit(Visits.VisitTypes.Found).Type == Visits.VisitTypes.Found ||
-                        Ca.Cache.LastVisit(Visits.VisitTypes.DNF).Type == Visits.VisitTypes.DNF ||
+                        Ca.Cache.LastVisit(Visits.VisitTypes.DidNotFind).Type == Visits.VisitTypes.DidNotFind ||
                         Ca.Cache.LastVisit(Visits.VisitTypes.Maintenance).Type == Visits.VisitTypes.Maintenance)
                         && setts.CacheMPL.Symbol(1) < 255)
                     {
                         Icon = setts.CachePSP.Symbol(1);
                     }
-                    else if (Ca.Cache.LastVisit(Visits.VisitTypes.Note).Type == Visits.VisitTypes.Note
+                    else if (Ca.Cache.LastVisit(Visits.VisitTypes.WriteNote).Type == Visits.VisitTypes.WriteNote
                         && setts.CacheMPL.Symbol(2) < 255)
                     {
                         Icon = setts.CachePSP.Symbol(2);
@@ -1475,29 +1475,29 @@ namespace SExport
         /// </summary>
         private static void CacheSHPFields(ShapeSet FS, Settings setts)
         {
-            if (setts.CacheSHP.Fields.IndexOf("[CACHE ID]") >= 0) FS.Fields.Add("CACHEID", FieldTypes.Char, 12, null);
-            if (setts.CacheSHP.Fields.IndexOf("[NAME]") >= 0) FS.Fields.Add("NAME", FieldTypes.Char, 128, null);
-            if (setts.CacheSHP.Fields.IndexOf("[OWNER]") >= 0) FS.Fields.Add("OWNER", FieldTypes.Char, 128, null);
+            if (setts.CacheSHP.Fields.IndexOf("[CACHE ID]") >= 0) FS.Fields.Add("CACHEID", FieldTypes.Text, 12, null);
+            if (setts.CacheSHP.Fields.IndexOf("[NAME]") >= 0) FS.Fields.Add("NAME", FieldTypes.Text, 128, null);
+            if (setts.CacheSHP.Fields.IndexOf("[OWNER]") >= 0) FS.Fields.Add("OWNER", FieldTypes.Text, 128, null);
             if (setts.CacheSHP.Fields.IndexOf("[LATITUDE]") >= 0) FS.Fields.Add("LATITUDE", FieldTypes.Double, 12, null);
             if (setts.CacheSHP.Fields.IndexOf("[LONGITUDE]") >= 0) FS.Fields.Add("LONGITUDE", FieldTypes.Double, 12, null);
-            if (setts.CacheSHP.Fields.IndexOf("[TYPE]") >= 0) FS.Fields.Add("TYPE", FieldTypes.Char, 32, null);
-            if (setts.CacheSHP.Fields.IndexOf("[SIZE]") >= 0) FS.Fields.Add("SIZE", FieldTypes.Char, 32, null);
+            if (setts.CacheSHP.Fields.IndexOf("[TYPE]") >= 0) FS.Fields.Add("TYPE", FieldTypes.Text, 32, null);
+            if (setts.CacheSHP.Fields.IndexOf("[SIZE]") >= 0) FS.Fields.Add("SIZE", FieldTypes.Text, 32, null);
             if (setts.CacheSHP.Fields.IndexOf("[DIFFICULTY]") >= 0) FS.Fields.Add("DIFFICULTY", FieldTypes.Double, 8, null);
             if (setts.CacheSHP.Fields.IndexOf("[TERRAIN]") >= 0) FS.Fields.Add("TERRAIN", FieldTypes.Double, 4, null);
-            if (setts.CacheSHP.Fields.IndexOf("[AVAILABLE]") >= 0) FS.Fields.Add("AVAILABLE", FieldTypes.Boolean, 1, null);
-            if (setts.CacheSHP.Fields.IndexOf("[AVAILABLE]") >= 0) FS.Fields.Add("STALE", FieldTypes.Boolean, 1, null);
-            if (setts.CacheSHP.Fields.IndexOf("[HAS BUGS]") >= 0) FS.Fields.Add("TRAVELBUGS", FieldTypes.Boolean, 1, null);
+            if (setts.CacheSHP.Fields.IndexOf("[AVAILABLE]") >= 0) FS.Fields.Add("AVAILABLE", FieldTypes.Logical, 1, null);
+            if (setts.CacheSHP.Fields.IndexOf("[AVAILABLE]") >= 0) FS.Fields.Add("STALE", FieldTypes.Logical, 1, null);
+            if (setts.CacheSHP.Fields.IndexOf("[HAS BUGS]") >= 0) FS.Fields.Add("TRAVELBUGS", FieldTypes.Logical, 1, null);
             if (setts.CacheSHP.Fields.IndexOf("[DATE PLACED]") >= 0) FS.Fields.Add("PLACED", FieldTypes.Date, 8, null);
-            if (setts.CacheSHP.Fields.IndexOf("[VISIT TYPE]") >= 0) FS.Fields.Add("VISITTYPE", FieldTypes.Char, 32, null);
+            if (setts.CacheSHP.Fields.IndexOf("[VISIT TYPE]") >= 0) FS.Fields.Add("VISITTYPE", FieldTypes.Text, 32, null);
             if (setts.CacheSHP.Fields.IndexOf("[VISIT DATE]") >= 0) FS.Fields.Add("VISITDATE", FieldTypes.Date, 8, null);
             if (setts.CacheSHP.Fields.IndexOf("[UPDATE]") >= 0) FS.Fields.Add("LASTUPDATE", FieldTypes.Date, 8, null);
-            if (setts.CacheSHP.Fields.IndexOf("[SHORT DESC]") >= 0) FS.Fields.Add("SHORTDESC", FieldTypes.Char, 254, null);
-            if (setts.CacheSHP.Fields.IndexOf("[LONG DESC]") >= 0) FS.Fields.Add("LONGDESC", FieldTypes.Char, 254, null);
-            if (setts.CacheSHP.Fields.IndexOf("[HINT]") >= 0) FS.Fields.Add("ENCHINT", FieldTypes.Char, 254, null);
-            if (setts.CacheSHP.Fields.IndexOf("[DECODED HINT]") >= 0) FS.Fields.Add("HINT", FieldTypes.Char, 254, null);
-            if (setts.CacheSHP.Fields.IndexOf("[LINK]") >= 0) FS.Fields.Add("LINK", FieldTypes.Char, 128, null);
-            if (setts.CacheSHP.Fields.IndexOf("[COUNTRY]") >= 0) FS.Fields.Add("COUNTRY", FieldTypes.Char, 64, null);
-            if (setts.CacheSHP.Fields.IndexOf("[STATE]") >= 0) FS.Fields.Add("STATE", FieldTypes.Char, 64, null);   
+            if (setts.CacheSHP.Fields.IndexOf("[SHORT DESC]") >= 0) FS.Fields.Add("SHORTDESC", FieldTypes.Text, 254, null);
+            if (setts.CacheSHP.Fields.IndexOf("[LONG DESC]") >= 0) FS.Fields.Add("LONGDESC", FieldTypes.Text, 254, null);
+            if (setts.CacheSHP.Fields.IndexOf("[HINT]") >= 0) FS.Fields.Add("ENCHINT", FieldTypes.Text, 254, null);
+            if (setts.CacheSHP.Fields.IndexOf("[DECODED HINT]") >= 0) FS.Fields.Add("HINT", FieldTypes.Text, 254, null);
+            if (setts.CacheSHP.Fields.IndexOf("[LINK]") >= 0) FS.Fields.Add("LINK", FieldTypes.Text, 128, null);
+            if (setts.CacheSHP.Fields.IndexOf("[COUNTRY]") >= 0) FS.Fields.Add("COUNTRY", FieldTypes.Text, 64, null);
+            if (setts.CacheSHP.Fields.IndexOf("[STATE]") >= 0) FS.Fields.Add("STATE", FieldTypes.Text, 64, null);   
         }
 
         /// <summary>
@@ -1599,7 +1599,7 @@ namespace SExport
                 // call fills in the track vertices and changes the status.
                 ArrayList TrackNotLoaded = new ArrayList();
                 foreach (WaypointX Wp in TrackList)
-                    if (Wp.Status == Waypoints.LoadStatus.No) TrackNotLoaded.Add(Wp.ID);
+                    if (Wp.Status == Waypoints.LoadStatus.Waypoint) TrackNotLoaded.Add(Wp.ID);
 
                 Hashtable Tracks = Ws.GetWaypoints(TrackList, true);
                 ShapeSet FS = new ShapeSet(ShapeTypes.Line);
@@ -1638,9 +1638,9 @@ namespace SExport
 
         private static void WptSHPFields(ShapeSet FS, Settings setts)
         {
-            if (setts.WptSHP.Fields.IndexOf("[NAME]") >= 0) FS.Fields.Add("NAME", FieldTypes.Char, 128, null);
-            if (setts.WptSHP.Fields.IndexOf("[TYPE]") >= 0) FS.Fields.Add("TYPE", FieldTypes.Char, 32, null);
-            if (setts.WptSHP.Fields.IndexOf("[NOTE]") >= 0) FS.Fields.Add("NOTE", FieldTypes.Char, 254, null);
+            if (setts.WptSHP.Fields.IndexOf("[NAME]") >= 0) FS.Fields.Add("NAME", FieldTypes.Text, 128, null);
+            if (setts.WptSHP.Fields.IndexOf("[TYPE]") >= 0) FS.Fields.Add("TYPE", FieldTypes.Text, 32, null);
+            if (setts.WptSHP.Fields.IndexOf("[NOTE]") >= 0) FS.Fields.Add("NOTE", FieldTypes.Text, 254, null);
             if (setts.WptSHP.Fields.IndexOf("[LATITUDE]") >= 0) FS.Fields.Add("LATITUDE", FieldTypes.Double, 12, null);
             if (setts.WptSHP.Fields.IndexOf("[LONGITUDE]") >= 0) FS.Fields.Add("LONGITUDE", FieldTypes.Double, 12, null);
         }

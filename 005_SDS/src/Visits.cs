@@ -29,7 +29,8 @@ namespace SDS
 			FirstToFind = 30,
 			Attended = 20,
 			Unknown = 5,
-			None = 0
+			None = 0,
+			Maintenance
 		}
 	
 		public enum LoadStatus : byte
