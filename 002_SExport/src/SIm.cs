@@ -63,12 +63,16 @@ namespace SExport
 				Hashtable ht_cw = new Hashtable();
 
 				int recCount = 0;
+				// ReadOuterXml leaves the reader on the node after the element, so that node is
+				// handled on the next pass without another Read().
+				bool atNext = false;
 
 				// A failing wpt only records the first error text and reading goes on with the
 				// next node. A ProgressException is rethrown so that a cancel from the progress
 				// dialog stops the whole import.
-				while(xreader.Read())
+				while(atNext || xreader.Read())
 				{
+					atNext = false;
 					try
 					{
 					switch (xreader.NodeType)
@@ -80,6 +84,7 @@ namespace SExport
 							else if (xreader.Name == "time")
 							{
 								String buffer = xreader.ReadOuterXml();
+								atNext = true;
 								XmlDocument doc = new XmlDocument();
 								doc.LoadXml(buffer);
         
@@ -93,6 +98,7 @@ namespace SExport
 							else if(xreader.Name == "wpt")
 							{
 								String buffer = xreader.ReadOuterXml();
+								atNext = true;
 
 								bool updated = false;
 								object o = ProcessWPT(buffer, updt, Cs, Ws, CWs, ref cnts, ref updated);
