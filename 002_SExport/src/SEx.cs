@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using System.Collections;
 using System.Reflection;
+using System.Security;
 using System.Xml;
 
 using SDS;
@@ -317,12 +318,12 @@ namespace SExport
                         "]]></name>\r\n" +
                         "<coord lat=\"" + Ca.Position.Y + "\" lon=\"" + Ca.Position.X + "\"/>\r\n" +
                         "<type>" +
-                        ReplaceCacheValue(Ca, setts.CacheLOC.Type, ForbiddenVals, setts) +
+                        SecurityElement.Escape(ReplaceCacheValue(Ca, setts.CacheLOC.Type, ForbiddenVals, setts)) +
                         "</type>\r\n" +
                         "<link text=\"" +
-                        ReplaceCacheValue(Ca, setts.CacheLOC.LinkText, ForbiddenVals, setts) +
+                        SecurityElement.Escape(ReplaceCacheValue(Ca, setts.CacheLOC.LinkText, ForbiddenVals, setts)) +
                         "\">" +
-                        ReplaceCacheValue(Ca, setts.CacheLOC.Link, ForbiddenVals, setts) +
+                        SecurityElement.Escape(ReplaceCacheValue(Ca, setts.CacheLOC.Link, ForbiddenVals, setts)) +
                         "</link>\r\n" +
                         "</waypoint>\r\n";
 
@@ -397,12 +398,12 @@ namespace SExport
                         "<coord lat=\"" + w.Waypoint.Position.Y + "\"" +
                         " lon=\"" + w.Waypoint.Position.X + "\"/>\r\n" +
                         "<type>" +
-                        ReplaceWptValue(w, setts.WptLOC.Type, ForbiddenVals, setts) +
+                        SecurityElement.Escape(ReplaceWptValue(w, setts.WptLOC.Type, ForbiddenVals, setts)) +
                         "</type>\r\n" +
                         "<link text=\"" +
-                        ReplaceWptValue(w, setts.WptLOC.LinkText, ForbiddenVals, setts) +
+                        SecurityElement.Escape(ReplaceWptValue(w, setts.WptLOC.LinkText, ForbiddenVals, setts)) +
                         "\">" +
-                        ReplaceWptValue(w, setts.WptLOC.Link, ForbiddenVals, setts) +
+                        SecurityElement.Escape(ReplaceWptValue(w, setts.WptLOC.Link, ForbiddenVals, setts)) +
                         "</link>\r\n" +
                         "</waypoint>\r\n";
 
@@ -537,8 +538,8 @@ namespace SExport
                 {
                     // The name and type are computed once per cache and reused: the name for both
                     // name and urlname, and the type for both sym and type.
-                    n = ReplaceCacheValue(Ca, setts.CacheGPX.Name, ForbiddenVals, setts);
-                    t = ReplaceCacheValue(Ca, setts.CacheGPX.Type, ForbiddenVals, setts);
+                    n = SecurityElement.Escape(ReplaceCacheValue(Ca, setts.CacheGPX.Name, ForbiddenVals, setts));
+                    t = SecurityElement.Escape(ReplaceCacheValue(Ca, setts.CacheGPX.Type, ForbiddenVals, setts));
 
                     sb = new StringBuilder("");
                     sb.Append("  <wpt lat=\"" + Ca.Position.Y + "\"" +
@@ -548,14 +549,14 @@ namespace SExport
 
                     sb.Append("    <name>" + n + "</name>\r\n");
                     sb.Append("    <cmt>" +
-                        ReplaceCacheValue(Ca, setts.CacheGPX.Cmt, ForbiddenVals, setts) +
+                        SecurityElement.Escape(ReplaceCacheValue(Ca, setts.CacheGPX.Cmt, ForbiddenVals, setts)) +
                         "</cmt>\r\n");
                     sb.Append("    <desc>" +
-                        ReplaceCacheValue(Ca, setts.CacheGPX.Desc, ForbiddenVals, setts) +
+                        SecurityElement.Escape(ReplaceCacheValue(Ca, setts.CacheGPX.Desc, ForbiddenVals, setts)) +
                         "</desc>\r\n");
-                    // The link is written without substitution or character cleaning. A '&' or '<'
-                    // in it goes into the XML unescaped.
-                    sb.Append("    <url>" + Ca.Cache.Detail.Link + "</url>\r\n");
+                    // The link is written without substitution or character cleaning; only the XML
+                    // specials are escaped.
+                    sb.Append("    <url>" + SecurityElement.Escape(Ca.Cache.Detail.Link) + "</url>\r\n");
                     sb.Append("    <urlname>" + n + "</urlname>\r\n");
                     sb.Append("    <sym>" + t + "</sym>\r\n");
                     sb.Append("    <type>" + t + "</type>\r\n");
@@ -648,8 +649,8 @@ namespace SExport
 
                 foreach (WaypointX w in WaypointList)
                 {
-                    n = ReplaceWptValue(w, setts.WptGPX.Name, ForbiddenVals, setts);
-                    t = ReplaceWptValue(w, setts.WptGPX.Type, ForbiddenVals, setts);
+                    n = SecurityElement.Escape(ReplaceWptValue(w, setts.WptGPX.Name, ForbiddenVals, setts));
+                    t = SecurityElement.Escape(ReplaceWptValue(w, setts.WptGPX.Type, ForbiddenVals, setts));
 
                     sb = new StringBuilder("");
                     sb.Append("  <wpt lat=\"" + w.Waypoint.Position.Y + "\"" +
@@ -660,10 +661,10 @@ namespace SExport
 
                     sb.Append("    <name>" + n + "</name>\r\n");
                     sb.Append("    <cmt>" +
-                        ReplaceWptValue(w, setts.WptGPX.Cmt, ForbiddenVals, setts) +
+                        SecurityElement.Escape(ReplaceWptValue(w, setts.WptGPX.Cmt, ForbiddenVals, setts)) +
                         "</cmt>\r\n");
                     sb.Append("    <desc>" +
-                        ReplaceWptValue(w, setts.WptGPX.Desc, ForbiddenVals, setts) +
+                        SecurityElement.Escape(ReplaceWptValue(w, setts.WptGPX.Desc, ForbiddenVals, setts)) +
                         "</desc>\r\n");
                     sb.Append("    <sym>" + t + "</sym>\r\n");
                     sb.Append("    <type>" + t + "</type>\r\n");
