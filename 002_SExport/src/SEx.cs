@@ -824,7 +824,7 @@ namespace SExport
 
             // A cache with no known visit gets "-" in both visit columns, so the column count
             // stays the same as the header's.
-            if (Ca.Cache.LastVisit().Type == Visits.VisitTypes.Unknown)
+            if (Ca.Cache.LastVisit().Type == Visits.VisitTypes.None)
             {
                 if (setts.CacheTXT.Fields.IndexOf("[VISIT TYPE]") >= 0)
                     s += Delimiter + Quote + "-" + Quote;
