@@ -1263,23 +1263,23 @@ namespace SExport
                     // Show == 1 picks colour code 20, and any other value picks 4.
                     Color = (setts.CachePSP.Show == 1) ? 20 : 4;
 
-                    if (!Ca.Cache.Available && setts.CacheMPL.Symbol(3) < 255)
+                    if (!Ca.Cache.Available && setts.CachePSP.Symbol(3) < 255)
                     {
                         Icon = setts.CachePSP.Symbol(3);
                     }
-                    else if (Ca.Cache.HasBugs && setts.CacheMPL.Symbol(4) < 255)
+                    else if (Ca.Cache.HasBugs && setts.CachePSP.Symbol(4) < 255)
                     {
                         Icon = setts.CachePSP.Symbol(4);
                     }
                     else if ((Ca.Cache.LastVisit(Visits.VisitTypes.Found).Type == Visits.VisitTypes.Found ||
                         Ca.Cache.LastVisit(Visits.VisitTypes.DidNotFind).Type == Visits.VisitTypes.DidNotFind ||
                         Ca.Cache.LastVisit(Visits.VisitTypes.Maintenance).Type == Visits.VisitTypes.Maintenance)
-                        && setts.CacheMPL.Symbol(1) < 255)
+                        && setts.CachePSP.Symbol(1) < 255)
                     {
                         Icon = setts.CachePSP.Symbol(1);
                     }
                     else if (Ca.Cache.LastVisit(Visits.VisitTypes.WriteNote).Type == Visits.VisitTypes.WriteNote
-                        && setts.CacheMPL.Symbol(2) < 255)
+                        && setts.CachePSP.Symbol(2) < 255)
                     {
                         Icon = setts.CachePSP.Symbol(2);
                     }
