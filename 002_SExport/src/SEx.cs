@@ -1625,7 +1625,7 @@ namespace SExport
                         WptSHPSetValues(l, Wp, setts);
                     }
 
-                    if (!TrackNotLoaded.Contains(Wp.ID)) Wp.Waypoint.Reduce();
+                    if (TrackNotLoaded.Contains(Wp.ID)) Wp.Waypoint.Reduce();
                 }
 
                 ExpStatBase = Tracks.Count;
