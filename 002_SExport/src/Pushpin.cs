@@ -243,9 +243,9 @@ namespace SExport
 						{
 							if (j % 2 != 0)
 							{
-								// BinaryReader's default UTF-8 decoding reads one byte per char
-								// for ASCII, and the following byte is skipped as the zero pad.
-								s += br.ReadChar();
+								// One byte per char, as DateBytes writes it, and the following
+								// byte is skipped as the zero pad.
+								s += (char) br.ReadByte();
 							}
 							else
 							{
@@ -260,7 +260,7 @@ namespace SExport
 						{
 							if (j % 2 != 0)
 							{
-								s += br.ReadChar();
+								s += (char) br.ReadByte();
 							}
 							else
 							{
@@ -349,10 +349,10 @@ namespace SExport
 			{
 				// An unreadable file surfaces as an SExportException wrapped a second time here.
 				ArrayList OldPPs = ReadPSPFile(FName);
-				ArrayList OldTitles = new ArrayList();
-				foreach (Pushpin P in OldPPs)
+				ArrayList NewTitles = new ArrayList();
+				foreach (Pushpin P in NewPPs)
 				{
-					OldTitles.Add(P.Title);
+					NewTitles.Add(P.Title);
 				}
 				// New pushpins keep their own IDs and come first. Any old pushpin that is carried
 				// over is numbered on after them.
@@ -361,7 +361,7 @@ namespace SExport
 				// Remove permanently added pushpins
 				foreach (Pushpin P in OldPPs)
 				{
-					if (!OldTitles.Contains(P.Title))
+					if (!NewTitles.Contains(P.Title))
 					{
 						Counter++;
 						P.ID = Counter;
