@@ -134,7 +134,7 @@ namespace SExport
 			// Byte 1 holds the record length modulo 256. A 36-byte record gives 0 in byte 0 and 36
 			// in byte 1.
 			Val[1] = (byte) (this.Length % (int) 256);
-			Val[0] = (this.Length > 255) ? (byte) ((this.Length / (int) 256) - Val[1]) : (byte) 0;
+			Val[0] = (this.Length > 255) ? (byte) (this.Length / (int) 256) : (byte) 0;
 			// The same X and Y values are written twice, as two-byte pairs at offsets 2-5 and
 			// again at 6-9, and later as three-byte forms at 19-24.
 			Bytes(this.XByteValue(XOrigin), false).CopyTo(Val, 2);
