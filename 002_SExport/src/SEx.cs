@@ -1301,7 +1301,7 @@ namespace SExport
                 }
 
                 // With no caches, no file is created and an existing file is left alone.
-                if (Pins.Count == 0) return;
+                if (Pins.Count == 0) { Export_WriteProgress(-1, 0); return; }
                 ExpStatBase = CacheList.Count;
                 // When Merge is 1 and the file exists, RecreatePSPFile is used instead of a fresh
                 // write, which would replace the file.
@@ -1369,7 +1369,7 @@ namespace SExport
                     ExpStat.Increment(1);
                 }
 
-                if (Pins.Count == 0) return;
+                if (Pins.Count == 0) { Export_WriteProgress(-1, 0); return; }
                 ExpStatBase = WaypointList.Count;
                 if (setts.WptPSP.Merge == 1 && File.Exists(FName))
                 {
