@@ -539,7 +539,6 @@ namespace SDS
 					FS.Seek( TheWaypoint.Waypoint.TrackOffset, SeekOrigin.Begin );
 					TLen = BR.ReadInt16();
 					TrackPoints tTrack = new TrackPoints( TheWaypoint.Waypoint, BR.ReadBytes( TLen ) );
-					TheWaypoint.Waypoint.Track = tTrack;
 				}
 			}
 			catch( Exception e )
@@ -588,7 +587,6 @@ namespace SDS
                         FS.Seek(TheWaypoint.Waypoint.TrackOffset, SeekOrigin.Begin);
                         TLen = BR.ReadInt16();
                         TrackPoints tTrack = new TrackPoints(TheWaypoint.Waypoint, BR.ReadBytes(TLen));
-                        TheWaypoint.Waypoint.Track = tTrack;
                     }
                 }
             }
@@ -878,7 +876,8 @@ namespace SDS
 
 				foreach (WaypointX TheWaypoint in WaypointList)
 				{
-					if (TheWaypoint.Waypoint.Type == Waypoints.WaypointTypes.Track)
+					// Index-only items have no record loaded, so no type to read.
+					if (TheWaypoint.Waypoint != null && TheWaypoint.Waypoint.Type == Waypoints.WaypointTypes.Track)
 					{
 						TrackList.Add( TheWaypoint );
 					}
