@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using System.Collections;
 using System.Reflection;
+using System.Security;
 using System.Xml;
 
 using SDS;
@@ -16,7 +17,7 @@ namespace SExport
     /// assembly, then writes the file, and wraps any failure in SExportException with a message
     /// naming the format.
     /// </summary>
-    public class SEx
+    public class ExportService
     {
         /// <summary>
         /// DLLVersion should be changed to the current version of the DLL
@@ -206,11 +207,11 @@ namespace SExport
             // ToString uses the current culture, so some locales write a decimal comma. The two
             // minute formats pass 4 and 2 as their precision arguments. An unrecognised format
             // gives an empty string, not an exception.
-            if (s.LatLongFormat == Settings.LatLongFormats.DecimalDegrees) // Decimal Degrees
+            if (s.LatLongFormat == Settings.LatLongFormats.DD) // Decimal Degrees
                 return Math.Round(val, 6).ToString();
-            else if (s.LatLongFormat == Settings.LatLongFormats.DegreesMinutes) // Degrees Minutes
+            else if (s.LatLongFormat == Settings.LatLongFormats.DM) // Degrees Minutes
                 return STool.stool.DDtoDM(val, 4, true);
-            else if (s.LatLongFormat == Settings.LatLongFormats.DegreesMinutesSeconds) // Degrees Minutes Seconds
+            else if (s.LatLongFormat == Settings.LatLongFormats.DMS) // Degrees Minutes Seconds
                 return STool.stool.DDtoDMS(val, 2, true);
             else
                 return "";
@@ -317,12 +318,12 @@ namespace SExport
                         "]]></name>\r\n" +
                         "<coord lat=\"" + Ca.Position.Y + "\" lon=\"" + Ca.Position.X + "\"/>\r\n" +
                         "<type>" +
-                        ReplaceCacheValue(Ca, setts.CacheLOC.Type, ForbiddenVals, setts) +
+                        SecurityElement.Escape(ReplaceCacheValue(Ca, setts.CacheLOC.Type, ForbiddenVals, setts)) +
                         "</type>\r\n" +
                         "<link text=\"" +
-                        ReplaceCacheValue(Ca, setts.CacheLOC.LinkText, ForbiddenVals, setts) +
+                        SecurityElement.Escape(ReplaceCacheValue(Ca, setts.CacheLOC.LinkText, ForbiddenVals, setts)) +
                         "\">" +
-                        ReplaceCacheValue(Ca, setts.CacheLOC.Link, ForbiddenVals, setts) +
+                        SecurityElement.Escape(ReplaceCacheValue(Ca, setts.CacheLOC.Link, ForbiddenVals, setts)) +
                         "</link>\r\n" +
                         "</waypoint>\r\n";
 
@@ -397,12 +398,12 @@ namespace SExport
                         "<coord lat=\"" + w.Waypoint.Position.Y + "\"" +
                         " lon=\"" + w.Waypoint.Position.X + "\"/>\r\n" +
                         "<type>" +
-                        ReplaceWptValue(w, setts.WptLOC.Type, ForbiddenVals, setts) +
+                        SecurityElement.Escape(ReplaceWptValue(w, setts.WptLOC.Type, ForbiddenVals, setts)) +
                         "</type>\r\n" +
                         "<link text=\"" +
-                        ReplaceWptValue(w, setts.WptLOC.LinkText, ForbiddenVals, setts) +
+                        SecurityElement.Escape(ReplaceWptValue(w, setts.WptLOC.LinkText, ForbiddenVals, setts)) +
                         "\">" +
-                        ReplaceWptValue(w, setts.WptLOC.Link, ForbiddenVals, setts) +
+                        SecurityElement.Escape(ReplaceWptValue(w, setts.WptLOC.Link, ForbiddenVals, setts)) +
                         "</link>\r\n" +
                         "</waypoint>\r\n";
 
@@ -537,8 +538,8 @@ namespace SExport
                 {
                     // The name and type are computed once per cache and reused: the name for both
                     // name and urlname, and the type for both sym and type.
-                    n = ReplaceCacheValue(Ca, setts.CacheGPX.Name, ForbiddenVals, setts);
-                    t = ReplaceCacheValue(Ca, setts.CacheGPX.Type, ForbiddenVals, setts);
+                    n = SecurityElement.Escape(ReplaceCacheValue(Ca, setts.CacheGPX.Name, ForbiddenVals, setts));
+                    t = SecurityElement.Escape(ReplaceCacheValue(Ca, setts.CacheGPX.Type, ForbiddenVals, setts));
 
                     sb = new StringBuilder("");
                     sb.Append("  <wpt lat=\"" + Ca.Position.Y + "\"" +
@@ -548,14 +549,14 @@ namespace SExport
 
                     sb.Append("    <name>" + n + "</name>\r\n");
                     sb.Append("    <cmt>" +
-                        ReplaceCacheValue(Ca, setts.CacheGPX.Cmt, ForbiddenVals, setts) +
+                        SecurityElement.Escape(ReplaceCacheValue(Ca, setts.CacheGPX.Cmt, ForbiddenVals, setts)) +
                         "</cmt>\r\n");
                     sb.Append("    <desc>" +
-                        ReplaceCacheValue(Ca, setts.CacheGPX.Desc, ForbiddenVals, setts) +
+                        SecurityElement.Escape(ReplaceCacheValue(Ca, setts.CacheGPX.Desc, ForbiddenVals, setts)) +
                         "</desc>\r\n");
-                    // The link is written without substitution or character cleaning. A '&' or '<'
-                    // in it goes into the XML unescaped.
-                    sb.Append("    <url>" + Ca.Cache.Detail.Link + "</url>\r\n");
+                    // The link is written without substitution or character cleaning; only the XML
+                    // specials are escaped.
+                    sb.Append("    <url>" + SecurityElement.Escape(Ca.Cache.Detail.Link) + "</url>\r\n");
                     sb.Append("    <urlname>" + n + "</urlname>\r\n");
                     sb.Append("    <sym>" + t + "</sym>\r\n");
                     sb.Append("    <type>" + t + "</type>\r\n");
@@ -648,8 +649,8 @@ namespace SExport
 
                 foreach (WaypointX w in WaypointList)
                 {
-                    n = ReplaceWptValue(w, setts.WptGPX.Name, ForbiddenVals, setts);
-                    t = ReplaceWptValue(w, setts.WptGPX.Type, ForbiddenVals, setts);
+                    n = SecurityElement.Escape(ReplaceWptValue(w, setts.WptGPX.Name, ForbiddenVals, setts));
+                    t = SecurityElement.Escape(ReplaceWptValue(w, setts.WptGPX.Type, ForbiddenVals, setts));
 
                     sb = new StringBuilder("");
                     sb.Append("  <wpt lat=\"" + w.Waypoint.Position.Y + "\"" +
@@ -660,10 +661,10 @@ namespace SExport
 
                     sb.Append("    <name>" + n + "</name>\r\n");
                     sb.Append("    <cmt>" +
-                        ReplaceWptValue(w, setts.WptGPX.Cmt, ForbiddenVals, setts) +
+                        SecurityElement.Escape(ReplaceWptValue(w, setts.WptGPX.Cmt, ForbiddenVals, setts)) +
                         "</cmt>\r\n");
                     sb.Append("    <desc>" +
-                        ReplaceWptValue(w, setts.WptGPX.Desc, ForbiddenVals, setts) +
+                        SecurityElement.Escape(ReplaceWptValue(w, setts.WptGPX.Desc, ForbiddenVals, setts)) +
                         "</desc>\r\n");
                     sb.Append("    <sym>" + t + "</sym>\r\n");
                     sb.Append("    <type>" + t + "</type>\r\n");
@@ -823,7 +824,7 @@ namespace SExport
 
             // A cache with no known visit gets "-" in both visit columns, so the column count
             // stays the same as the header's.
-            if (Ca.Cache.LastVisit().Type == Visits.VisitTypes.Unknown)
+            if (Ca.Cache.LastVisit().Type == Visits.VisitTypes.None)
             {
                 if (setts.CacheTXT.Fields.IndexOf("[VISIT TYPE]") >= 0)
                     s += Delimiter + Quote + "-" + Quote;
@@ -1106,13 +1107,13 @@ namespace SExport
                         lm.Icon = setts.CacheMPL.Symbol(4);
                     }
                     else if ((Ca.Cache.LastVisit(Visits.VisitTypes.Found).Type == Visits.VisitTypes.Found ||
-                        Ca.Cache.LastVisit(Visits.VisitTypes.DNF).Type == Visits.VisitTypes.DNF ||
+                        Ca.Cache.LastVisit(Visits.VisitTypes.DidNotFind).Type == Visits.VisitTypes.DidNotFind ||
                         Ca.Cache.LastVisit(Visits.VisitTypes.Maintenance).Type == Visits.VisitTypes.Maintenance)
                         && setts.CacheMPL.Symbol(1) < 255)
                     {
                         lm.Icon = setts.CacheMPL.Symbol(1);
                     }
-                    else if (Ca.Cache.LastVisit(Visits.VisitTypes.Note).Type == Visits.VisitTypes.Note
+                    else if (Ca.Cache.LastVisit(Visits.VisitTypes.WriteNote).Type == Visits.VisitTypes.WriteNote
                         && setts.CacheMPL.Symbol(2) < 255)
                     {
                         lm.Icon = setts.CacheMPL.Symbol(2);
@@ -1262,23 +1263,23 @@ namespace SExport
                     // Show == 1 picks colour code 20, and any other value picks 4.
                     Color = (setts.CachePSP.Show == 1) ? 20 : 4;
 
-                    if (!Ca.Cache.Available && setts.CacheMPL.Symbol(3) < 255)
+                    if (!Ca.Cache.Available && setts.CachePSP.Symbol(3) < 255)
                     {
                         Icon = setts.CachePSP.Symbol(3);
                     }
-                    else if (Ca.Cache.HasBugs && setts.CacheMPL.Symbol(4) < 255)
+                    else if (Ca.Cache.HasBugs && setts.CachePSP.Symbol(4) < 255)
                     {
                         Icon = setts.CachePSP.Symbol(4);
                     }
                     else if ((Ca.Cache.LastVisit(Visits.VisitTypes.Found).Type == Visits.VisitTypes.Found ||
-                        Ca.Cache.LastVisit(Visits.VisitTypes.DNF).Type == Visits.VisitTypes.DNF ||
+                        Ca.Cache.LastVisit(Visits.VisitTypes.DidNotFind).Type == Visits.VisitTypes.DidNotFind ||
                         Ca.Cache.LastVisit(Visits.VisitTypes.Maintenance).Type == Visits.VisitTypes.Maintenance)
-                        && setts.CacheMPL.Symbol(1) < 255)
+                        && setts.CachePSP.Symbol(1) < 255)
                     {
                         Icon = setts.CachePSP.Symbol(1);
                     }
-                    else if (Ca.Cache.LastVisit(Visits.VisitTypes.Note).Type == Visits.VisitTypes.Note
-                        && setts.CacheMPL.Symbol(2) < 255)
+                    else if (Ca.Cache.LastVisit(Visits.VisitTypes.WriteNote).Type == Visits.VisitTypes.WriteNote
+                        && setts.CachePSP.Symbol(2) < 255)
                     {
                         Icon = setts.CachePSP.Symbol(2);
                     }
@@ -1300,7 +1301,7 @@ namespace SExport
                 }
 
                 // With no caches, no file is created and an existing file is left alone.
-                if (Pins.Count == 0) return;
+                if (Pins.Count == 0) { Export_WriteProgress(-1, 0); return; }
                 ExpStatBase = CacheList.Count;
                 // When Merge is 1 and the file exists, RecreatePSPFile is used instead of a fresh
                 // write, which would replace the file.
@@ -1368,7 +1369,7 @@ namespace SExport
                     ExpStat.Increment(1);
                 }
 
-                if (Pins.Count == 0) return;
+                if (Pins.Count == 0) { Export_WriteProgress(-1, 0); return; }
                 ExpStatBase = WaypointList.Count;
                 if (setts.WptPSP.Merge == 1 && File.Exists(FName))
                 {
@@ -1475,29 +1476,29 @@ namespace SExport
         /// </summary>
         private static void CacheSHPFields(ShapeSet FS, Settings setts)
         {
-            if (setts.CacheSHP.Fields.IndexOf("[CACHE ID]") >= 0) FS.Fields.Add("CACHEID", FieldTypes.Char, 12, null);
-            if (setts.CacheSHP.Fields.IndexOf("[NAME]") >= 0) FS.Fields.Add("NAME", FieldTypes.Char, 128, null);
-            if (setts.CacheSHP.Fields.IndexOf("[OWNER]") >= 0) FS.Fields.Add("OWNER", FieldTypes.Char, 128, null);
+            if (setts.CacheSHP.Fields.IndexOf("[CACHE ID]") >= 0) FS.Fields.Add("CACHEID", FieldTypes.Text, 12, null);
+            if (setts.CacheSHP.Fields.IndexOf("[NAME]") >= 0) FS.Fields.Add("NAME", FieldTypes.Text, 128, null);
+            if (setts.CacheSHP.Fields.IndexOf("[OWNER]") >= 0) FS.Fields.Add("OWNER", FieldTypes.Text, 128, null);
             if (setts.CacheSHP.Fields.IndexOf("[LATITUDE]") >= 0) FS.Fields.Add("LATITUDE", FieldTypes.Double, 12, null);
             if (setts.CacheSHP.Fields.IndexOf("[LONGITUDE]") >= 0) FS.Fields.Add("LONGITUDE", FieldTypes.Double, 12, null);
-            if (setts.CacheSHP.Fields.IndexOf("[TYPE]") >= 0) FS.Fields.Add("TYPE", FieldTypes.Char, 32, null);
-            if (setts.CacheSHP.Fields.IndexOf("[SIZE]") >= 0) FS.Fields.Add("SIZE", FieldTypes.Char, 32, null);
+            if (setts.CacheSHP.Fields.IndexOf("[TYPE]") >= 0) FS.Fields.Add("TYPE", FieldTypes.Text, 32, null);
+            if (setts.CacheSHP.Fields.IndexOf("[SIZE]") >= 0) FS.Fields.Add("SIZE", FieldTypes.Text, 32, null);
             if (setts.CacheSHP.Fields.IndexOf("[DIFFICULTY]") >= 0) FS.Fields.Add("DIFFICULTY", FieldTypes.Double, 8, null);
             if (setts.CacheSHP.Fields.IndexOf("[TERRAIN]") >= 0) FS.Fields.Add("TERRAIN", FieldTypes.Double, 4, null);
-            if (setts.CacheSHP.Fields.IndexOf("[AVAILABLE]") >= 0) FS.Fields.Add("AVAILABLE", FieldTypes.Boolean, 1, null);
-            if (setts.CacheSHP.Fields.IndexOf("[AVAILABLE]") >= 0) FS.Fields.Add("STALE", FieldTypes.Boolean, 1, null);
-            if (setts.CacheSHP.Fields.IndexOf("[HAS BUGS]") >= 0) FS.Fields.Add("TRAVELBUGS", FieldTypes.Boolean, 1, null);
+            if (setts.CacheSHP.Fields.IndexOf("[AVAILABLE]") >= 0) FS.Fields.Add("AVAILABLE", FieldTypes.Logical, 1, null);
+            if (setts.CacheSHP.Fields.IndexOf("[AVAILABLE]") >= 0) FS.Fields.Add("STALE", FieldTypes.Logical, 1, null);
+            if (setts.CacheSHP.Fields.IndexOf("[HAS BUGS]") >= 0) FS.Fields.Add("TRAVELBUGS", FieldTypes.Logical, 1, null);
             if (setts.CacheSHP.Fields.IndexOf("[DATE PLACED]") >= 0) FS.Fields.Add("PLACED", FieldTypes.Date, 8, null);
-            if (setts.CacheSHP.Fields.IndexOf("[VISIT TYPE]") >= 0) FS.Fields.Add("VISITTYPE", FieldTypes.Char, 32, null);
+            if (setts.CacheSHP.Fields.IndexOf("[VISIT TYPE]") >= 0) FS.Fields.Add("VISITTYPE", FieldTypes.Text, 32, null);
             if (setts.CacheSHP.Fields.IndexOf("[VISIT DATE]") >= 0) FS.Fields.Add("VISITDATE", FieldTypes.Date, 8, null);
             if (setts.CacheSHP.Fields.IndexOf("[UPDATE]") >= 0) FS.Fields.Add("LASTUPDATE", FieldTypes.Date, 8, null);
-            if (setts.CacheSHP.Fields.IndexOf("[SHORT DESC]") >= 0) FS.Fields.Add("SHORTDESC", FieldTypes.Char, 254, null);
-            if (setts.CacheSHP.Fields.IndexOf("[LONG DESC]") >= 0) FS.Fields.Add("LONGDESC", FieldTypes.Char, 254, null);
-            if (setts.CacheSHP.Fields.IndexOf("[HINT]") >= 0) FS.Fields.Add("ENCHINT", FieldTypes.Char, 254, null);
-            if (setts.CacheSHP.Fields.IndexOf("[DECODED HINT]") >= 0) FS.Fields.Add("HINT", FieldTypes.Char, 254, null);
-            if (setts.CacheSHP.Fields.IndexOf("[LINK]") >= 0) FS.Fields.Add("LINK", FieldTypes.Char, 128, null);
-            if (setts.CacheSHP.Fields.IndexOf("[COUNTRY]") >= 0) FS.Fields.Add("COUNTRY", FieldTypes.Char, 64, null);
-            if (setts.CacheSHP.Fields.IndexOf("[STATE]") >= 0) FS.Fields.Add("STATE", FieldTypes.Char, 64, null);   
+            if (setts.CacheSHP.Fields.IndexOf("[SHORT DESC]") >= 0) FS.Fields.Add("SHORTDESC", FieldTypes.Text, 254, null);
+            if (setts.CacheSHP.Fields.IndexOf("[LONG DESC]") >= 0) FS.Fields.Add("LONGDESC", FieldTypes.Text, 254, null);
+            if (setts.CacheSHP.Fields.IndexOf("[HINT]") >= 0) FS.Fields.Add("ENCHINT", FieldTypes.Text, 254, null);
+            if (setts.CacheSHP.Fields.IndexOf("[DECODED HINT]") >= 0) FS.Fields.Add("HINT", FieldTypes.Text, 254, null);
+            if (setts.CacheSHP.Fields.IndexOf("[LINK]") >= 0) FS.Fields.Add("LINK", FieldTypes.Text, 128, null);
+            if (setts.CacheSHP.Fields.IndexOf("[COUNTRY]") >= 0) FS.Fields.Add("COUNTRY", FieldTypes.Text, 64, null);
+            if (setts.CacheSHP.Fields.IndexOf("[STATE]") >= 0) FS.Fields.Add("STATE", FieldTypes.Text, 64, null);   
         }
 
         /// <summary>
@@ -1599,7 +1600,7 @@ namespace SExport
                 // call fills in the track vertices and changes the status.
                 ArrayList TrackNotLoaded = new ArrayList();
                 foreach (WaypointX Wp in TrackList)
-                    if (Wp.Status == Waypoints.LoadStatus.No) TrackNotLoaded.Add(Wp.ID);
+                    if (Wp.Status == Waypoints.LoadStatus.Waypoint) TrackNotLoaded.Add(Wp.ID);
 
                 Hashtable Tracks = Ws.GetWaypoints(TrackList, true);
                 ShapeSet FS = new ShapeSet(ShapeTypes.Line);
@@ -1624,7 +1625,7 @@ namespace SExport
                         WptSHPSetValues(l, Wp, setts);
                     }
 
-                    if (!TrackNotLoaded.Contains(Wp.ID)) Wp.Waypoint.Reduce();
+                    if (TrackNotLoaded.Contains(Wp.ID)) Wp.Waypoint.Reduce();
                 }
 
                 ExpStatBase = Tracks.Count;
@@ -1638,9 +1639,9 @@ namespace SExport
 
         private static void WptSHPFields(ShapeSet FS, Settings setts)
         {
-            if (setts.WptSHP.Fields.IndexOf("[NAME]") >= 0) FS.Fields.Add("NAME", FieldTypes.Char, 128, null);
-            if (setts.WptSHP.Fields.IndexOf("[TYPE]") >= 0) FS.Fields.Add("TYPE", FieldTypes.Char, 32, null);
-            if (setts.WptSHP.Fields.IndexOf("[NOTE]") >= 0) FS.Fields.Add("NOTE", FieldTypes.Char, 254, null);
+            if (setts.WptSHP.Fields.IndexOf("[NAME]") >= 0) FS.Fields.Add("NAME", FieldTypes.Text, 128, null);
+            if (setts.WptSHP.Fields.IndexOf("[TYPE]") >= 0) FS.Fields.Add("TYPE", FieldTypes.Text, 32, null);
+            if (setts.WptSHP.Fields.IndexOf("[NOTE]") >= 0) FS.Fields.Add("NOTE", FieldTypes.Text, 254, null);
             if (setts.WptSHP.Fields.IndexOf("[LATITUDE]") >= 0) FS.Fields.Add("LATITUDE", FieldTypes.Double, 12, null);
             if (setts.WptSHP.Fields.IndexOf("[LONGITUDE]") >= 0) FS.Fields.Add("LONGITUDE", FieldTypes.Double, 12, null);
         }
