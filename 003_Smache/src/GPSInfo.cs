@@ -56,7 +56,7 @@ namespace Smache
 		private double vPopupLat = 0;
 		private double vPopupLong = 0;
 		private int vPopupID = 0;
-		private Waypoints.DrawTypes vPopupDrawType = Waypoints.DrawTypes.Standard;
+		private Waypoints.DrawTypes vPopupDrawType = Waypoints.DrawTypes.Waypoint;
 		private double vHomeLat = 0;
 		private double vHomeLong = 0;
 		private bool vAutoZoom = true;
@@ -1012,7 +1012,7 @@ namespace Smache
 
 						vWpt = new WaypointX();
 						vWpt.SetID(MapController.sWaypoints.NextID());
-						vWpt.Waypoint = new Waypoint_(vWpt, Waypoints.WaypointTypes.Standard);
+						vWpt.Waypoint = new Waypoint_(vWpt, Waypoints.WaypointTypes.Waypoint);
 				
 						STool.stool.DoublePoint DP = new stool.DoublePoint();
 						// Plain arithmetic mean of the degrees. For example, samples 27.0001 and
@@ -1243,7 +1243,7 @@ namespace Smache
 							{
 								lock(EachWpt)
 								{
-									if(EachWpt.Waypoint.Type == Waypoints.WaypointTypes.Standard)  //Single Marker not a track
+									if(EachWpt.Waypoint.Type == Waypoints.WaypointTypes.Waypoint)  //Single Marker not a track
 									{
 										// see if the point is within the map view
 										if(EachWpt.Waypoint.IsNear(MinLon, MinLat, MaxLon, MaxLat))
@@ -1262,7 +1262,7 @@ namespace Smache
 													Pc.Y - 8);
 										}//IsNear
 
-										if(EachWpt.Waypoint.DrawType == Waypoints.DrawTypes.Distance)
+										if(EachWpt.Waypoint.DrawType == Waypoints.DrawTypes.CacheWaypoint)
 										{
 											// A distance-type waypoint finds its partner under the
 											// negated RelatedCache as the cache key. A missing key

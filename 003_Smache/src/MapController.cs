@@ -546,15 +546,15 @@ namespace Smache
 		{
 			SDS.WaypointX Wx = new SDS.WaypointX();
 			Wx.SetID(-1*Cx.Cache.ID);
-			Wx.Waypoint = new SDS.Waypoint_(Wx,SDS.Waypoints.WaypointTypes.Unknown);
+			Wx.Waypoint = new SDS.Waypoint_(Wx,SDS.Waypoints.WaypointTypes.Waypoint);
 			switch(Setts.WptLabel)
 			{
-				case STool.Settings.Labels.GC:
+				case STool.Settings.Labels.ID:
 				{
 					Wx.Waypoint.Name = Cx.Cache.CacheID;
 					break;
 				}
-				case STool.Settings.Labels.GCName:
+				case STool.Settings.Labels.IDName:
 				{
 					Wx.Waypoint.Name = Cx.Cache.CacheID+" - "+Cx.Cache.Name;
 					break;
@@ -564,7 +564,7 @@ namespace Smache
 					Wx.Waypoint.Name = Cx.Cache.Name;
 					break;
 				}
-				case STool.Settings.Labels.NameGC:
+				case STool.Settings.Labels.NameID:
 				{
 					Wx.Waypoint.Name = Cx.Cache.Name+" - "+Cx.Cache.CacheID;
 					break;
@@ -582,7 +582,7 @@ namespace Smache
 		{
 			SDS.WaypointX Wx = new WaypointX();
 			Wx.SetID(MapController.sWaypoints.NextID());
-			Wx.Waypoint = new Waypoint_(Wx, Waypoints.WaypointTypes.Unknown);
+			Wx.Waypoint = new Waypoint_(Wx, Waypoints.WaypointTypes.Waypoint);
 			Wx.Waypoint.Name = CWx.Code+": "+CWx.CacheWaypoint.Type;
 			Wx.Waypoint.Note = CWx.CacheWaypoint.Description;
 			Wx.Waypoint.Position = CWx.CacheWaypoint.Position;
@@ -594,7 +594,7 @@ namespace Smache
 		{
 			SDS.WaypointX Wx = new SDS.WaypointX();
 			Wx.SetID(MapController.sWaypoints.NextID());
-			Wx.Waypoint = new SDS.Waypoint_(Wx,SDS.Waypoints.WaypointTypes.Unknown);
+			Wx.Waypoint = new SDS.Waypoint_(Wx,SDS.Waypoints.WaypointTypes.Waypoint);
 			Wx.Waypoint.Name = "Mark "+Wx.ID;
 			Wx.Waypoint.Note = "";
 			Wx.Waypoint.Position = DPt;
@@ -935,7 +935,7 @@ namespace Smache
 						{
 							Wx = Wps[Idx];
 							// Track points are attached only to waypoints whose record was found.
-							if (Wx.Status != Waypoints.LoadStatus.No)
+							if (Wx.Status != Waypoints.LoadStatus.Index)
 							{
 								TrackPoints TPs = new TrackPoints(Wx.Waypoint, TmpV);
 							}
@@ -950,9 +950,9 @@ namespace Smache
 				// their status is Users.
 				foreach (WaypointX Wptx in List)
 				{
-					if (Wptx.Status == Waypoints.LoadStatus.No)
+					if (Wptx.Status == Waypoints.LoadStatus.Index)
 						Wps.Remove(Wptx);
-					else if ((Wptx.Waypoint.Type == Waypoints.WaypointTypes.Location) && (Wptx.Status != Waypoints.LoadStatus.Users))
+					else if ((Wptx.Waypoint.Type == Waypoints.WaypointTypes.Waypoint) && (Wptx.Status != Waypoints.LoadStatus.Waypoint))
 						Wps.Remove(Wptx);
 				}
 				List = Wps.List;
@@ -1088,7 +1088,7 @@ namespace Smache
 						{
 							Cx = Cs[Idx];
 							// Details are read only for caches that still have a loaded record.
-							if (Cx.Status != Caches.LoadStatus.No)
+							if (Cx.Status != Caches.LoadStatus.Index)
 							{
 								if (FileFmt == 1000)
 									Dt = new Detail_(Cx.Cache, TmpV);
@@ -1116,7 +1116,7 @@ namespace Smache
 				// filter.
 				foreach (CacheX Cxx in List)
 				{
-					if (Cxx.Status == Caches.LoadStatus.Users)
+					if (Cxx.Status == Caches.LoadStatus.Detail)
 						CacheIDList.Add(Cxx.Cache.CacheID);
 					else
 						Cs.Remove(Cxx);
@@ -1199,7 +1199,7 @@ namespace Smache
 				foreach (LogX Lxx in List)
 				{
 					// Logs whose record was not found are dropped before writing.
-					if (Lxx.Status != Logs.LoadStatus.Users)
+					if (Lxx.Status != Logs.LoadStatus.Log)
 						L.Remove(Lxx);
 				}
 				List = L.List;
@@ -1275,7 +1275,7 @@ namespace Smache
 				List = B.List;
 				foreach (BugX Bxx in List)
 				{
-					if (Bxx.Status != Bugs.LoadStatus.Users)
+					if (Bxx.Status != Bugs.LoadStatus.Bug)
 						B.Remove(Bxx);
 				}
 				List = B.List;
@@ -1351,7 +1351,7 @@ namespace Smache
 				List = CWPs.List;
 				foreach (CacheWaypointX CWpx in List)
 				{
-					if (CWpx.Status != CacheWaypoints.LoadStatus.Users)
+					if (CWpx.Status != CacheWaypoints.LoadStatus.CacheWaypoint)
 						CWPs.Remove(CWpx);
 				}
 				List = CWPs.List;
@@ -1429,7 +1429,7 @@ namespace Smache
 				CacheIDList = new ArrayList();
 				foreach (VisitX Vxx in List)
 				{
-					if (Vxx.Status != Visits.LoadStatus.Users)
+					if (Vxx.Status != Visits.LoadStatus.Visit)
 						Vs.Remove(Vxx);
 					else
 						CacheIDList.Add(Vxx.CacheID);

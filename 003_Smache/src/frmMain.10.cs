@@ -157,7 +157,7 @@ namespace Smache
 										// before it is drawn; only tracks need this step.
 										MapController.sWaypoints.GetWaypoint(waypoint.ID, true);
 									}
-									waypoint.Waypoint.DrawType = SDS.Waypoints.DrawTypes.Visible;
+									waypoint.Waypoint.DrawType = SDS.Waypoints.DrawTypes.Waypoint;
 									MapController.MapWaypoints.Add(waypoint.ID.ToString(), waypoint);
 								}
 							}

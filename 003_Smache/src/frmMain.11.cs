@@ -230,7 +230,7 @@ namespace Smache
 
 					return;
 				}
-				else if ( MapController.GpsListener.PopupDrawType == SDS.Waypoints.DrawTypes.WaypointRelated )
+				else if ( MapController.GpsListener.PopupDrawType == SDS.Waypoints.DrawTypes.CacheWaypoint )
 				{
 					lock ( MapController.MapWaypoints )
 					{
@@ -327,7 +327,7 @@ namespace Smache
 				{
 					// Marks and related waypoints are converted in place, so the existing map
 					// object becomes a stored waypoint with the same ID.
-					if ( Popup_Wpt.Waypoint.DrawType == SDS.Waypoints.DrawTypes.Mark || Popup_Wpt.Waypoint.DrawType == SDS.Waypoints.DrawTypes.WaypointRelated )
+					if ( Popup_Wpt.Waypoint.DrawType == SDS.Waypoints.DrawTypes.Mark || Popup_Wpt.Waypoint.DrawType == SDS.Waypoints.DrawTypes.CacheWaypoint )
 					{
 						Popup_Wpt.Waypoint.DrawType = SDS.Waypoints.DrawTypes.Waypoint;
 

@@ -225,7 +225,7 @@ namespace Smache
 							ResetLastVisit();
 							foreach(SDF.CacheX C in List)
 							{
-								if(C.Cache.LastVisit().Type != Visits.VisitTypes.All)
+								if(C.Cache.LastVisit().Type != Visits.VisitTypes.None)
 								{
 									lvCaches.Items.Add(C.Cache.LVI);
 								}
@@ -263,11 +263,11 @@ namespace Smache
 							foreach(SDF.CacheX C in List)
 							{
 								Visits.VisitTypes PreviousType = C.Cache.LastVisit().Type;
-								if(C.Cache.LastVisit(Visits.VisitTypes.DNF).Type == Visits.VisitTypes.DNF)
+								if(C.Cache.LastVisit(Visits.VisitTypes.DidNotFind).Type == Visits.VisitTypes.DidNotFind)
 								{
-									if(PreviousType == Visits.VisitTypes.DNF)
+									if(PreviousType == Visits.VisitTypes.DidNotFind)
 									{
-										C.Cache.UpdateLVI(Visits.VisitTypes.DNF, MapController.Setts.CacheColumns,
+										C.Cache.UpdateLVI(Visits.VisitTypes.DidNotFind, MapController.Setts.CacheColumns,
 											MapController.Setts.DaysNew, MapController.Setts.DaysStale, MapController.Setts.Home, (MapController.Setts.MetricMapUnits == 1));
 									}
 									lvCaches.Items.Add(C.Cache.LVI);
@@ -283,11 +283,11 @@ namespace Smache
 							foreach(SDF.CacheX C in List)
 							{
 								Visits.VisitTypes PreviousType = C.Cache.LastVisit().Type;
-								if(C.Cache.LastVisit(Visits.VisitTypes.Note).Type == Visits.VisitTypes.Note)
+								if(C.Cache.LastVisit(Visits.VisitTypes.WriteNote).Type == Visits.VisitTypes.WriteNote)
 								{
-									if(PreviousType == Visits.VisitTypes.Note)
+									if(PreviousType == Visits.VisitTypes.WriteNote)
 									{
-										C.Cache.UpdateLVI(Visits.VisitTypes.Note, MapController.Setts.CacheColumns,
+										C.Cache.UpdateLVI(Visits.VisitTypes.WriteNote, MapController.Setts.CacheColumns,
 											MapController.Setts.DaysNew, MapController.Setts.DaysStale, MapController.Setts.Home, (MapController.Setts.MetricMapUnits == 1));
 									}
 									lvCaches.Items.Add(C.Cache.LVI);
@@ -303,11 +303,11 @@ namespace Smache
 							foreach(SDF.CacheX C in List)
 							{
 								Visits.VisitTypes PreviousType = C.Cache.LastVisit().Type;
-								if(C.Cache.LastVisit(Visits.VisitTypes.FtF).Type == Visits.VisitTypes.FtF)
+								if(C.Cache.LastVisit(Visits.VisitTypes.FirstToFind).Type == Visits.VisitTypes.FirstToFind)
 								{
-									if(PreviousType == Visits.VisitTypes.FtF)
+									if(PreviousType == Visits.VisitTypes.FirstToFind)
 									{
-										C.Cache.UpdateLVI(Visits.VisitTypes.FtF, MapController.Setts.CacheColumns,
+										C.Cache.UpdateLVI(Visits.VisitTypes.FirstToFind, MapController.Setts.CacheColumns,
 											MapController.Setts.DaysNew, MapController.Setts.DaysStale, MapController.Setts.Home, (MapController.Setts.MetricMapUnits == 1));
 									}
 									lvCaches.Items.Add(C.Cache.LVI);
@@ -335,11 +335,11 @@ namespace Smache
 									}
 									lvCaches.Items.Add(C.Cache.LVI);
 								}
-								else if(C.Cache.LastVisit(Visits.VisitTypes.FtF).Type == Visits.VisitTypes.FtF)
+								else if(C.Cache.LastVisit(Visits.VisitTypes.FirstToFind).Type == Visits.VisitTypes.FirstToFind)
 								{
-									if(PreviousType == Visits.VisitTypes.FtF)
+									if(PreviousType == Visits.VisitTypes.FirstToFind)
 									{
-										C.Cache.UpdateLVI(Visits.VisitTypes.FtF, MapController.Setts.CacheColumns,
+										C.Cache.UpdateLVI(Visits.VisitTypes.FirstToFind, MapController.Setts.CacheColumns,
 											MapController.Setts.DaysNew, MapController.Setts.DaysStale, MapController.Setts.Home, (MapController.Setts.MetricMapUnits == 1));
 									}
 									lvCaches.Items.Add(C.Cache.LVI);
@@ -375,7 +375,7 @@ namespace Smache
 							ResetLastVisit();
 							foreach(SDF.CacheX C in List)
 							{
-								if(C.Cache.LastVisit().Type == Visits.VisitTypes.All)
+								if(C.Cache.LastVisit().Type == Visits.VisitTypes.None)
 								{
 									lvCaches.Items.Add(C.Cache.LVI);
 								}
@@ -756,15 +756,15 @@ namespace Smache
 
 			switch(MapController.Setts.LatLongFormat)
 			{
-				case STool.Settings.LatLongFormats.DecimalDegrees:
+				case STool.Settings.LatLongFormats.DD:
 					MapController.LatLongCB.X = MapController.CurCache.Position.X.ToString();
 					MapController.LatLongCB.Y = MapController.CurCache.Position.Y.ToString();
 					break;
-				case STool.Settings.LatLongFormats.DegreesDecimalMinutes:
+				case STool.Settings.LatLongFormats.DM:
 					MapController.LatLongCB.X = STool.stool.DDtoDM(MapController.CurCache.Position.X, 4, true);
 					MapController.LatLongCB.Y = STool.stool.DDtoDM(MapController.CurCache.Position.Y, 4, true);
 					break;
-				case STool.Settings.LatLongFormats.DegreesMinutesSeconds:
+				case STool.Settings.LatLongFormats.DMS:
 					MapController.LatLongCB.X = STool.stool.DDtoDMS(MapController.CurCache.Position.X, 2, true);
 					MapController.LatLongCB.Y = STool.stool.DDtoDMS(MapController.CurCache.Position.Y, 2, true);
 					break;

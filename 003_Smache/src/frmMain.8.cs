@@ -35,15 +35,15 @@ namespace Smache
 				TheText += "\r\n";
 				switch(MapController.Setts.LatLongFormat)
 				{
-					case STool.Settings.LatLongFormats.DECIMAL:
+					case STool.Settings.LatLongFormats.DD:
 						if (InArray(STool.Settings.DetailHeadings.Latitude)) TheText += "LATITUDE:\t" + Ca.Position.Y + "\r\n";
 						if (InArray(STool.Settings.DetailHeadings.Longitude)) TheText += "LONGITUDE:\t" + Ca.Position.X + "\r\n";
 						break;
-					case STool.Settings.LatLongFormats.DECDEGREE:
+					case STool.Settings.LatLongFormats.DM:
 						if (InArray(STool.Settings.DetailHeadings.Latitude)) TheText += "LATITUDE:\t" + STool.stool.DDtoDM(Ca.Position.Y, 4, true) + "\r\n";
 						if (InArray(STool.Settings.DetailHeadings.Longitude)) TheText += "LONGITUDE:\t" + STool.stool.DDtoDM(Ca.Position.X, 4, true) + "\r\n";
 						break;
-					case STool.Settings.LatLongFormats.DEGDECMIN:
+					case STool.Settings.LatLongFormats.DMS:
 						if (InArray(STool.Settings.DetailHeadings.Latitude)) TheText += "LATITUDE:\t" + STool.stool.DDtoDMS(Ca.Position.Y, 2, true) + "\r\n";
 						if (InArray(STool.Settings.DetailHeadings.Longitude)) TheText += "LONGITUDE:\t" + STool.stool.DDtoDMS(Ca.Position.X, 2, true) + "\r\n";
 						break;
@@ -60,7 +60,7 @@ namespace Smache
 					if (MapController.Setts.ShowHint == 1) TheText += "HINT:\r\n" + Ca.Detail.Hint + "\r\n";
 					else TheText += "ENCODED HINT:\r\n" + STool.stool.HintEncrypt(Ca.Detail.Hint) + "\r\n";
 				}
-				if (InArray(STool.Settings.DetailHeadings.WebLink)) TheText += "\r\nLINK:\t" + Ca.Detail.Link + "\r\n";
+				if (InArray(STool.Settings.DetailHeadings.Link)) TheText += "\r\nLINK:\t" + Ca.Detail.Link + "\r\n";
 
 				if (ShowBugs == true && Ca.Detail.Bugs.Count > 0)
 				{
@@ -86,13 +86,13 @@ namespace Smache
 						TheText += "  " + TheWaypoint.Code + ":\t\t" + TheWaypoint.CacheWaypoint.Type;
 						switch(MapController.Setts.LatLongFormat)
 						{
-							case STool.Settings.LatLongFormats.DECIMAL:
+							case STool.Settings.LatLongFormats.DD:
 								TheText += "\r\n  POSITION:\t" + TheWaypoint.CacheWaypoint.Position.Y + ", " + TheWaypoint.CacheWaypoint.Position.X;
 								break;
-							case STool.Settings.LatLongFormats.DECDEGREE:
+							case STool.Settings.LatLongFormats.DM:
 								TheText += "\r\n  POSITION:\t" + STool.stool.DDtoDM(TheWaypoint.CacheWaypoint.Position.Y, 4, true) + ", " + STool.stool.DDtoDM(TheWaypoint.CacheWaypoint.Position.X, 4, true);
 								break;
-							case STool.Settings.LatLongFormats.DEGDECMIN:
+							case STool.Settings.LatLongFormats.DMS:
 								TheText += "\r\n  POSITION:\t" + STool.stool.DDtoDMS(TheWaypoint.CacheWaypoint.Position.Y, 2, true) + ", " + STool.stool.DDtoDMS(TheWaypoint.CacheWaypoint.Position.X, 2, true);
 								break;
 						}
@@ -280,7 +280,7 @@ namespace Smache
 						MapController.sWaypoints.UpdateWaypointRecord(TheWaypoint, false);
 						// DrawType is reset to NotDrawn before the optional AddToMap, so the map
 						// draws it as new.
-						TheWaypoint.Waypoint.DrawType = SDS.Waypoints.DrawTypes.NotDrawn;
+						TheWaypoint.Waypoint.DrawType = SDS.Waypoints.DrawTypes.Waypoint;
 						if (chkWaypointAddToMap.Checked) MapController.AddToMap(TheWaypoint);
 						TheWaypoint.Waypoint.UpdateLVI(MapController.Setts.WaypointColumns, MapController.Setts.MetricMapUnits, MapController.Setts.Home);
 

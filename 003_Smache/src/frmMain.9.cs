@@ -40,14 +40,14 @@ namespace Smache
 				{
 					// The value of LatLongFormat picks the text shape. Any value not listed leaves
 					// the labels as they were.
-					case STool.Settings.LatLongFormats.Degrees:
+					case STool.Settings.LatLongFormats.DD:
             //* Option: we can update position as decimal degrees.
 						this.lblLatitude.Text = Lat.ToString();
 						this.lblLongitude.Text = Lon.ToString();
 
 						break;
 
-					case STool.Settings.LatLongFormats.DegreesMinutes:
+					case STool.Settings.LatLongFormats.DM:
             //* Option: we can update position as a function of degrees and 
             // minutes to four decimal places.
             this.lblLatitude.Text = stool.DDtoDM(Lat, 4, true);
@@ -55,7 +55,7 @@ namespace Smache
 
 						break;
 
-					case STool.Settings.LatLongFormats.DegreesMinutesSeconds:
+					case STool.Settings.LatLongFormats.DMS:
             //* Option: we can update position as degrees, minutes, and seconds
             // to two decimal places.
             this.lblLatitude.Text = stool.DDtoDMS(Lat, 2, true);
@@ -316,7 +316,7 @@ namespace Smache
 							this.lvWaypoints.Columns.Add(this.clmWaypointsName); break;
 						case STool.Settings.WaypointColumnHeadings.Type:
 							this.lvWaypoints.Columns.Add(this.clmWaypointsType); break;
-						case STool.Settings.WaypointColumnHeadings.Distance:
+						case STool.Settings.WaypointColumnHeadings.Length:
 							this.lvWaypoints.Columns.Add(this.clmWaypointsLength);
 							// The header text follows the unit setting, so the distance column
 							// shows Miles or Kilometers.
@@ -440,7 +440,7 @@ namespace Smache
 							if (w.Waypoint.Type == SDS.Waypoints.WaypointTypes.Track)
 								MapController.sWaypoints.GetWaypoint(w.ID, true);
 
-							w.Waypoint.DrawType = SDS.Waypoints.DrawTypes.Show;
+							w.Waypoint.DrawType = SDS.Waypoints.DrawTypes.Waypoint;
 							MapController.MapWaypoints.Add(w.ID.ToString(), w);
 						}
 					}
@@ -520,15 +520,15 @@ namespace Smache
 				{
 					switch (MapController.Setts.LatLongFormat)
 					{
-						case STool.Settings.LatLongFormats.Degrees:
+						case STool.Settings.LatLongFormats.DD:
 							s = s + "Lat: " + w.Waypoint.Position.Y + "\nLong: " + w.Waypoint.Position.X;
 							break;
 
-						case STool.Settings.LatLongFormats.DegreesMinutes:
+						case STool.Settings.LatLongFormats.DM:
 							s = s + "Lat: " + stool.DDtoDM(w.Waypoint.Position.Y, 4, true) + "\nLong: " + stool.DDtoDM(w.Waypoint.Position.X, 4, true);
 							break;
 
-						case STool.Settings.LatLongFormats.DegreesMinutesSeconds:
+						case STool.Settings.LatLongFormats.DMS:
 							s = s + "Lat: " + stool.DDtoDMS(w.Waypoint.Position.Y, 2, true) + "\nLong: " + stool.DDtoDMS(w.Waypoint.Position.X, 2, true);
 							break;
 					}
@@ -618,17 +618,17 @@ namespace Smache
 
 				switch (MapController.Setts.LatLongFormat)
 				{
-					case STool.Settings.LatLongFormats.Degrees:
+					case STool.Settings.LatLongFormats.DD:
 						MapController.LatLongCB.X = w.Waypoint.Position.X.ToString();
 						MapController.LatLongCB.Y = w.Waypoint.Position.Y.ToString();
 						break;
 
-					case STool.Settings.LatLongFormats.DegreesMinutes:
+					case STool.Settings.LatLongFormats.DM:
 						MapController.LatLongCB.X = stool.DDtoDM(w.Waypoint.Position.X, 4, true);
 						MapController.LatLongCB.Y = stool.DDtoDM(w.Waypoint.Position.Y, 4, true);
 						break;
 
-					case STool.Settings.LatLongFormats.DegreesMinutesSeconds:
+					case STool.Settings.LatLongFormats.DMS:
 						MapController.LatLongCB.X = stool.DDtoDMS(w.Waypoint.Position.X, 2, true);
 						MapController.LatLongCB.Y = stool.DDtoDMS(w.Waypoint.Position.Y, 2, true);
 						break;

@@ -409,7 +409,7 @@ namespace Smache
 					this.txtLocationName.Text = TheLoc.Name;
                     switch (MapController.Setts.LatLongFormat)
                     {
-                        case STool.Settings.LatLongFormats.DecimalDegrees:
+                        case STool.Settings.LatLongFormats.DD:
                             this.txtNorthLat.Text = TheLoc.MaxY.ToString();
                             this.txtSouthLat.Text = TheLoc.MinY.ToString();
                             this.txtEastLong.Text = TheLoc.MaxX.ToString();
@@ -417,7 +417,7 @@ namespace Smache
                             this.txtLat.Text = cLat.ToString();
                             this.txtLong.Text = cLon.ToString();
                             break;
-                        case STool.Settings.LatLongFormats.Minutes:
+                        case STool.Settings.LatLongFormats.DM:
                             this.txtNorthLat.Text = STool.stool.DDtoDM(TheLoc.MaxY, 4, true);
                             this.txtSouthLat.Text = STool.stool.DDtoDM(TheLoc.MinY, 4, true);
                             this.txtEastLong.Text = STool.stool.DDtoDM(TheLoc.MaxX, 4, true);
@@ -425,7 +425,7 @@ namespace Smache
                             this.txtLat.Text = STool.stool.DDtoDM(cLat, 4, true);
                             this.txtLong.Text = STool.stool.DDtoDM(cLon, 4, true);
                             break;
-                        case STool.Settings.LatLongFormats.Seconds:
+                        case STool.Settings.LatLongFormats.DMS:
                             this.txtNorthLat.Text = STool.stool.DDtoDMS(TheLoc.MaxY, 2, true);
                             this.txtSouthLat.Text = STool.stool.DDtoDMS(TheLoc.MinY, 2, true);
                             this.txtEastLong.Text = STool.stool.DDtoDMS(TheLoc.MaxX, 2, true);
@@ -801,19 +801,19 @@ namespace Smache
                         this.txtLocationName.Text = CityName;
                         switch (MapController.Setts.LatLongFormat)
                         {
-                            case STool.Settings.LatLongFormats.DecimalDegrees:
+                            case STool.Settings.LatLongFormats.DD:
                                 this.txtNorthLat.Text = TopLeft.Lat.ToString();
                                 this.txtWestLong.Text = TopLeft.Lon.ToString();
                                 this.txtSouthLat.Text = BottomRight.Lat.ToString();
                                 this.txtEastLong.Text = BottomRight.Lon.ToString();
                                 break;
-                            case STool.Settings.LatLongFormats.Minutes:
+                            case STool.Settings.LatLongFormats.DM:
                                 this.txtNorthLat.Text = STool.stool.DDtoDM(TopLeft.Lat, 4, true);
                                 this.txtWestLong.Text = STool.stool.DDtoDM(TopLeft.Lon, 4, true);
                                 this.txtSouthLat.Text = STool.stool.DDtoDM(BottomRight.Lat, 4, true);
                                 this.txtEastLong.Text = STool.stool.DDtoDM(BottomRight.Lon, 4, true);
                                 break;
-                            case STool.Settings.LatLongFormats.Seconds:
+                            case STool.Settings.LatLongFormats.DMS:
                                 this.txtNorthLat.Text = STool.stool.DDtoDMS(TopLeft.Lat, 2, true);
                                 this.txtWestLong.Text = STool.stool.DDtoDMS(TopLeft.Lon, 2, true);
                                 this.txtSouthLat.Text = STool.stool.DDtoDMS(BottomRight.Lat, 2, true);

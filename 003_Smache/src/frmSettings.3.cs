@@ -51,15 +51,15 @@ namespace Smache
 				// is longitude.
 				switch(MapController.Setts.LatLongFormat)
 				{
-					case Settings.LatLongFormats.Decimal:
+					case Settings.LatLongFormats.DD:
 						txtHomeLat.Text=s.Home.Y.ToString();
 						txtHomeLong.Text=s.Home.X.ToString();
 						break;
-					case Settings.LatLongFormats.Minutes:
+					case Settings.LatLongFormats.DM:
 						txtHomeLat.Text=stool.DDtoDM(s.Home.Y,4,true);
 						txtHomeLong.Text=stool.DDtoDM(s.Home.X,4,true);
 						break;
-					case Settings.LatLongFormats.Seconds:
+					case Settings.LatLongFormats.DMS:
 						txtHomeLat.Text=stool.DDtoDMS(s.Home.Y,2,true);
 						txtHomeLong.Text=stool.DDtoDMS(s.Home.X,2,true);
 						break;
@@ -96,13 +96,13 @@ namespace Smache
 
 				switch(s.LatLongFormat)
 				{
-					case Settings.LatLongFormats.Decimal:
+					case Settings.LatLongFormats.DD:
 						cmbLatLongFormat.SelectedItem="Decimal Degrees";
 						break;
-					case Settings.LatLongFormats.Minutes:
+					case Settings.LatLongFormats.DM:
 						cmbLatLongFormat.SelectedItem="Decimal Minutes";
 						break;
-					case Settings.LatLongFormats.Seconds:
+					case Settings.LatLongFormats.DMS:
 						cmbLatLongFormat.SelectedItem="Degrees Minutes Seconds";
 						break;
 				}

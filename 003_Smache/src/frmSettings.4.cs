@@ -52,8 +52,8 @@ S.TrackLen=STool.stool.BoolToInt(chkLabelLength.Checked);
 			// WptLabel at its previous value.
 			switch(cmbWaypointNames.SelectedItem.ToString())
 			{
-				case "Cache ID"		: S.WptLabel=STool.Settings.Labels.ClstrID;	 	break;
-				case "Cache Name"	: S.WptLabel=STool.Settings.Labels.ClstrName; 	break;
+				case "Cache ID"		: S.WptLabel=STool.Settings.Labels.ID;	 	break;
+				case "Cache Name"	: S.WptLabel=STool.Settings.Labels.Name; 	break;
 				case "ID - Name"	: S.WptLabel=STool.Settings.Labels.IDName; 		break;
 				case "Name - ID"	: S.WptLabel=STool.Settings.Labels.NameID; 		break;
 			}
@@ -267,19 +267,19 @@ if(pnlCaches.Visible)		cmbPage.SelectedItem="Details";
 				ch = (STool.Settings.CacheColumnHeadings)i;
 				switch(ch)
 				{
-					case STool.Settings.CacheColumnHeadings.Avail	: lv = new ListViewItem("Available");	break;
-					case STool.Settings.CacheColumnHeadings.CID   	: lv = new ListViewItem("Cache ID");    break;
-					case STool.Settings.CacheColumnHeadings.Diff   	: lv = new ListViewItem("Difficulty");  break;
-					case STool.Settings.CacheColumnHeadings.Fnd   	: lv = new ListViewItem("Visit Type");  break;
-					case STool.Settings.CacheColumnHeadings.FndDt  	: lv = new ListViewItem("Visit Date");  break;
-					case STool.Settings.CacheColumnHeadings.Loc   	: lv = new ListViewItem("Name");        break;
+					case STool.Settings.CacheColumnHeadings.Available	: lv = new ListViewItem("Available");	break;
+					case STool.Settings.CacheColumnHeadings.CacheID   	: lv = new ListViewItem("Cache ID");    break;
+					case STool.Settings.CacheColumnHeadings.Difficulty   	: lv = new ListViewItem("Difficulty");  break;
+					case STool.Settings.CacheColumnHeadings.VisitType   	: lv = new ListViewItem("Visit Type");  break;
+					case STool.Settings.CacheColumnHeadings.VisitDate  	: lv = new ListViewItem("Visit Date");  break;
+					case STool.Settings.CacheColumnHeadings.Name   	: lv = new ListViewItem("Name");        break;
 					case STool.Settings.CacheColumnHeadings.Owner 	: lv = new ListViewItem("Owner");       break;
 					case STool.Settings.CacheColumnHeadings.Size  	: lv = new ListViewItem("Size");        break;
-					case STool.Settings.CacheColumnHeadings.Terr  	: lv = new ListViewItem("Terrain");     break;
-					case STool.Settings.CacheColumnHeadings.Typ   	: lv = new ListViewItem("Type");        break;
-					case STool.Settings.CacheColumnHeadings.Dist  	: lv = new ListViewItem("Distance");    break;
-					case STool.Settings.CacheColumnHeadings.Bugs  	: lv = new ListViewItem("Travelbugs");  break;
-					case STool.Settings.CacheColumnHeadings.Age   	: lv = new ListViewItem("Stale");       break;
+					case STool.Settings.CacheColumnHeadings.Terrain  	: lv = new ListViewItem("Terrain");     break;
+					case STool.Settings.CacheColumnHeadings.Type   	: lv = new ListViewItem("Type");        break;
+					case STool.Settings.CacheColumnHeadings.Distance  	: lv = new ListViewItem("Distance");    break;
+					case STool.Settings.CacheColumnHeadings.BugCount  	: lv = new ListViewItem("Travelbugs");  break;
+					case STool.Settings.CacheColumnHeadings.Stale   	: lv = new ListViewItem("Stale");       break;
 				}
 				// An enum value without a case would reuse the previous item, or throw on null for
 				// the first one.
@@ -294,19 +294,19 @@ if(pnlCaches.Visible)		cmbPage.SelectedItem="Details";
 					ch = (STool.Settings.CacheColumnHeadings)n;
 					switch(ch)
 					{
-						case STool.Settings.CacheColumnHeadings.Avail	: lv = new ListViewItem("Available");	break;
-						case STool.Settings.CacheColumnHeadings.CID   	: lv = new ListViewItem("Cache ID");    break;
-						case STool.Settings.CacheColumnHeadings.Diff   	: lv = new ListViewItem("Difficulty");  break;
-						case STool.Settings.CacheColumnHeadings.Fnd   	: lv = new ListViewItem("Visit Type");  break;
-						case STool.Settings.CacheColumnHeadings.FndDt  	: lv = new ListViewItem("Visit Date");  break;
-						case STool.Settings.CacheColumnHeadings.Loc   	: lv = new ListViewItem("Name");        break;
+						case STool.Settings.CacheColumnHeadings.Available	: lv = new ListViewItem("Available");	break;
+						case STool.Settings.CacheColumnHeadings.CacheID   	: lv = new ListViewItem("Cache ID");    break;
+						case STool.Settings.CacheColumnHeadings.Difficulty   	: lv = new ListViewItem("Difficulty");  break;
+						case STool.Settings.CacheColumnHeadings.VisitType   	: lv = new ListViewItem("Visit Type");  break;
+						case STool.Settings.CacheColumnHeadings.VisitDate  	: lv = new ListViewItem("Visit Date");  break;
+						case STool.Settings.CacheColumnHeadings.Name   	: lv = new ListViewItem("Name");        break;
 						case STool.Settings.CacheColumnHeadings.Owner 	: lv = new ListViewItem("Owner");       break;
 						case STool.Settings.CacheColumnHeadings.Size  	: lv = new ListViewItem("Size");        break;
-						case STool.Settings.CacheColumnHeadings.Terr  	: lv = new ListViewItem("Terrain");     break;
-						case STool.Settings.CacheColumnHeadings.Typ   	: lv = new ListViewItem("Type");        break;
-						case STool.Settings.CacheColumnHeadings.Dist  	: lv = new ListViewItem("Distance");    break;
-						case STool.Settings.CacheColumnHeadings.Bugs  	: lv = new ListViewItem("Travelbugs");  break;
-						case STool.Settings.CacheColumnHeadings.Age   	: lv = new ListViewItem("Stale");       break;
+						case STool.Settings.CacheColumnHeadings.Terrain  	: lv = new ListViewItem("Terrain");     break;
+						case STool.Settings.CacheColumnHeadings.Type   	: lv = new ListViewItem("Type");        break;
+						case STool.Settings.CacheColumnHeadings.Distance  	: lv = new ListViewItem("Distance");    break;
+						case STool.Settings.CacheColumnHeadings.BugCount  	: lv = new ListViewItem("Travelbugs");  break;
+						case STool.Settings.CacheColumnHeadings.Stale   	: lv = new ListViewItem("Stale");       break;
 					}
 					lv.Checked=false;
 					lvCaches.Items.Add(lv);	
@@ -359,19 +359,19 @@ if(pnlCaches.Visible)		cmbPage.SelectedItem="Details";
 					if(LookupTables.KeyTable[lvi.Text]!=null)
 					switch((int)LookupTables.KeyTable[lvi.Text])
 					{
-						case 0 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.Avail; break;
-						case 1 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.CID; break;
-						case 2 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.Diff; break;
-						case 3 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.Fnd; break;
-						case 4 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.FndDt; break;
-						case 5 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.Loc; break;
+						case 0 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.Available; break;
+						case 1 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.CacheID; break;
+						case 2 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.Difficulty; break;
+						case 3 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.VisitType; break;
+						case 4 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.VisitDate; break;
+						case 5 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.Name; break;
 						case 6 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.Owner; break;
 						case 7 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.Size; break;
-						case 8 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.Terr; break;
-						case 9 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.Typ; break;
-						case 10 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.Dist; break;
-						case 11 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.Bugs; break;
-						case 12 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.Age; break;
+						case 8 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.Terrain; break;
+						case 9 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.Type; break;
+						case 10 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.Distance; break;
+						case 11 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.BugCount; break;
+						case 12 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.Stale; break;
 					}
 				}
 
@@ -396,9 +396,9 @@ if(pnlCaches.Visible)		cmbPage.SelectedItem="Details";
 				switch(ch)
 				{
 					case STool.Settings.WaypointColumnHeadings.Name : lv = new ListViewItem("Name");	break;
-					case STool.Settings.WaypointColumnHeadings.Info : lv = new ListViewItem("Note");    break;
-					case STool.Settings.WaypointColumnHeadings.Typ  : lv = new ListViewItem("Type");    break;
-					case STool.Settings.WaypointColumnHeadings.Dist : lv = new ListViewItem("Distance");    break;
+					case STool.Settings.WaypointColumnHeadings.Note : lv = new ListViewItem("Note");    break;
+					case STool.Settings.WaypointColumnHeadings.Type  : lv = new ListViewItem("Type");    break;
+					case STool.Settings.WaypointColumnHeadings.Length : lv = new ListViewItem("Distance");    break;
 				}
 				lv.Checked=true;
 				lvWaypoints.Items.Add(lv);
@@ -411,9 +411,9 @@ if(pnlCaches.Visible)		cmbPage.SelectedItem="Details";
 					switch(ch)
 					{
 						case STool.Settings.WaypointColumnHeadings.Name : lv = new ListViewItem("Name");	break;
-						case STool.Settings.WaypointColumnHeadings.Info : lv = new ListViewItem("Note");    break;
-						case STool.Settings.WaypointColumnHeadings.Typ  : lv = new ListViewItem("Type");    break;
-						case STool.Settings.WaypointColumnHeadings.Dist : lv = new ListViewItem("Distance");    break;
+						case STool.Settings.WaypointColumnHeadings.Note : lv = new ListViewItem("Note");    break;
+						case STool.Settings.WaypointColumnHeadings.Type  : lv = new ListViewItem("Type");    break;
+						case STool.Settings.WaypointColumnHeadings.Length : lv = new ListViewItem("Distance");    break;
 					}
 					lv.Checked=false;
 					lvWaypoints.Items.Add(lv);	
@@ -439,9 +439,9 @@ if(pnlCaches.Visible)		cmbPage.SelectedItem="Details";
 					switch(lvi.Text)
 					{
 						case "Name"	: MapController.Setts.WaypointColumns[cnt]=(byte)STool.Settings.WaypointColumnHeadings.Name; break;
-						case "Note" : MapController.Setts.WaypointColumns[cnt]=(byte)STool.Settings.WaypointColumnHeadings.Info; break;
-						case "Type" : MapController.Setts.WaypointColumns[cnt]=(byte)STool.Settings.WaypointColumnHeadings.Typ; break;
-						case "Distance": MapController.Setts.WaypointColumns[cnt]=(byte)STool.Settings.WaypointColumnHeadings.Dist; break;
+						case "Note" : MapController.Setts.WaypointColumns[cnt]=(byte)STool.Settings.WaypointColumnHeadings.Note; break;
+						case "Type" : MapController.Setts.WaypointColumns[cnt]=(byte)STool.Settings.WaypointColumnHeadings.Type; break;
+						case "Distance": MapController.Setts.WaypointColumns[cnt]=(byte)STool.Settings.WaypointColumnHeadings.Length; break;
 					}
 				}
 
@@ -467,23 +467,23 @@ if(pnlCaches.Visible)		cmbPage.SelectedItem="Details";
 				dh = (STool.Settings.DetailHeadings)i;
 				switch(dh)
 				{
-					case STool.Settings.DetailHeadings.Avail	: s = "Available";	break;
-					case STool.Settings.DetailHeadings.Cntry   	: s = "Country"; 	break;
-					case STool.Settings.DetailHeadings.DatePlcd   	: s = "Date Placed";	break;
-					case STool.Settings.DetailHeadings.Diff   	: s = "Difficulty";  	break;
+					case STool.Settings.DetailHeadings.Available	: s = "Available";	break;
+					case STool.Settings.DetailHeadings.Country   	: s = "Country"; 	break;
+					case STool.Settings.DetailHeadings.DatePlaced   	: s = "Date Placed";	break;
+					case STool.Settings.DetailHeadings.Difficulty   	: s = "Difficulty";  	break;
 					case STool.Settings.DetailHeadings.Hint  	: s = "Hint";  		break;
 					case STool.Settings.DetailHeadings.LastLog   	: s = "Last Log";  	break;
-					case STool.Settings.DetailHeadings.LastUpdt  	: s = "Last Update";  	break;
-					case STool.Settings.DetailHeadings.Lat   	: s = "Latitude";        break;
+					case STool.Settings.DetailHeadings.LastUpdate  	: s = "Last Update";  	break;
+					case STool.Settings.DetailHeadings.Latitude   	: s = "Latitude";        break;
 					case STool.Settings.DetailHeadings.Link 	: s = "Link";       	break;
-					case STool.Settings.DetailHeadings.LongDesc  	: s = "Long Description";  break;
-					case STool.Settings.DetailHeadings.Lon   	: s = "Longitude";       break;
-					case STool.Settings.DetailHeadings.ShortDesc    : s = "Short Description";       break;
+					case STool.Settings.DetailHeadings.LongDescription  	: s = "Long Description";  break;
+					case STool.Settings.DetailHeadings.Longitude   	: s = "Longitude";       break;
+					case STool.Settings.DetailHeadings.ShortDescription    : s = "Short Description";       break;
 					case STool.Settings.DetailHeadings.Size   	: s = "Size";        break;
 					case STool.Settings.DetailHeadings.State 	: s = "State";     	break;
-					case STool.Settings.DetailHeadings.Terr   	: s = "Terrain";     break;
-					case STool.Settings.DetailHeadings.Typ   	: s = "Type";        break;
-					case STool.Settings.DetailHeadings.Visited      : s = "Visit Status";   break;
+					case STool.Settings.DetailHeadings.Terrain   	: s = "Terrain";     break;
+					case STool.Settings.DetailHeadings.Type   	: s = "Type";        break;
+					case STool.Settings.DetailHeadings.VisitStatus      : s = "Visit Status";   break;
 				}
 				// Matching is by exact item text, so these strings must equal the designer's item
 				// labels.
@@ -533,23 +533,23 @@ if(pnlCaches.Visible)		cmbPage.SelectedItem="Details";
 					if(LookupTables.LookupIndex[lvi.Text]!=null)
 					switch((int)LookupTables.LookupIndex[lvi.Text])
 					{
-						case 0 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.Avail; break;
-						case 1 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.Cntry; break;
-						case 2 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.DatePlcd; break;
-						case 3 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.Diff; break;
+						case 0 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.Available; break;
+						case 1 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.Country; break;
+						case 2 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.DatePlaced; break;
+						case 3 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.Difficulty; break;
 						case 4 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.Hint; break;
 						case 5 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.LastLog; break;
-						case 6 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.LastUpdt; break;
-						case 7 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.Lat; break;
+						case 6 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.LastUpdate; break;
+						case 7 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.Latitude; break;
 						case 8 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.Link; break;
-						case 9 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.LongDesc; break;
-						case 10 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.Lon; break;
-						case 11 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.ShortDesc; break;
+						case 9 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.LongDescription; break;
+						case 10 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.Longitude; break;
+						case 11 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.ShortDescription; break;
 						case 12 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.Size; break;
 						case 13 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.State; break;
-						case 14 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.Terr; break;
-						case 15 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.Typ; break;
-						case 16 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.Visited; break;
+						case 14 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.Terrain; break;
+						case 15 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.Type; break;
+						case 16 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.VisitStatus; break;
 					}
 				}
 

@@ -248,10 +248,10 @@ namespace Smache
 				// VisibleDesktop height of 188 and top 108, the height is 188 - 112 = 76.
 				txtNotes.Height = Math.Min(IP.VisibleDesktop.Height - (txtNotes.Top + 4), Height - (txtNotes.Top + 4));
 
-				cmbType.Items.Add(Visits.TypeToText(Visits.VisitTypes.Finding));
+				cmbType.Items.Add(Visits.TypeToText(Visits.VisitTypes.FirstToFind));
 				cmbType.Items.Add(Visits.TypeToText(Visits.VisitTypes.Found));
-				cmbType.Items.Add(Visits.TypeToText(Visits.VisitTypes.DNF));
-				cmbType.Items.Add(Visits.TypeToText(Visits.VisitTypes.Missing));
+				cmbType.Items.Add(Visits.TypeToText(Visits.VisitTypes.DidNotFind));
+				cmbType.Items.Add(Visits.TypeToText(Visits.VisitTypes.WriteNote));
 				cmbType.Items.Add(Visits.TypeToText(Visits.VisitTypes.Maintenance));
 				cmbType.Items.Add(Visits.TypeToText(Visits.VisitTypes.Unknown));
 

@@ -230,21 +230,21 @@ namespace Smache
 
 					// Only Normal waypoints have editable coordinates; other types show 0.0 and
 					// are disabled, and saving leaves their position untouched.
-					if (Wpt.Waypoint.Type == Waypoints.WaypointTypes.Normal)
+					if (Wpt.Waypoint.Type == Waypoints.WaypointTypes.Waypoint)
 					{
 						// Text is written in the user's chosen format; on save TextToDegree reads
 						// it back, so it must accept every format produced here.
 						switch (MapController.Setts.LatLongFormat)
 						{
-							case STool.Settings.LatLongFormats.DecimalDegree:
+							case STool.Settings.LatLongFormats.DD:
 								txtLatitude.Text = Wpt.Waypoint.Position.Y.ToString();
 								txtLongitude.Text = Wpt.Waypoint.Position.X.ToString();
 								break;
-							case STool.Settings.LatLongFormats.DegMinDec:
+							case STool.Settings.LatLongFormats.DM:
 								txtLatitude.Text = STool.stool.DDtoDM(Wpt.Waypoint.Position.Y, 4, true);
 								txtLongitude.Text = STool.stool.DDtoDM(Wpt.Waypoint.Position.X, 4, true);
 								break;
-							case STool.Settings.LatLongFormats.DegMinSec:
+							case STool.Settings.LatLongFormats.DMS:
 								txtLatitude.Text = STool.stool.DDtoDMS(Wpt.Waypoint.Position.Y, 2, true);
 								txtLongitude.Text = STool.stool.DDtoDMS(Wpt.Waypoint.Position.X, 2, true);
 								break;
@@ -331,7 +331,7 @@ namespace Smache
 					// The ID is taken before Add so the record is stored under its final ID.
 					NewWpt.SetID(MapController.sWaypoints.NextID());
 					
-					NewWpt.Waypoint = new Waypoint_(NewWpt, Waypoints.WaypointTypes.Normal);
+					NewWpt.Waypoint = new Waypoint_(NewWpt, Waypoints.WaypointTypes.Waypoint);
 					NewWpt.Waypoint.Name = txtName.Text;
 					NewWpt.Waypoint.Note = txtNotes.Text;
 					Pos = new stool.DoublePoint();
@@ -352,7 +352,7 @@ namespace Smache
 				{
 					EditWpt.Waypoint.Name = txtName.Text;
 					EditWpt.Waypoint.Note = txtNotes.Text;
-					if (EditWpt.Waypoint.Type == Waypoints.WaypointTypes.Normal)
+					if (EditWpt.Waypoint.Type == Waypoints.WaypointTypes.Waypoint)
 					{
 						Pos = new stool.DoublePoint();
 						Pos.X = Lon;

@@ -96,6 +96,8 @@ namespace SDS
 
 				case VisitTypes.Found: return "Found";
 
+				case VisitTypes.Maintenance: return "Maintenance";
+
 				case VisitTypes.None: return "";
 
 				default: return "Unknown";
@@ -115,6 +117,8 @@ namespace SDS
 				case "First to Find": return VisitTypes.FirstToFind;
 					
 				case "Found": return VisitTypes.Found;
+
+				case "Maintenance": return VisitTypes.Maintenance;
 					
 				case "": return VisitTypes.None;
 

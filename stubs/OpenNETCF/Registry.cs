@@ -9,6 +9,7 @@ namespace OpenNETCF.Win32
 	{
 		public static readonly RegistryKey CurrentUser = new RegistryKey(Microsoft.Win32.Registry.CurrentUser);
 		public static readonly RegistryKey ClassesRoot = new RegistryKey(Microsoft.Win32.Registry.ClassesRoot);
+		public static readonly RegistryKey LocalMachine = new RegistryKey(Microsoft.Win32.Registry.LocalMachine);
 	}
 
 	public sealed class RegistryKey
@@ -29,6 +30,7 @@ namespace OpenNETCF.Win32
 		public RegistryKey OpenSubKey(string name) { return Wrap(key.OpenSubKey(name)); }
 		public RegistryKey OpenSubKey(string name, bool writable) { return Wrap(key.OpenSubKey(name, writable)); }
 		public string[] GetValueNames() { return key.GetValueNames(); }
+		public string[] GetSubKeyNames() { return key.GetSubKeyNames(); }
 		public object GetValue(string name) { return key.GetValue(name); }
 		public object GetValue(string name, object defaultValue) { return key.GetValue(name, defaultValue); }
 		public void SetValue(string name, object value) { key.SetValue(name, value); }
