@@ -79,7 +79,7 @@ namespace FentaRio
 			vExtent = new Extent();
 			
 			// Check that file exists
-			FileName = FileName.ToLower();
+			if (FileName.ToLower().EndsWith(".shp")) FileName = FileName.Substring(0, FileName.Length - 4) + ".shp";
 			if (FileName.EndsWith(".shp"))
 			{
 				SHPFileName = FileName;
@@ -99,7 +99,8 @@ namespace FentaRio
 			try
 			{
 				fsDBF = new FileStream(DBFFileName, FileMode.Open);
-				brDBF = new BinaryReader(fsDBF);
+				// Text is read one byte per character (ISO-8859-1), as StringToByte writes it
+				brDBF = new BinaryReader(fsDBF, System.Text.Encoding.GetEncoding(28591));
 				fsSHP = new FileStream(SHPFileName, FileMode.Open);
 				brSHP = new BinaryReader(fsSHP);
 			
@@ -279,9 +280,14 @@ namespace FentaRio
 						
 						default:
 							// Null or unrecognised record types still add a shape so record
-							// positions stay aligned with DBF rows, but none of their bytes or
-							// attribute row is consumed here.
-							NewShape(false);
+							// positions stay aligned with DBF rows. Their attribute row is read
+							// like any other, but none of their shape bytes past the type.
+							IShape NewNull = NewShape(false);
+							brDBF.ReadByte();
+							foreach (Field TheField in vFields)
+							{
+								NewNull.SetValue(TheField.Name, CharArrayToString(brDBF.ReadChars(TheField.Length)).Trim());
+							}
 							break;
 					}
 					
@@ -634,7 +640,7 @@ namespace FentaRio
 			int TotalRecordLengthDBF, i, CurrPos;
 			long Goal;
 			
-			FileName = FileName.ToLower();
+			if (FileName.ToLower().EndsWith(".shp")) FileName = FileName.Substring(0, FileName.Length - 4) + ".shp";
 			if (FileName.EndsWith(".shp"))
 			{
 				SHPFileName = FileName;
@@ -768,7 +774,7 @@ namespace FentaRio
 						foreach (Line TheShape in AL)
 						{
 							// Write Shape
-							bwSHP.Write(TheShape.SHPRecordData(i));
+							bwSHP.Write(TheShape.SHPRecordData(i + 1));
 							
 							// Write SHX record length
 							bwSHX.Write(BitConverter.GetBytes(EndianSwitch(CurrPos)));
@@ -788,7 +794,7 @@ namespace FentaRio
 						foreach (Point TheShape in AL)
 						{
 							// Write Shape
-							bwSHP.Write(TheShape.SHPRecordData(i));
+							bwSHP.Write(TheShape.SHPRecordData(i + 1));
 							
 							// Write SHX record length
 							bwSHX.Write(BitConverter.GetBytes(EndianSwitch(CurrPos)));
@@ -808,7 +814,7 @@ namespace FentaRio
 						foreach (Polygon TheShape in AL)
 						{
 							// Write Shape
-							bwSHP.Write(TheShape.SHPRecordData(i));
+							bwSHP.Write(TheShape.SHPRecordData(i + 1));
 							
 							// Write SHX record length
 							bwSHX.Write(BitConverter.GetBytes(EndianSwitch(CurrPos)));
@@ -860,7 +866,7 @@ namespace FentaRio
 			int TotalRecordLengthDBF, i;
 			long Goal;
 			
-			FileName = FileName.ToLower();
+			if (FileName.ToLower().EndsWith(".dbf")) FileName = FileName.Substring(0, FileName.Length - 4) + ".dbf";
 			if (FileName.EndsWith(".dbf"))
 			{
 				DBFFileName = FileName;
