@@ -241,7 +241,12 @@ namespace FentaRio
 			{
 				try
 				{
-					Result = DateTime.Parse(Value.ToString());
+					// Dates come back from the dbf as YYYYMMDD, the form the shapes write; other
+					// text and DateTime values are parsed as before
+					if(!DateTime.TryParseExact(Value.ToString(), "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out Result))
+					{
+						Result = DateTime.Parse(Value.ToString());
+					}
 				}
 				catch
 				{
@@ -260,13 +265,12 @@ namespace FentaRio
 			}
 			else
 			{
-				// A value wider than the field is shortened but never parsed, so it returns 0. For
-				// example "1234567890123" into width 12 yields 0, not 123456789012.
+				// A value wider than the field is shortened, then parsed. For example
+				// "1234567890123" into width 12 yields 123456789012.
 				if(Value.ToString().Length > TheLength)
 				{
 					Value = Value.ToString().Substring(0,TheLength);
 				}
-				else
 				{
 					try
 					{
@@ -291,12 +295,11 @@ namespace FentaRio
 			}
 			else
 			{
-				// As with integers, an over-wide value gives 0 rather than a truncated number.
+				// As with integers, an over-wide value is cut to the field width before parsing.
 				if(Value.ToString().Length > TheLength)
 				{
 					Value = Value.ToString().Substring(0,TheLength);
 				}
-				else
 				{
 					try
 					{
