@@ -1117,7 +1117,7 @@ namespace Smache
 				try
 				{
 					string Loc = System.IO.Path.GetDirectoryName(
-						Assembly.GetExecutingAssembly().GetName().CodeBase);
+						Assembly.GetExecutingAssembly().Location);
 					GPSSignal = new SoundPlayer(Loc + "\\GPSSignal.wav");
 					WaypointSignal = new SoundPlayer(Loc + "\\Waypoint.wav");
 				}

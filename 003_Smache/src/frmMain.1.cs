@@ -344,6 +344,7 @@ namespace Smache
 			// The splash runs its own message loop on a second thread, so it stays drawn while
 			// the main form is built and the settings and images are loaded.
 			Thread splash = new Thread(new ThreadStart(StartSplash));
+			splash.IsBackground = true;
 			splash.Start();
 			while (splash.IsAlive && (SplashForm == null || !SplashForm.Ready))
 				Thread.Sleep(50);
