@@ -171,6 +171,34 @@ namespace Smache.Tests
 			}
 		}
 
+		/// <summary>Creates a new database in a folder of its own, through Menu -> Database -> New.</summary>
+		public static string NewDatabase()
+		{
+			string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Smache Tests", System.IO.Path.GetRandomFileName());
+			System.IO.Directory.CreateDirectory(dir);
+			AnswerFile(System.IO.Path.Combine(dir, "GCDB.smdb"));
+			Do(f => Click(f, "mnuNewDB"));
+			return dir;
+		}
+
+		/// <summary>Path of a file in tests/Data.</summary>
+		public static string Data(string name)
+		{
+			return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", name);
+		}
+
+		/// <summary>Imports a GPX file through Menu -> Import -> GPX, copied alone into a folder.</summary>
+		public static void ImportGpx(string file)
+		{
+			string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Smache Tests", System.IO.Path.GetRandomFileName());
+			System.IO.Directory.CreateDirectory(dir);
+			string copy = System.IO.Path.Combine(dir, System.IO.Path.GetFileName(file));
+			System.IO.File.Copy(file, copy);
+			AnswerFile(copy);
+			AnswerForm<frmImportResults>(r => r.DialogResult = DialogResult.OK);
+			Do(f => Click(f, "mnuImportGPX"));
+		}
+
 		/// <summary>Clicks the menu item held in the named field of the form.</summary>
 		public static void Click(Form form, string menuItem)
 		{

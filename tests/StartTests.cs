@@ -35,5 +35,14 @@ namespace Smache.Tests
 			ProgramHost.Do(f => { MapController.Setts.DBPath = ""; MapController.Setts.ReadSettings(); ProgramHost.Click(f, "mnuCurrentDB"); });
 			Assert.Equal(new[] { dir + "\\GCDB" }, ProgramHost.Messages);
 		}
+
+		[Fact]
+		public void GpxPocketQueryImportFillsTotalCaches()
+		{
+			ProgramHost.NewDatabase();
+			ProgramHost.ImportGpx(ProgramHost.Data("pq.gpx"));
+			Assert.Empty(ProgramHost.Messages);
+			Assert.Equal(2, MapController.sCaches.Count);
+		}
 	}
 }
