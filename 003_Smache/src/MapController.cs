@@ -875,6 +875,8 @@ namespace Smache
 			try
 			{
 				Wps = new Waypoints(tmpWaypointRecordFile(Rndm), tmpWaypointTrackFile(Rndm), tmpWaypointIndexFile(Rndm));
+				// Empty temp files are made at once, so a set left empty still replaces the old files.
+				Wps.ReadIndexFile(false);
 				StreamI = new FileStream(Smache.MapController.WaypointIndexFile, FileMode.Open);
 				Reader = new BinaryReader(StreamI);
 				StreamI.Seek(8, SeekOrigin.Begin);
@@ -998,6 +1000,8 @@ namespace Smache
 				Vs = new Visits(tmpVisitRecordFile(Rndm), tmpVisitIndexFile(Rndm));
 				CWPs = new CacheWaypoints(tmpCacheWaypointRecordFile(Rndm), tmpCacheWaypointIndexFile(Rndm));
 				Cs = new Caches(tmpCacheRecordFile(Rndm), tmpDetailFile(Rndm), tmpCacheIndexFile(Rndm), Ls, Bgs, Vs, CWPs);
+				// Empty temp files are made at once, so a set left empty still replaces the old files.
+				Cs.ReadIndexFile(false);
 				StreamI = new FileStream(Smache.MapController.CacheIndexFile, FileMode.Open);
 				Reader = new BinaryReader(StreamI);
 				StreamI.Seek(4, SeekOrigin.Begin);
@@ -1150,6 +1154,8 @@ namespace Smache
 			try
 			{
 				L = new Logs(tmpLogRecordFile(Rndm), tmpLogIndexFile(Rndm));
+				// Empty temp files are made at once, so a set left empty still replaces the old files.
+				L.ReadIndexFile(false);
 				StreamI = new FileStream(Smache.MapController.LogIndexFile, FileMode.Open);
 				Reader = new BinaryReader(StreamI);
 				IOff = 20;
@@ -1227,6 +1233,8 @@ namespace Smache
 			try
 			{
 				B = new Bugs(tmpBugRecordFile(Rndm), tmpBugIndexFile(Rndm));
+				// Empty temp files are made at once, so a set left empty still replaces the old files.
+				B.ReadIndexFile(false);
 				StreamI = new FileStream(Smache.MapController.BugIndexFile, FileMode.Open);
 				Reader = new BinaryReader(StreamI);
 				IOff = 12;
@@ -1303,6 +1311,8 @@ namespace Smache
 			try
 			{
 				CWPs = new CacheWaypoints(tmpCacheWaypointRecordFile(Rndm), tmpCacheWaypointIndexFile(Rndm));
+				// Empty temp files are made at once, so a set left empty still replaces the old files.
+				CWPs.ReadIndexFile(false);
 				StreamI = new FileStream(Smache.MapController.CacheWaypointIndexFile, FileMode.Open);
 				Reader = new BinaryReader(StreamI);
 				IOff = 20;
@@ -1383,6 +1393,8 @@ namespace Smache
 			try
 			{
 				Vs = new Visits(tmpVisitRecordFile(Rndm), tmpVisitIndexFile(Rndm));
+				// Empty temp files are made at once, so a set left empty still replaces the old files.
+				Vs.ReadIndexFile(false);
 				StreamI = new FileStream(Smache.MapController.VisitIndexFile, FileMode.Open);
 				Reader = new BinaryReader(StreamI);
 				IOff = 13;
