@@ -1,0 +1,157 @@
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Smache.Tests
+{
+	public class DatabaseJobTests
+	{
+		/// <summary>Counts of caches, logs, bugs, cache waypoints, waypoints and visits as loaded.</summary>
+		static int[] Counts()
+		{
+			return new[] { MapController.sCaches.Count, MapController.sLogs.Count, MapController.sBugs.Count,
+				MapController.sCacheWaypoints.Count, MapController.sWaypoints.Count, MapController.sVisits.Count };
+		}
+
+		/// <summary>Imports tests/Data/db-visit.vis (a Found visit of cache 1002) through Menu -> Import.</summary>
+		static void ImportVisit()
+		{
+			ProgramHost.AnswerFile(ProgramHost.Data("db-visit.vis"));
+			ProgramHost.AnswerMessage("OK");
+			ProgramHost.Do(f => ProgramHost.Click(f, "mnuImportVisits"));
+			Assert.Equal(new[] { "Import finished." }, ProgramHost.Messages);
+		}
+
+		static void Clean(bool delete)
+		{
+			ProgramHost.AnswerForm<frmClean>(c =>
+			{
+				ProgramHost.Field<CheckBox>(c, "chkDelete").Checked = delete;
+				ProgramHost.Click(c, "mnuClean");
+			});
+			ProgramHost.AnswerMessage("OK");
+			ProgramHost.Do(f => ProgramHost.Click(f, "mnuCompactDB"));
+		}
+
+		/// <summary>Selects the Total Caches row of the Locations list and activates it.</summary>
+		static void ActivateTotalCaches()
+		{
+			ProgramHost.Do(f =>
+			{
+				ProgramHost.Field<ListView>(f, "lvLocations").Items[0].Selected = true;
+				ProgramHost.Click(f, "mnuActivate");
+			});
+		}
+
+		/// <summary>Adds location "Bay" (20 miles round both caches) with the New Location button.</summary>
+		static void NewLocation()
+		{
+			ProgramHost.AnswerForm<frmMap>(m =>
+			{
+				ProgramHost.Field<TextBox>(m, "txtLocationName").Text = "Bay";
+				ProgramHost.Field<TextBox>(m, "txtLat").Text = "27.55";
+				ProgramHost.Field<TextBox>(m, "txtLong").Text = "-82.45";
+				ProgramHost.Field<TextBox>(m, "txtDistance").Text = "20";
+				ProgramHost.Field<ComboBox>(m, "cmbUnits").SelectedItem = "Miles";
+				m.Close();
+			});
+			ProgramHost.Do(f => typeof(frmMain).GetMethod("pbNewLocation_MouseUp", BindingFlags.Instance | BindingFlags.NonPublic)
+				.Invoke(f, new object[] { null, null }));
+		}
+
+		[Fact]
+		public void OpenDatabaseLoadsTheChosenOneAndKeepsItForTheNextStart()
+		{
+			string first = ProgramHost.NewDatabase();
+			ProgramHost.ImportGpx(ProgramHost.Data("pq.gpx"));
+			ProgramHost.NewDatabase();
+			Assert.Equal(0, MapController.sCaches.Count);
+
+			ProgramHost.AnswerFile(Path.Combine(first, "GCDB.smdb"));
+			ProgramHost.Do(f => ProgramHost.Click(f, "mnuOpenDB"));
+			Assert.Empty(ProgramHost.Messages);
+			Assert.Equal(2, MapController.sCaches.Count);
+
+			ProgramHost.Do(f => { MapController.Setts.DBPath = ""; MapController.Setts.ReadSettings(); ProgramHost.Click(f, "mnuCurrentDB"); });
+			Assert.Equal(new[] { first + "\\GCDB" }, ProgramHost.Messages);
+		}
+
+		[Fact]
+		public void CleanKeepsEveryRecord()
+		{
+			ProgramHost.NewDatabase();
+			ProgramHost.ImportGpx(ProgramHost.Data("pq.gpx"));
+			ImportVisit();
+			NewLocation();
+			int[] before = Counts();
+
+			Clean(false);
+			Assert.Equal(new[] { "Clean finished successfully." }, ProgramHost.Messages);
+			Assert.Equal(new[] { 2, 3, 1, 1, 1, 1 }, before);
+			Assert.Equal(before, Counts());
+			ProgramHost.Do(f =>
+			{
+				ProgramHost.Field<ListView>(f, "lvLocations").Items[1].Selected = true;
+				ProgramHost.Click(f, "mnuActivate");
+			});
+			Assert.Empty(ProgramHost.Messages);
+			Assert.Equal("Bay", ProgramHost.Field<Label>(ProgramHost.Main, "lblLocationName").Text);
+			Assert.Equal(2, ProgramHost.Field<ListView>(ProgramHost.Main, "lvCaches").Items.Count);
+		}
+
+		[Fact]
+		public void CleanRemovesUnavailableCachesWithNoVisitsWhenAsked()
+		{
+			ProgramHost.NewDatabase();
+			ProgramHost.ImportGpx(ProgramHost.Data("pq.gpx"));
+
+			Clean(true);
+			Assert.Equal(new[] { "Clean finished successfully." }, ProgramHost.Messages);
+			Assert.True(MapController.sCaches.Contains(1001));
+			Assert.False(MapController.sCaches.Contains(1002));
+			Assert.Equal(new[] { 1, 2, 1, 0, 1, 0 }, Counts());
+		}
+
+		[Fact]
+		public void CleanKeepsAnUnavailableCacheThatHasAVisit()
+		{
+			ProgramHost.NewDatabase();
+			ProgramHost.ImportGpx(ProgramHost.Data("pq.gpx"));
+			ImportVisit();
+
+			Clean(true);
+			Assert.True(MapController.sCaches.Contains(1002));
+			Assert.Equal(new[] { 2, 3, 1, 1, 1, 1 }, Counts());
+		}
+
+		[Fact]
+		public void TotalCachesAfterOpenListsTheOpenedDatabasesCaches()
+		{
+			string first = ProgramHost.NewDatabase();
+			ProgramHost.ImportGpx(ProgramHost.Data("pq.gpx"));
+			ProgramHost.NewDatabase();
+			ProgramHost.AnswerFile(Path.Combine(first, "GCDB.smdb"));
+			ProgramHost.Do(f => ProgramHost.Click(f, "mnuOpenDB"));
+
+			ActivateTotalCaches();
+			Assert.Empty(ProgramHost.Messages);
+			Assert.Same(MapController.World, MapController.CurLoc);
+			Assert.Equal(2, ProgramHost.Field<ListView>(ProgramHost.Main, "lvCaches").Items.Count);
+		}
+
+		[Fact]
+		public void CloseCachesEmptiesTheLoadedSet()
+		{
+			ProgramHost.NewDatabase();
+			ProgramHost.ImportGpx(ProgramHost.Data("pq.gpx"));
+			ActivateTotalCaches();
+			Assert.Equal(2, MapController.CacheLoader.Count);
+
+			ProgramHost.Do(f => ProgramHost.Click(f, "mnuCloseCaches"));
+			Assert.Empty(ProgramHost.Messages);
+			Assert.Equal(0, MapController.CacheLoader.Count);
+			Assert.Equal("0/0", ProgramHost.Field<Label>(ProgramHost.Main, "lblCacheCount").Text);
+		}
+	}
+}
