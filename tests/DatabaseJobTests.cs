@@ -34,12 +34,12 @@ namespace Smache.Tests
 			ProgramHost.Do(f => ProgramHost.Click(f, "mnuCompactDB"));
 		}
 
-		/// <summary>Selects the Total Caches row of the Locations list and activates it.</summary>
-		static void ActivateTotalCaches()
+		/// <summary>Selects a row of the Locations list (0 is Total Caches) and activates it.</summary>
+		static void Activate(int row)
 		{
 			ProgramHost.Do(f =>
 			{
-				ProgramHost.Field<ListView>(f, "lvLocations").Items[0].Selected = true;
+				ProgramHost.Field<ListView>(f, "lvLocations").Items[row].Selected = true;
 				ProgramHost.Click(f, "mnuActivate");
 			});
 		}
@@ -78,6 +78,24 @@ namespace Smache.Tests
 		}
 
 		[Fact]
+		public void OpeningAMarkerWithNoDataFolderFailsAndCleanRefusesAfterTheNextStart()
+		{
+			ProgramHost.NewDatabase();
+			string dir = Path.Combine(Path.GetTempPath(), "Smache Tests", Path.GetRandomFileName());
+			Directory.CreateDirectory(dir);
+			File.WriteAllText(Path.Combine(dir, "Lost.smdb"), "");
+
+			ProgramHost.AnswerFile(Path.Combine(dir, "Lost.smdb"));
+			ProgramHost.Do(f => ProgramHost.Click(f, "mnuOpenDB"));
+			Assert.StartsWith("Error opening database.", Assert.Single(ProgramHost.Messages));
+			Assert.False(ProgramHost.Field<MenuItem>(ProgramHost.Main, "mnuCacheViews").Enabled);
+
+			// The failed choice is still remembered; on the next start no data folder is found.
+			ProgramHost.Do(f => { MapController.Setts.ReadSettings(); ProgramHost.Click(f, "mnuCompactDB"); });
+			Assert.Equal(new[] { "You must choose a database using 'Open Database' before cleaning." }, ProgramHost.Messages);
+		}
+
+		[Fact]
 		public void CleanKeepsEveryRecord()
 		{
 			ProgramHost.NewDatabase();
@@ -90,11 +108,7 @@ namespace Smache.Tests
 			Assert.Equal(new[] { "Clean finished successfully." }, ProgramHost.Messages);
 			Assert.Equal(new[] { 2, 3, 1, 1, 1, 1 }, before);
 			Assert.Equal(before, Counts());
-			ProgramHost.Do(f =>
-			{
-				ProgramHost.Field<ListView>(f, "lvLocations").Items[1].Selected = true;
-				ProgramHost.Click(f, "mnuActivate");
-			});
+			Activate(1);
 			Assert.Empty(ProgramHost.Messages);
 			Assert.Equal("Bay", ProgramHost.Field<Label>(ProgramHost.Main, "lblLocationName").Text);
 			Assert.Equal(2, ProgramHost.Field<ListView>(ProgramHost.Main, "lvCaches").Items.Count);
@@ -134,7 +148,7 @@ namespace Smache.Tests
 			ProgramHost.AnswerFile(Path.Combine(first, "GCDB.smdb"));
 			ProgramHost.Do(f => ProgramHost.Click(f, "mnuOpenDB"));
 
-			ActivateTotalCaches();
+			Activate(0);
 			Assert.Empty(ProgramHost.Messages);
 			Assert.Same(MapController.World, MapController.CurLoc);
 			Assert.Equal(2, ProgramHost.Field<ListView>(ProgramHost.Main, "lvCaches").Items.Count);
@@ -145,7 +159,7 @@ namespace Smache.Tests
 		{
 			ProgramHost.NewDatabase();
 			ProgramHost.ImportGpx(ProgramHost.Data("pq.gpx"));
-			ActivateTotalCaches();
+			Activate(0);
 			Assert.Equal(2, MapController.CacheLoader.Count);
 
 			ProgramHost.Do(f => ProgramHost.Click(f, "mnuCloseCaches"));
