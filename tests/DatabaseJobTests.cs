@@ -102,6 +102,12 @@ namespace Smache.Tests
 			ProgramHost.ImportGpx(ProgramHost.Data("pq.gpx"));
 			ImportVisit();
 			NewLocation();
+			Activate(0);
+			ProgramHost.Do(f =>
+			{
+				ProgramHost.Field<ListView>(f, "lvCaches").Items[0].Selected = true;
+				ProgramHost.Click(f, "mnuBookmark");
+			});
 			int[] before = Counts();
 
 			Clean(false);
@@ -112,6 +118,8 @@ namespace Smache.Tests
 			Assert.Empty(ProgramHost.Messages);
 			Assert.Equal("Bay", ProgramHost.Field<Label>(ProgramHost.Main, "lblLocationName").Text);
 			Assert.Equal(2, ProgramHost.Field<ListView>(ProgramHost.Main, "lvCaches").Items.Count);
+			ProgramHost.Do(f => ProgramHost.Click(f, "mnuViewBookmarked"));
+			Assert.Single(ProgramHost.Field<ListView>(ProgramHost.Main, "lvCaches").Items);
 		}
 
 		[Fact]
