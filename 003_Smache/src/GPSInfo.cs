@@ -522,10 +522,10 @@ namespace Smache
 			{
 				// Determine how many feet in one degree
 				double Ns = STool.stool.LatLongDist(vLatCenter, vLongCenter,
-					vLatCenter + ((Dir == GPSInfo.Directions.East ||
-					Dir == GPSInfo.Directions.West) ? 1 : 0),
-					vLongCenter + ((Dir == GPSInfo.Directions.North ||
+					vLatCenter + ((Dir == GPSInfo.Directions.North ||
 					Dir == GPSInfo.Directions.South) ? 1 : 0),
+					vLongCenter + ((Dir == GPSInfo.Directions.East ||
+					Dir == GPSInfo.Directions.West) ? 1 : 0),
 					STool.stool.DistanceUnits.Feet);
 
 				// Determine how many degrees per pixel
