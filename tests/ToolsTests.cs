@@ -74,9 +74,10 @@ namespace Smache.Tests
 			int stored = MapController.sWaypoints.Count;
 			ProgramHost.Do(f =>
 			{
-				// With no fix the new mark is at 0,0.
+				// The new mark is at the last position the receiver gave.
+				MapController.GpsListener.GPSData_NewPosition(10, 10, 0, 0, DateTime.Now);
 				Call(f, "pbNewMark_MouseUp", null, Tap);
-				TapCentre(f, 0, 0);
+				TapCentre(f, MapController.GpsListener.Position.Y, MapController.GpsListener.Position.X);
 				Assert.Equal(SDS.Waypoints.DrawTypes.Mark, MapController.GpsListener.PopupDrawType);
 				ProgramHost.Click(f, "mnuConvertToWpt");
 			});
@@ -89,7 +90,7 @@ namespace Smache.Tests
 		}
 
 		[Fact]
-		public void TapFindsOnlyWhatIsWithinFourPixels()
+		public void AMarkIsDrawnWhereATapWithinFourPixelsFindsIt()
 		{
 			ProgramHost.NewDatabase();
 			ProgramHost.Do(f =>
@@ -105,6 +106,10 @@ namespace Smache.Tests
 				MapController.GpsListener.LongCenter = -82.5;
 				Assert.Equal(0, MapController.GpsListener.GetFeature(map.Width / 2 + 6, map.Height / 2));
 				Assert.NotEqual(0, MapController.GpsListener.GetFeature(map.Width / 2 + 3, map.Height / 2));
+				MapController.GpsListener.UpdateMap();
+				System.Drawing.Bitmap bmp = MapController.GpsListener.MapBMP;
+				// Its symbol is drawn where the tap finds it, on the map's background.
+				Assert.NotEqual(bmp.GetPixel(10, 10), bmp.GetPixel(map.Width / 2, map.Height / 2 + 1));
 				MapController.MapWaypoints.Clear();
 			});
 		}
@@ -139,6 +144,58 @@ namespace Smache.Tests
 				Assert.Equal(26.4, MapController.GpsListener.Scale);
 			});
 			Assert.Empty(ProgramHost.Messages);
+		}
+
+		[Fact]
+		public void WithAFixTheMapFollowsThePositionAndAutoZoomsToTheDestination()
+		{
+			ProgramHost.NewDatabase();
+			double[] scales = new double[3];
+			double centre = 0;
+			ProgramHost.Do(f =>
+			{
+				GPSInfo g = MapController.GpsListener;
+				MapController.MapWaypoints.Clear();
+				g.KillPopup();
+				MapController.Setts.MetricMapUnits = 0;
+				g.Scale = 20;
+				STool.stool.DoublePoint p = new STool.stool.DoublePoint();
+				p.X = -82.5; p.Y = 28.5;
+				MapController.AddToMap(p);
+				g.GPSData_NewPosition(27.5, -82.5, 0, 0, DateTime.Now);
+				g.GPSData_NewStatus(1, 1, 1, 6, GPSData.GPSStatusTypes.ThreeDFix);
+				try
+				{
+					if (!g.AutoZoom) TapAt(f, "pbAutoZoom", 0, 0);
+					if (!g.ShowLabels) TapAt(f, "pbLabel", 0, 0);
+					f.ListDistanceComboItems();
+					// Choosing a destination shows it and stops following; follow is turned back on.
+					ProgramHost.Field<ComboBox>(f, "cmbDistanceTo").SelectedIndex = 1;
+					Assert.False(g.FollowPosition);
+					TapAt(f, "pbFollowPos", 0, 0);
+					// A destination a degree away is beyond the map: each frame zooms out a step.
+					g.Scale = 20;
+					g.UpdateMap();
+					scales[0] = g.Scale;
+					centre = ProgramHost.Field<double>(g, "vLatCenter");
+					// One at the position is well inside: zoom in.
+					g.GPSData_NewPosition(28.5, -82.5, 0, 0, DateTime.Now);
+					g.UpdateMap();
+					scales[1] = g.Scale;
+					TapAt(f, "pbAutoZoom", 0, 0);
+					g.UpdateMap();
+					scales[2] = g.Scale;
+				}
+				finally
+				{
+					g.GPSData_NewStatus(0, 0, 0, 0, GPSData.GPSStatusTypes.NoFix);
+					ProgramHost.Field<ComboBox>(f, "cmbDistanceTo").SelectedIndex = 0;
+					MapController.MapWaypoints.Clear();
+				}
+			});
+			Assert.Empty(ProgramHost.Messages);
+			Assert.Equal(27.5, centre);
+			Assert.Equal(new[] { 26.4, 20, 20 }, scales);
 		}
 
 		[Fact]
