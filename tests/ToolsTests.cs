@@ -317,10 +317,12 @@ namespace Smache.Tests
 			STool.Settings st = MapController.Setts;
 			int[] before = { st.DaysNew, st.ShowHint, st.WPtCnt, st.MetricMapUnits, st.BeepTrack, st.GPSBaudRate };
 			string user = st.UserName, name = st.CacheGPX.Name;
+			byte[] columns = st.CacheColumns;
 			ProgramHost.AnswerForm<frmSettings>(s =>
 			{
 				ProgramHost.Field<TextBox>(s, "txtUserName").Text = "Tester";
 				ProgramHost.Field<NumericUpDown>(s, "nudDaysNew").Value = 9;
+				foreach (ListViewItem i in ProgramHost.Field<ListView>(s, "lvCaches").Items) i.Checked = i.Text != "Owner";
 				ProgramHost.Field<CheckBox>(s, "chkShowHint").Checked = true;
 				ProgramHost.Field<NumericUpDown>(s, "nudWptCnt").Value = 7;
 				ProgramHost.Field<TextBox>(s, "txtCGPXName").Text = "%Name";
@@ -336,16 +338,18 @@ namespace Smache.Tests
 			ProgramHost.Do(f =>
 			{
 				st.UserName = ""; st.DaysNew = 0; st.ShowHint = 0; st.WPtCnt = 0; st.CacheGPX.Name = "";
-				st.MetricMapUnits = 0; st.BeepTrack = 0; st.GPSBaudRate = 0;
+				st.MetricMapUnits = 0; st.BeepTrack = 0; st.GPSBaudRate = 0; st.CacheColumns = null;
 				st.ReadSettings();
 			});
 			Assert.Equal(new object[] { "Tester", 9, 1, 7, "%Name", 1, 1, 9600 },
 				new object[] { st.UserName, st.DaysNew, st.ShowHint, st.WPtCnt, st.CacheGPX.Name, st.MetricMapUnits, st.BeepTrack, st.GPSBaudRate });
+			Assert.Equal(12, st.CacheColumns.Length);
+			Assert.DoesNotContain((byte)STool.Settings.CacheColumnHeadings.Owner, st.CacheColumns);
 			// Put back what the other tests expect.
 			ProgramHost.Do(f =>
 			{
 				st.UserName = user; st.DaysNew = before[0]; st.ShowHint = before[1]; st.WPtCnt = before[2]; st.CacheGPX.Name = name;
-				st.MetricMapUnits = before[3]; st.BeepTrack = before[4]; st.GPSBaudRate = before[5];
+				st.MetricMapUnits = before[3]; st.BeepTrack = before[4]; st.GPSBaudRate = before[5]; st.CacheColumns = columns;
 				st.WriteSettings();
 			});
 		}
