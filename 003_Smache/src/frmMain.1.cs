@@ -320,9 +320,10 @@ namespace Smache
 		private bool Registered;
 		// False while an import runs, so the toolbar cannot switch panels.
 		private bool ImportEnabled = true;
-		private bool LocationsAsc;
-		private bool CachesAsc;
-		private bool WaypointsAsc;
+		// The first tap on a column header sorts it ascending; SortLV flips these after each sort.
+		private bool LocationsAsc = true;
+		private bool CachesAsc = true;
+		private bool WaypointsAsc = true;
 		private bool UnavailIgnoreFilter;
 		private bool VisitFilter;
 		// Raised while the destination list is being refilled.
