@@ -49,6 +49,25 @@ namespace Smache.Tests
 			return ids;
 		}
 
+		/// <summary>Logs a new visit to the cache with frmVisit (the type by its place in the list); returns the types offered.</summary>
+		static string[] AddVisit(int cache, int type, bool logged)
+		{
+			string[] types = null;
+			ProgramHost.AnswerForm<frmVisit>(v =>
+			{
+				ComboBox combo = ProgramHost.Field<ComboBox>(v, "cmbType");
+				types = combo.Items.Cast<object>().Select(o => o.ToString()).ToArray();
+				Call(v, "btnNewVisit_Click", null, null);
+				combo.SelectedIndex = type;
+				ProgramHost.Field<TextBox>(v, "txtDate").Text = new DateTime(2020, 1, 1 + type).ToString("M/d/yyyy");
+				ProgramHost.Field<CheckBox>(v, "chkLogged").Checked = logged;
+				v.Close();
+			});
+			ProgramHost.Do(f => { Activate(f, "Total Caches"); Set(f, "SelCacheID", cache); ProgramHost.Click(f, "mnuVisits"); });
+			Assert.Empty(ProgramHost.Messages);
+			return types;
+		}
+
 		static void NewLocation(Action<frmMap> fill)
 		{
 			ProgramHost.AnswerForm<frmMap>(m => { fill(m); m.Close(); });
@@ -109,26 +128,10 @@ namespace Smache.Tests
 		{
 			string dir = Fresh();
 			string[] types = null;
-			ProgramHost.Do(f => Activate(f, "Total Caches"));
-			for (int n = 0; ; n++)
+			for (int n = 0; types == null || n < types.Length; n++)
 			{
-				int index = n;
-				ProgramHost.AnswerForm<frmVisit>(v =>
-				{
-					ComboBox type = ProgramHost.Field<ComboBox>(v, "cmbType");
-					if (types == null)
-					{
-						types = new string[type.Items.Count];
-						type.Items.CopyTo(types, 0);
-					}
-					Call(v, "btnNewVisit_Click", null, null);
-					type.SelectedIndex = index;
-					ProgramHost.Field<TextBox>(v, "txtDate").Text = new DateTime(2020, 1, 1 + index).ToString("M/d/yyyy");
-					v.Close();
-				});
-				ProgramHost.Do(f => { Set(f, "SelCacheID", 1001); ProgramHost.Click(f, "mnuVisits"); });
-				Assert.Empty(ProgramHost.Messages);
-				if (n == types.Length - 1) break;
+				string[] offered = AddVisit(1001, n, false);
+				if (types == null) types = offered;
 			}
 			Assert.Equal(new[] { "First to Find", "Found", "Did Not Find", "Write Note", "Maintenance", "Unknown" }, types);
 
@@ -146,6 +149,184 @@ namespace Smache.Tests
 			for (int i = 0; i < types.Length; i++)
 			{
 				Assert.Contains(new DateTime(2020, 1, 1 + i).ToString(STool.stool.DATEFORMAT) + "; " + types[i], shown);
+			}
+		}
+
+		[Fact]
+		public void ViewsListBookmarkedMyVisitedAndUnloggedCaches()
+		{
+			Fresh();
+			ProgramHost.Do(f => { MapController.Setts.UserName = "ann"; Activate(f, "Total Caches"); Set(f, "SelCacheID", 1002); ProgramHost.Click(f, "mnuBookmark"); });
+			AddVisit(1001, 1, false);
+			AddVisit(1002, 1, true);
+
+			ProgramHost.Do(f => ProgramHost.Click(f, "mnuViewBookmarked"));
+			Assert.Equal(new[] { "1002" }, Listed());
+			ProgramHost.Do(f => ProgramHost.Click(f, "mnuViewMy"));
+			Assert.Equal(new[] { "1001" }, Listed());
+			ProgramHost.Do(f => ProgramHost.Click(f, "mnuViewVisited"));
+			Assert.Equal(new[] { "1001", "1002" }, Listed().OrderBy(x => x));
+			ProgramHost.Do(f => ProgramHost.Click(f, "mnuViewUnlogged"));
+			Assert.Equal(new[] { "1001" }, Listed());
+			Assert.Equal("Unlogged Caches", ProgramHost.Field<Label>(ProgramHost.Main, "lblLocationName").Text);
+			Assert.Empty(ProgramHost.Messages);
+		}
+
+		/// <summary>Chooses a filter field, fills in its value (text or combo) and taps Filter.</summary>
+		static List<string> Filter(string field, string op, string value)
+		{
+			ProgramHost.Do(f =>
+			{
+				ProgramHost.Field<ComboBox>(f, "cmbField").SelectedItem = field;
+				if (op != null) ProgramHost.Field<ComboBox>(f, "cmbOperator").SelectedItem = op;
+				ComboBox combo = ProgramHost.Field<ComboBox>(f, "cmbFilter");
+				if (combo.Visible) combo.SelectedItem = value;
+				else ProgramHost.Field<TextBox>(f, "txtFilter").Text = value;
+				f.pbFilter_MouseUp(f, null);
+			});
+			Assert.Empty(ProgramHost.Messages);
+			return Listed();
+		}
+
+		[Fact]
+		public void FilterByTextComboAndDistance()
+		{
+			Fresh();
+			ProgramHost.Do(f =>
+			{
+				MapController.Setts.MetricMapUnits = 0;
+				MapController.Setts.Home = new STool.stool.DoublePoint { Y = 27.5, X = -82.5 };
+				Activate(f, "Total Caches");
+			});
+			Assert.Equal(new[] { "1002" }, Filter("Name", null, "FORT"));
+			Assert.Equal(new[] { "1002" }, Filter("Available", "=", "Unavailable"));
+			Assert.Equal(new[] { "1001" }, Filter("Difficulty", "<", "3"));
+			Assert.Equal(new[] { "1001" }, Filter("Distance", "<", "1"));
+			Assert.Equal(new[] { "1002" }, Filter("Distance", ">=", "1"));
+		}
+
+		[Fact]
+		public void SortByAColumnBothWays()
+		{
+			Fresh();
+			ProgramHost.Do(f => Activate(f, "Total Caches"));
+			ListView lv = ProgramHost.Field<ListView>(ProgramHost.Main, "lvCaches");
+			int name = lv.Columns.IndexOf(ProgramHost.Field<ColumnHeader>(ProgramHost.Main, "clmCachesName"));
+			List<string> first = null;
+			ProgramHost.Do(f => Call(f, "lvCaches_ColumnClick", null, new ColumnClickEventArgs(name)));
+			first = Listed();
+			ProgramHost.Do(f => Call(f, "lvCaches_ColumnClick", null, new ColumnClickEventArgs(name)));
+			List<string> second = Listed();
+			Assert.Equal(new[] { "1001", "1002" }, first);   // Bay Walk, Old Fort
+			Assert.Equal(new[] { "1002", "1001" }, second);
+		}
+
+		/// <summary>Checked state of the cache list's rows, top to bottom.</summary>
+		static bool[] Checks()
+		{
+			bool[] checks = null;
+			ProgramHost.Do(f => checks = ProgramHost.Field<ListView>(f, "lvCaches").Items.Cast<ListViewItem>().Select(i => i.Checked).ToArray());
+			return checks;
+		}
+
+		[Fact]
+		public void CheckAndClearAllAboveAndBelow()
+		{
+			Fresh();
+			ProgramHost.Do(f => { Activate(f, "Total Caches"); Call(f, "pbCheckAll_MouseUp", null, null); });
+			Assert.Equal(new[] { true, true }, Checks());
+			ProgramHost.Do(f => { Call(f, "pbClearAll_MouseUp", null, null); ProgramHost.Field<ListView>(f, "lvCaches").Items[0].Selected = true; ProgramHost.Click(f, "mnuCheckAbove"); });
+			Assert.Equal(new[] { true, false }, Checks());
+			ProgramHost.Do(f => ProgramHost.Click(f, "mnuCheckBelow"));
+			Assert.Equal(new[] { true, true }, Checks());
+			ProgramHost.Do(f => { ProgramHost.Field<ListView>(f, "lvCaches").Items[0].Selected = false; ProgramHost.Field<ListView>(f, "lvCaches").Items[1].Selected = true; ProgramHost.Click(f, "mnuClearBelow"); });
+			Assert.Equal(new[] { true, false }, Checks());
+			ProgramHost.Do(f => ProgramHost.Click(f, "mnuClearAbove"));
+			Assert.Equal(new[] { false, false }, Checks());
+		}
+
+		[Fact]
+		public void CheckedCachesAreMarkedUnavailableAndIgnoredAndKeptThat()
+		{
+			string dir = Fresh();
+			ProgramHost.AnswerMessage("Yes");
+			ProgramHost.Do(f => { Activate(f, "Total Caches"); ProgramHost.Field<ListView>(f, "lvCaches").Items[0].Checked = true; ProgramHost.Click(f, "mnuUnavailable"); });
+			ProgramHost.AnswerMessage("Yes");
+			ProgramHost.Do(f => { Call(f, "pbClearAll_MouseUp", null, null); ProgramHost.Field<ListView>(f, "lvCaches").Items[1].Checked = true; ProgramHost.Click(f, "mnuIgnored"); });
+
+			ProgramHost.AnswerFile(Path.Combine(dir, "GCDB.smdb"));
+			ProgramHost.Do(f => { ProgramHost.Click(f, "mnuOpenDB"); Activate(f, "Total Caches"); });
+			Assert.False(MapController.CacheLoader["1001"].Cache.Available);
+			Assert.True(MapController.CacheLoader.Ignored.ContainsKey("1002"));
+			Assert.Equal(new[] { "1001" }, Listed());
+		}
+
+		[Fact]
+		public void CentreHomeOnACache()
+		{
+			Fresh();
+			ProgramHost.Do(f => { Activate(f, "Total Caches"); Set(f, "SelCacheID", 1002); ProgramHost.Click(f, "mnuCacheCenter"); });
+			Assert.Empty(ProgramHost.Messages);
+			Assert.Equal(27.6, MapController.Setts.Home.Y, 6);
+			Assert.Equal(-82.4, MapController.Setts.Home.X, 6);
+			ProgramHost.Do(f => MapController.Setts.ReadSettings());
+			Assert.Equal(27.6, MapController.Setts.Home.Y, 6);
+		}
+
+		static string Detail(Action<frmMain> tap)
+		{
+			string text = null;
+			ProgramHost.Do(f => { tap(f); text = ProgramHost.Field<TextBox>(f, "txtDetail").Text; });
+			return text;
+		}
+
+		[Fact]
+		public void DetailsShowDescriptionHintLogsBugsVisitsAndWaypoints()
+		{
+			Fresh();
+			AddVisit(1001, 3, false);
+			string text = Detail(f => { MapController.Setts.ShowHint = 0; Activate(f, "Total Caches"); Set(f, "SelCacheID", 1001); ProgramHost.Click(f, "mnuView"); });
+			Assert.Contains("A walk by the bay.", text);
+			Assert.Contains("Park by the pier & walk north.", text);
+			Assert.Contains("ENCODED HINT:\r\nHaqre n ebpx", text);
+			ProgramHost.Do(f => f.pbHint_MouseUp(null, null));
+			Assert.Equal(new[] { "Under a rock" }, ProgramHost.Messages);
+			Assert.Contains("Nice walk.", Detail(f => f.pbShowLogs_MouseUp(null, null)));
+			Assert.Contains("Rubber Duck", Detail(f => f.pbShowBugs_MouseUp(null, null)));
+			Assert.Contains("TYPE:\tWrite Note", Detail(f => f.pbShowVisits_MouseUp(null, null)));
+			text = Detail(f => { Set(f, "SelCacheID", 1002); ProgramHost.Click(f, "mnuView"); f.pbShowWaypoints_MouseUp(null, null); });
+			Assert.Contains("ST1002", text);
+			Assert.Empty(ProgramHost.Messages);
+		}
+
+		[Fact]
+		public void CopyLatLongAndOpenTheWebPage()
+		{
+			Fresh();
+			string copied = null;
+			ProgramHost.Do(f =>
+			{
+				MapController.Setts.LatLongFormat = STool.Settings.LatLongFormats.DD;
+				Activate(f, "Total Caches");
+				Set(f, "SelCacheID", 1001);
+				ProgramHost.Click(f, "mnuView");
+				f.pbCopyLatLong_MouseUp(null, null);
+				copied = OpenNETCF.Windows.Forms.Clipboard.GetClipboardText();
+			});
+			Assert.Equal("27.5, -82.5", copied);
+
+			Microsoft.Win32.Registry.ClassesRoot.DeleteSubKeyTree("http", false);
+			ProgramHost.Do(f => f.pbOpenWebPage_MouseUp(null, null));
+			Assert.Contains("Could not get browser information.", Assert.Single(ProgramHost.Messages));
+			try
+			{
+				Microsoft.Win32.Registry.ClassesRoot.CreateSubKey("http\\Shell\\Open\\Command").SetValue("", "/bin/true %1");
+				ProgramHost.Do(f => f.pbOpenWebPage_MouseUp(null, null));
+				Assert.Empty(ProgramHost.Messages);
+			}
+			finally
+			{
+				Microsoft.Win32.Registry.ClassesRoot.DeleteSubKeyTree("http", false);
 			}
 		}
 	}
