@@ -21,6 +21,14 @@ namespace Smache.Tests
 			return dir;
 		}
 
+		/// <summary>Opens the database again, as the next start does.</summary>
+		static void Reopen(string dir)
+		{
+			ProgramHost.AnswerFile(Path.Combine(dir, "GCDB.smdb"));
+			ProgramHost.Do(f => ProgramHost.Click(f, "mnuOpenDB"));
+			Assert.Empty(ProgramHost.Messages);
+		}
+
 		static object Call(object o, string method, params object[] args)
 		{
 			return o.GetType().GetMethod(method, All).Invoke(o, args);
@@ -77,7 +85,7 @@ namespace Smache.Tests
 		[Fact]
 		public void LocationsHoldTheCachesInTheirAreaAndCanBeEditedAndDeleted()
 		{
-			Fresh();
+			string dir = Fresh();
 			NewLocation(m =>
 			{
 				ProgramHost.Field<RadioButton>(m, "radFromSquare").Checked = true;
@@ -117,10 +125,16 @@ namespace Smache.Tests
 			Assert.Null(MapController.sLocations["Fort"]);
 			Assert.Equal(new[] { "1001" }, Listed());
 
+			Reopen(dir);
+			Assert.Equal(SDS.Locations.Types.FromRect, MapController.sLocations["South"].Type);
+			ProgramHost.Do(f => Activate(f, "Walk"));
+			Assert.Equal(new[] { "1001" }, Listed());
+
 			ProgramHost.AnswerMessage("Yes");
 			ProgramHost.Do(f => { Set(f, "SelMapName", "Walk"); ProgramHost.Click(f, "mnuDeleteLocation"); });
-			Assert.Null(MapController.sLocations["Walk"]);
 			Assert.Equal(new[] { "Delete the Walk location?" }, ProgramHost.Messages);
+			Reopen(dir);
+			Assert.Null(MapController.sLocations["Walk"]);
 		}
 
 		[Fact]
@@ -136,8 +150,7 @@ namespace Smache.Tests
 			Assert.Equal(new[] { "First to Find", "Found", "Did Not Find", "Write Note", "Maintenance", "Unknown" }, types);
 
 			// Read back as the next Open Database does, and shown again in the dialog's visit list.
-			ProgramHost.AnswerFile(Path.Combine(dir, "GCDB.smdb"));
-			ProgramHost.Do(f => ProgramHost.Click(f, "mnuOpenDB"));
+			Reopen(dir);
 			List<string> shown = new List<string>();
 			ProgramHost.AnswerForm<frmVisit>(v =>
 			{
@@ -254,8 +267,8 @@ namespace Smache.Tests
 			ProgramHost.AnswerMessage("Yes");
 			ProgramHost.Do(f => { Call(f, "pbClearAll_MouseUp", null, null); ProgramHost.Field<ListView>(f, "lvCaches").Items[1].Checked = true; ProgramHost.Click(f, "mnuIgnored"); });
 
-			ProgramHost.AnswerFile(Path.Combine(dir, "GCDB.smdb"));
-			ProgramHost.Do(f => { ProgramHost.Click(f, "mnuOpenDB"); Activate(f, "Total Caches"); });
+			Reopen(dir);
+			ProgramHost.Do(f => Activate(f, "Total Caches"));
 			Assert.False(MapController.CacheLoader["1001"].Cache.Available);
 			Assert.True(MapController.CacheLoader.Ignored.ContainsKey("1002"));
 			Assert.Equal(new[] { "1001" }, Listed());
