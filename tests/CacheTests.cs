@@ -138,6 +138,30 @@ namespace Smache.Tests
 		}
 
 		[Fact]
+		public void ALocationNeedsAFreeNameAndAValidArea()
+		{
+			Fresh();
+			// Each refused OK shows its message and leaves the dialog open for the next try.
+			ProgramHost.AnswerForm<frmMap>(m =>
+			{
+				ProgramHost.Field<TextBox>(m, "txtLocationName").Text = "Total Caches";
+				m.BeginInvoke(new MethodInvoker(m.Close));
+			});
+			ProgramHost.AnswerForm<frmMap>(m =>
+			{
+				ProgramHost.Field<TextBox>(m, "txtLocationName").Text = "Box";
+				ProgramHost.Field<RadioButton>(m, "radFromSquare").Checked = true;
+				ProgramHost.Field<TextBox>(m, "txtNorthLat").Text = "27";
+				ProgramHost.Field<TextBox>(m, "txtSouthLat").Text = "28";
+				m.BeginInvoke(new MethodInvoker(m.Close));
+			});
+			ProgramHost.AnswerForm<frmMap>(m => ProgramHost.Click(m, "mnuCancel"));
+			ProgramHost.Do(f => Call(f, "pbNewLocation_MouseUp", null, null));
+			Assert.Equal(new[] { "A location with this name already exists.", "Latitudes are not valid." }, ProgramHost.Messages);
+			Assert.Null(MapController.sLocations["Box"]);
+		}
+
+		[Fact]
 		public void EveryOfferedVisitTypeIsStoredAndReadBack()
 		{
 			string dir = Fresh();
