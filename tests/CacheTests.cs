@@ -243,6 +243,24 @@ namespace Smache.Tests
 		}
 
 		[Fact]
+		public void ACacheViewedInALocationIsOfferedAsRecent()
+		{
+			string dir = Fresh();
+			NewLocation(m =>
+			{
+				ProgramHost.Field<TextBox>(m, "txtLocationName").Text = "Bay";
+				ProgramHost.Field<TextBox>(m, "txtLat").Text = "27.55";
+				ProgramHost.Field<TextBox>(m, "txtLong").Text = "-82.45";
+				ProgramHost.Field<TextBox>(m, "txtDistance").Text = "20";
+			});
+			ProgramHost.Do(f => { Activate(f, "Bay"); Set(f, "SelCacheID", 1002); ProgramHost.Click(f, "mnuView"); });
+			Reopen(dir);
+			ProgramHost.Do(f => Activate(f, "Bay"));
+			Assert.Equal(new[] { "1002" }, Filter("Recent IDs", "=", "GC1002"));
+			Assert.Equal(new[] { "1002" }, Filter("Recent Names", "=", "Old Fort"));
+		}
+
+		[Fact]
 		public void SortByAColumnBothWays()
 		{
 			Fresh();
