@@ -922,7 +922,7 @@ namespace Smache
                 if (DRes == DialogResult.OK)
                 {
                     string FName = dlgSave.FileName;
-                    LocationX L = MapController.sLocations[SelMapName];
+                    LocationX L = SelMapName == STool.stool.NOMAP ? MapController.World : MapController.sLocations[SelMapName];
                     // The export receives the active loader and current cache, not only the
                     // selected location.
                     ExportService.ExportToPushpins(L, FName, MapController.CacheLoader, MapController.CurCache, MapController.Setts);

@@ -25,7 +25,7 @@ namespace Smache
 				if(dlgResult==DialogResult.OK)
 				{
 					String FileName=dlgSave.FileName;
-					SDS.LocationX Loc=MapController.sLocations[SelMapName];
+					SDS.LocationX Loc=SelMapName==STool.stool.NOMAP ? MapController.World : MapController.sLocations[SelMapName];
 					SExport.ExportService.ExportToLOC(Loc,FileName,MapController.CacheLoader,MapController.CurCache,MapController.Setts);
 				}
 			}
@@ -45,7 +45,7 @@ namespace Smache
 				if(dlgResult==DialogResult.OK)
 				{
 					String FileName=dlgSave.FileName;
-					SDS.LocationX Loc=MapController.sLocations[SelMapName];
+					SDS.LocationX Loc=SelMapName==STool.stool.NOMAP ? MapController.World : MapController.sLocations[SelMapName];
 					SExport.ExportService.ExportToGPX(Loc,FileName,MapController.CacheLoader,MapController.CurCache,MapController.Setts);
 				}
 			}
@@ -64,7 +64,7 @@ namespace Smache
 				if(dlgResult==DialogResult.OK)
 				{
 					String FileName=dlgSave.FileName;
-					SDS.LocationX Loc=MapController.sLocations[SelMapName];
+					SDS.LocationX Loc=SelMapName==STool.stool.NOMAP ? MapController.World : MapController.sLocations[SelMapName];
 					// A tab-separated export with an empty quote string.
 					SExport.ExportService.ExportToText(Loc,FileName,MapController.CacheLoader,MapController.CurCache,"\t",MapController.Setts,"");
 				}
@@ -84,7 +84,7 @@ namespace Smache
 				if(dlgResult==DialogResult.OK)
 				{
 					String FileName=dlgSave.FileName;
-					SDS.LocationX Loc=MapController.sLocations[SelMapName];
+					SDS.LocationX Loc=SelMapName==STool.stool.NOMAP ? MapController.World : MapController.sLocations[SelMapName];
 					// A comma-separated export that quotes fields with double quotes.
 					SExport.ExportService.ExportToText(Loc,FileName,MapController.CacheLoader,MapController.CurCache,",",MapController.Setts,"\"");
 				}
@@ -104,7 +104,7 @@ namespace Smache
 				if(dlgResult==DialogResult.OK)
 				{
 					String FileName=dlgSave.FileName;
-					SDS.LocationX Loc=MapController.sLocations[SelMapName];
+					SDS.LocationX Loc=SelMapName==STool.stool.NOMAP ? MapController.World : MapController.sLocations[SelMapName];
 					SExport.ExportService.ExportToMapopolis(Loc,FileName,MapController.CacheLoader,MapController.CurCache,MapController.Setts);
 				}
 			}
@@ -123,7 +123,7 @@ namespace Smache
 				if(dlgResult==DialogResult.OK)
 				{
 					String FileName=dlgSave.FileName;
-					SDS.LocationX Loc=MapController.sLocations[SelMapName];
+					SDS.LocationX Loc=SelMapName==STool.stool.NOMAP ? MapController.World : MapController.sLocations[SelMapName];
 					SExport.ExportService.ExportToShapefile(Loc,FileName,MapController.CacheLoader,MapController.CurCache,MapController.Setts);
 				}
 			}

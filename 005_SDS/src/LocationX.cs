@@ -517,11 +517,16 @@ namespace SDS
 			ArrayList MapList;
 
 
-			// An area with no links has no map table, and gives an empty list.
+			// An area with no links has no map table, and gives an empty list; the world (ID -1,
+			// Total Caches) has no links and holds every cache.
 			Maps = vCacheMap[ID];
 			if (Maps != null)
 			{
 				MapList = new ArrayList(Maps.Keys);
+			}
+			else if (ID == -1)
+			{
+				MapList = vCaches.CacheIDList;
 			}
 			else
 			{
