@@ -815,7 +815,7 @@ namespace SExport
                 s += Delimiter + Ca.Cache.Terrain;
             if (setts.CacheTXT.Fields.IndexOf("[AVAILABLE]") >= 0)
                 s += Delimiter + Quote + Ca.Cache.Available + Quote;
-            if (setts.CacheTXT.Fields.IndexOf("[AVAILABLE]") >= 0)
+            if (setts.CacheTXT.Fields.IndexOf("[STALE]") >= 0)
                 s += Delimiter + Quote + Ca.IsStale(setts.DaysStale) + Quote;
             if (setts.CacheTXT.Fields.IndexOf("[HAS BUGS]") >= 0)
                 s += Delimiter + Quote + Ca.Cache.HasBugs + Quote;
@@ -894,7 +894,7 @@ namespace SExport
                 s += Delimiter + Quote + "Terrain" + Quote;
             if (setts.CacheTXT.Fields.IndexOf("[AVAILABLE]") >= 0)
                 s += Delimiter + Quote + "Available" + Quote;
-            if (setts.CacheTXT.Fields.IndexOf("[AVAILABLE]") >= 0)
+            if (setts.CacheTXT.Fields.IndexOf("[STALE]") >= 0)
                 s += Delimiter + Quote + "Stale" + Quote;
             if (setts.CacheTXT.Fields.IndexOf("[HAS BUGS]") >= 0)
                 s += Delimiter + Quote + "Travelbugs" + Quote;
@@ -1486,7 +1486,7 @@ namespace SExport
             if (setts.CacheSHP.Fields.IndexOf("[DIFFICULTY]") >= 0) FS.Fields.Add("DIFFICULTY", FieldTypes.Double, 8, null);
             if (setts.CacheSHP.Fields.IndexOf("[TERRAIN]") >= 0) FS.Fields.Add("TERRAIN", FieldTypes.Double, 4, null);
             if (setts.CacheSHP.Fields.IndexOf("[AVAILABLE]") >= 0) FS.Fields.Add("AVAILABLE", FieldTypes.Logical, 1, null);
-            if (setts.CacheSHP.Fields.IndexOf("[AVAILABLE]") >= 0) FS.Fields.Add("STALE", FieldTypes.Logical, 1, null);
+            if (setts.CacheSHP.Fields.IndexOf("[STALE]") >= 0) FS.Fields.Add("STALE", FieldTypes.Logical, 1, null);
             if (setts.CacheSHP.Fields.IndexOf("[HAS BUGS]") >= 0) FS.Fields.Add("TRAVELBUGS", FieldTypes.Logical, 1, null);
             if (setts.CacheSHP.Fields.IndexOf("[DATE PLACED]") >= 0) FS.Fields.Add("PLACED", FieldTypes.Date, 8, null);
             if (setts.CacheSHP.Fields.IndexOf("[VISIT TYPE]") >= 0) FS.Fields.Add("VISITTYPE", FieldTypes.Text, 32, null);
@@ -1517,7 +1517,7 @@ namespace SExport
             if (setts.CacheSHP.Fields.IndexOf("[DIFFICULTY]") >= 0) P.SetValue("DIFFICULTY", Ca.Cache.Difficulty);
             if (setts.CacheSHP.Fields.IndexOf("[TERRAIN]") >= 0) P.SetValue("TERRAIN", Ca.Cache.Terrain);
             if (setts.CacheSHP.Fields.IndexOf("[AVAILABLE]") >= 0) P.SetValue("AVAILABLE", Ca.Cache.Available);
-            if (setts.CacheSHP.Fields.IndexOf("[AVAILABLE]") >= 0) P.SetValue("STALE", Ca.Cache.IsStale(setts.DaysStale));
+            if (setts.CacheSHP.Fields.IndexOf("[STALE]") >= 0) P.SetValue("STALE", Ca.Cache.IsStale(setts.DaysStale));
             if (setts.CacheSHP.Fields.IndexOf("[HAS BUGS]") >= 0) P.SetValue("TRAVELBUGS", Ca.Cache.HasBugs);
             if (setts.CacheSHP.Fields.IndexOf("[DATE PLACED]") >= 0) P.SetValue("PLACED", Ca.Cache.Placed);
             if (setts.CacheSHP.Fields.IndexOf("[VISIT TYPE]") >= 0) P.SetValue("VISITTYPE", Ca.Cache.LastVisitType);
