@@ -1,0 +1,145 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using SDS;
+using Xunit;
+
+namespace Smache.Tests
+{
+	/// <summary>
+	/// A GPS receiver of its own: a socat pseudo-terminal pair under /tmp with a unique name, fed
+	/// with a GGA, GSA and RMC sentence every 200 ms, the time of day going on by a second each time.
+	/// </summary>
+	sealed class GpsFeed : IDisposable
+	{
+		public readonly string Port;
+		readonly string feed;
+		readonly Process socat;
+		readonly Thread writer;
+		volatile bool stop;
+
+		public GpsFeed()
+		{
+			string name = Path.Combine("/tmp", "smache-gps-" + Path.GetRandomFileName().Replace(".", ""));
+			Port = name;
+			feed = name + "-feed";
+			socat = Process.Start(new ProcessStartInfo("socat", "pty,raw,echo=0,link=" + feed + " pty,raw,echo=0,link=" + Port) { UseShellExecute = false });
+			DateTime end = DateTime.Now.AddSeconds(10);
+			while (!(File.Exists(feed) && File.Exists(Port)))
+			{
+				if (DateTime.Now > end) throw new TimeoutException("socat made no pty");
+				Thread.Sleep(50);
+			}
+			writer = new Thread(Write);
+			writer.IsBackground = true;
+			writer.Start();
+		}
+
+		void Write()
+		{
+			using (FileStream s = new FileStream(feed, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
+			{
+				for (int t = 0; !stop; t++)
+				{
+					string time = (120000 + t % 60 + t / 60 * 100).ToString();
+					string nmea = "$GPGGA," + time + ",4807.038,N,01131.000,E,1,08,0.9,545.4,M,46.9,M,,*47\r\n" +
+						"$GPGSA,A,3,04,05,,09,12,,,24,,,,,2.5,1.3,2.1*39\r\n" +
+						"$GPRMC," + time + ",A,4807.038,N,01131.000,E,022.4,084.4,230394,003.1,W*6A\r\n";
+					byte[] b = System.Text.Encoding.ASCII.GetBytes(nmea);
+					s.Write(b, 0, b.Length);
+					s.Flush();
+					Thread.Sleep(200);
+				}
+			}
+		}
+
+		public void Dispose()
+		{
+			stop = true;
+			writer.Join(2000);
+			if (!socat.HasExited) socat.Kill();
+			socat.WaitForExit(5000);
+		}
+	}
+
+	public class GpsTests
+	{
+		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+		static void Tap(frmMain f, string button)
+		{
+			MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0);
+			MethodInfo down = typeof(frmMain).GetMethod(button + "_MouseDown", All);
+			if (down != null) down.Invoke(f, new object[] { null, e });
+			typeof(frmMain).GetMethod(button + "_MouseUp", All).Invoke(f, new object[] { null, e });
+		}
+
+		static void Until(Func<bool> done, string what)
+		{
+			DateTime end = DateTime.Now.AddSeconds(20);
+			while (!done())
+			{
+				if (DateTime.Now > end) throw new TimeoutException("waited for " + what);
+				Thread.Sleep(100);
+			}
+		}
+
+		static string Text(string label)
+		{
+			string text = null;
+			ProgramHost.Do(f => text = ProgramHost.Field<Control>(f, label).Text);
+			return text;
+		}
+
+		[Fact]
+		public void GpsFollowsTheNmeaOnTheStatusAndPositionTabsAndStops()
+		{
+			ProgramHost.NewDatabase();
+			using (GpsFeed gps = new GpsFeed())
+			{
+				ProgramHost.Do(f =>
+				{
+					MapController.Setts.GPSPortName = gps.Port;
+					MapController.Setts.LatLongFormat = STool.Settings.LatLongFormats.DD;
+					MapController.Setts.MetricMapUnits = 0;
+					Tap(f, "pbPosition");
+					Tap(f, "pbGPS");
+				});
+				Assert.Empty(ProgramHost.Messages);
+				Assert.True(MapController.GPSOn);
+				Until(() => MapController.GpsListener.Status == GPSData.GPSStatusTypes.ThreeDFix && MapController.GpsListener.Speed > 0, "a fix");
+
+				GPSInfo g = MapController.GpsListener;
+				Assert.Equal(48.1173, g.Lat, 4);
+				Assert.Equal(11.516667, g.Lon, 5);
+				Assert.Equal(22.4 * 1.150779, g.Speed, 5);
+				Assert.Equal(84.4, g.Direction, 5);
+				Assert.Equal(545.4 * 3.28083, g.Altitude, 3);
+				Assert.Equal(5, g.SVCnt);
+				Assert.Equal(2.5, g.PDOP);
+				Assert.Equal(1.3, g.HDOP);
+				Assert.Equal(2.1, g.VDOP);
+
+				Until(() => Text("lblSpeed") == "26 mph", "the position tab");
+				Assert.Equal("84° (E)", Text("lblDirection"));
+				Assert.Equal("1789 ft", Text("lblAltitude"));
+				Assert.StartsWith("48.1173", Text("lblLatitude"));
+
+				ProgramHost.Do(f => Tap(f, "pbSignal"));
+				Until(() => Text("lblSVCnt") == "5", "the status tab");
+				Assert.Equal("2.5", Text("lblPDOP"));
+				Assert.Equal("1.3", Text("lblHDOP"));
+				Assert.Equal("2.1", Text("lblVDOP"));
+				ProgramHost.Do(f => Assert.Same(MapController.Imgs.LockStat.Fixed3D, ProgramHost.Field<PictureBox>(f, "pbStatus").Image));
+
+				ProgramHost.Do(f => Tap(f, "pbGPS"));
+				Assert.Empty(ProgramHost.Messages);
+				Assert.False(MapController.GPSOn);
+				Assert.False(MapController.SerialPort.IsOpen);
+			}
+		}
+	}
+}
