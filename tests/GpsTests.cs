@@ -94,6 +94,17 @@ namespace Smache.Tests
 			return text;
 		}
 
+		static WaypointX Named(string name)
+		{
+			WaypointX found = null;
+			ProgramHost.Do(f =>
+			{
+				foreach (WaypointX w in MapController.sWaypoints)
+					if (w.Waypoint != null && w.Waypoint.Name == name) found = w;
+			});
+			return found;
+		}
+
 		[Fact]
 		public void GpsFollowsTheNmeaOnTheStatusAndPositionTabsAndStops()
 		{
@@ -140,6 +151,38 @@ namespace Smache.Tests
 				Assert.False(MapController.GPSOn);
 				Assert.False(MapController.SerialPort.IsOpen);
 			}
+		}
+	
+		[Fact]
+		public void SampleWaypointIsAveragedSavedAndReadBack()
+		{
+			string dir = ProgramHost.NewDatabase();
+			using (GpsFeed gps = new GpsFeed())
+			{
+				ProgramHost.Do(f =>
+				{
+					MapController.Setts.GPSPortName = gps.Port;
+					// The sample beep plays to its end (SoundPlayer.PlaySync), which never comes on
+					// a machine with no sound card.
+					MapController.Setts.BeepWpt = 0;
+					Tap(f, "pbGPS");
+					Tap(f, "pbNewWaypoint");
+					ProgramHost.Field<NumericUpDown>(f, "nudWaypointCnt").Value = 2;
+					ProgramHost.Field<TextBox>(f, "txtWaypointName").Text = "Sample";
+					Tap(f, "pbNewSampleWaypoint");
+				});
+				Until(() => Named("Sample") != null, "the sample waypoint");
+
+				ProgramHost.Do(f => Tap(f, "pbGPS"));
+				Assert.Empty(ProgramHost.Messages);
+			}
+
+			ProgramHost.AnswerFile(Path.Combine(dir, "GCDB.smdb"));
+			ProgramHost.Do(f => ProgramHost.Click(f, "mnuOpenDB"));
+			WaypointX sample = Named("Sample");
+			Assert.Equal(48.1173, sample.Waypoint.Position.Y, 4);
+			Assert.Equal(11.516667, sample.Waypoint.Position.X, 5);
+			Assert.Empty(ProgramHost.Messages);
 		}
 	}
 }
