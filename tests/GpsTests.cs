@@ -184,5 +184,41 @@ namespace Smache.Tests
 			Assert.Equal(11.516667, sample.Waypoint.Position.X, 5);
 			Assert.Empty(ProgramHost.Messages);
 		}
+		[Fact]
+		public void TrackIsStartedPausedResumedStoppedAndSaved()
+		{
+			string dir = ProgramHost.NewDatabase();
+			using (GpsFeed gps = new GpsFeed())
+			{
+				PictureBox pause = null;
+				ProgramHost.Do(f =>
+				{
+					MapController.Setts.GPSPortName = gps.Port;
+					MapController.Setts.BeepTrack = 0;
+					Tap(f, "pbGPS");
+					Tap(f, "pbNewTrack");
+					ProgramHost.Field<NumericUpDown>(f, "nudTrackInterval").Value = 1;
+					ProgramHost.Field<TextBox>(f, "txtTrackName").Text = "Walk";
+					Tap(f, "pbStartTrack");
+					pause = ProgramHost.Field<PictureBox>(f, "pbPauseTrack");
+				});
+				Until(() => MapController.GpsListener.WPTrackPointCnt >= 2, "track points");
+				ProgramHost.Do(f => Tap(f, "pbPauseTrack"));
+				Assert.Same(MapController.Imgs.ResumeSampleTrack.Reg, pause.Image);
+				int paused = MapController.GpsListener.WPTrackPointCnt;
+				Thread.Sleep(2500);
+				Assert.Equal(paused, MapController.GpsListener.WPTrackPointCnt);
+				ProgramHost.Do(f => Tap(f, "pbPauseTrack"));
+				Assert.Same(MapController.Imgs.PauseSampleTrack.Reg, pause.Image);
+				Until(() => MapController.GpsListener.WPTrackPointCnt > paused, "more track points");
+				ProgramHost.Do(f => Tap(f, "pbStartTrack"));
+				Assert.Empty(ProgramHost.Messages);
+				ProgramHost.Do(f => Tap(f, "pbGPS"));
+				Assert.Empty(ProgramHost.Messages);
+			}
+			WaypointX walk = Named("Walk");
+			Assert.Equal(Waypoints.WaypointTypes.Track, walk.Waypoint.Type);
+			Assert.True(walk.Waypoint.Track.Count >= 3);
+		}
 	}
 }
