@@ -185,7 +185,7 @@ namespace Smache.Tests
 			Assert.Empty(ProgramHost.Messages);
 		}
 		[Fact]
-		public void TrackIsStartedPausedResumedStoppedAndSaved()
+		public void TrackIsStartedPausedResumedStoppedSavedAndReadBack()
 		{
 			string dir = ProgramHost.NewDatabase();
 			using (GpsFeed gps = new GpsFeed())
@@ -216,9 +216,17 @@ namespace Smache.Tests
 				ProgramHost.Do(f => Tap(f, "pbGPS"));
 				Assert.Empty(ProgramHost.Messages);
 			}
+			int points = Named("Walk").Waypoint.Track.Count;
+			Assert.True(points >= 3);
+
+			ProgramHost.AnswerFile(Path.Combine(dir, "GCDB.smdb"));
+			ProgramHost.Do(f => ProgramHost.Click(f, "mnuOpenDB"));
 			WaypointX walk = Named("Walk");
+			ProgramHost.Do(f => MapController.sWaypoints.GetWaypoint(walk.ID, true));
 			Assert.Equal(Waypoints.WaypointTypes.Track, walk.Waypoint.Type);
-			Assert.True(walk.Waypoint.Track.Count >= 3);
+			Assert.Equal(points, walk.Waypoint.Track.Count);
+			Assert.Equal(48.1173, walk.Waypoint.Track[points - 1].Y, 4);
+			Assert.Empty(ProgramHost.Messages);
 		}
 	}
 }
