@@ -195,6 +195,9 @@ namespace Smache.Tests
 				{
 					MapController.Setts.GPSPortName = gps.Port;
 					MapController.Setts.BeepTrack = 0;
+					// the list is filtered by name when the track is stopped, and "Walk" does not match
+					ProgramHost.Field<ComboBox>(f, "cmbWPField").SelectedItem = "Name";
+					ProgramHost.Field<TextBox>(f, "txtWPValue").Text = "xyz";
 					Tap(f, "pbGPS");
 					Tap(f, "pbNewTrack");
 					ProgramHost.Field<NumericUpDown>(f, "nudTrackInterval").Value = 1;
@@ -227,6 +230,29 @@ namespace Smache.Tests
 			Assert.Equal(points, walk.Waypoint.Track.Count);
 			Assert.Equal(48.1173, walk.Waypoint.Track[points - 1].Y, 4);
 			Assert.Empty(ProgramHost.Messages);
+		}
+
+		[Fact]
+		public void WaypointFilterByNameMatchesPartOfTheNameInAnyCase()
+		{
+			ProgramHost.NewDatabase();
+			ProgramHost.ImportGpx(ProgramHost.Data("pq.gpx"));
+			int home = -1, none = -1;
+			ProgramHost.Do(f =>
+			{
+				ComboBox field = ProgramHost.Field<ComboBox>(f, "cmbWPField");
+				field.SelectedItem = "Name";
+				ListView list = ProgramHost.Field<ListView>(f, "lvWaypoints");
+				ProgramHost.Field<TextBox>(f, "txtWPValue").Text = "oM";
+				Tap(f, "pbWPFilter");
+				home = list.Items.Count;
+				ProgramHost.Field<TextBox>(f, "txtWPValue").Text = "xyz";
+				Tap(f, "pbWPFilter");
+				none = list.Items.Count;
+			});
+			Assert.Empty(ProgramHost.Messages);
+			Assert.Equal(1, home);
+			Assert.Equal(0, none);
 		}
 	}
 }

@@ -904,6 +904,9 @@ namespace Smache
 					if(Note != null)
 						vWP.CurTrack.Waypoint.Note = Note;
 
+					// its list item, as a new sample waypoint gets one, so the waypoint list can show it
+					vWP.CurTrack.Waypoint.UpdateLVI(MapController.Setts.WaypointColumns, MapController.Setts.MetricMapUnits, MapController.Setts.Home);
+
 					//add it to the master and write it to the DB
 					MapController.sWaypoints.Add(this.vWP.CurTrack);
 					MapController.sWaypoints.UpdateWaypointRecord(this.vWP.CurTrack, true);
