@@ -62,6 +62,8 @@ namespace Smache.Tests
 			writer.Join(2000);
 			if (!socat.HasExited) socat.Kill();
 			socat.WaitForExit(5000);
+			File.Delete(feed);
+			File.Delete(Port);
 		}
 	}
 
