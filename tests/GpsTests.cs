@@ -256,5 +256,23 @@ namespace Smache.Tests
 			Assert.Equal(1, home);
 			Assert.Equal(0, none);
 		}
+
+		[Fact]
+		public void NewWaypointFromTypedCoordinatesIsSaved()
+		{
+			ProgramHost.NewDatabase();
+			ProgramHost.AnswerForm<frmWaypoint>(x =>
+			{
+				ProgramHost.Field<TextBox>(x, "txtName").Text = "Typed";
+				ProgramHost.Field<TextBox>(x, "txtLatitude").Text = "48.5";
+				ProgramHost.Field<TextBox>(x, "txtLongitude").Text = "-11.25";
+				x.Close();
+			});
+			ProgramHost.Do(f => Tap(f, "pbNewFromXY"));
+			Assert.Empty(ProgramHost.Messages);
+			WaypointX typed = Named("Typed");
+			Assert.Equal(48.5, typed.Waypoint.Position.Y);
+			Assert.Equal(-11.25, typed.Waypoint.Position.X);
+		}
 	}
 }
