@@ -218,7 +218,7 @@ namespace Smache.Tests
 				Until(() => MapController.GpsListener.WPTrackPointCnt > paused, "more track points");
 				ProgramHost.Do(f => Tap(f, "pbStartTrack"));
 				Assert.Empty(ProgramHost.Messages);
-				ProgramHost.Do(f => Tap(f, "pbGPS"));
+				ProgramHost.Do(f => { Tap(f, "pbGPS"); Tap(f, "pbWPClear"); });
 				Assert.Empty(ProgramHost.Messages);
 			}
 			int points = Named("Walk").Waypoint.Track.Count;
@@ -251,6 +251,7 @@ namespace Smache.Tests
 				ProgramHost.Field<TextBox>(f, "txtWPValue").Text = "xyz";
 				Tap(f, "pbWPFilter");
 				none = list.Items.Count;
+				Tap(f, "pbWPClear");
 			});
 			Assert.Empty(ProgramHost.Messages);
 			Assert.Equal(1, home);
