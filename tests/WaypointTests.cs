@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using SDS;
+using Xunit;
+
+namespace Smache.Tests
+{
+	/// <summary>The waypoint list on the GPS tab: its menu, sorting and filters.</summary>
+	public class WaypointTests
+	{
+		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+		static void Tap(frmMain f, string button)
+		{
+			MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0);
+			MethodInfo down = typeof(frmMain).GetMethod(button + "_MouseDown", All);
+			if (down != null) down.Invoke(f, new object[] { null, e });
+			typeof(frmMain).GetMethod(button + "_MouseUp", All).Invoke(f, new object[] { null, e });
+		}
+
+		/// <summary>Lists the waypoints whose name holds the text and selects the first, as a tap on it does.</summary>
+		static WaypointX Select(frmMain f, string name)
+		{
+			Tap(f, "pbWPList");
+			ProgramHost.Field<ComboBox>(f, "cmbWPField").SelectedItem = "Name";
+			ProgramHost.Field<TextBox>(f, "txtWPValue").Text = name;
+			Tap(f, "pbWPFilter");
+			ListView list = ProgramHost.Field<ListView>(f, "lvWaypoints");
+			// Mono lists no selection before the list has its window.
+			list.Handle.ToString();
+			list.Items[0].Selected = true;
+			return (WaypointX)MapController.sWaypoints[int.Parse(list.Items[0].Text)];
+		}
+
+		static WaypointX Named(string name)
+		{
+			WaypointX found = null;
+			ProgramHost.Do(f =>
+			{
+				foreach (WaypointX w in MapController.sWaypoints)
+					if (w.Waypoint != null && w.Waypoint.Name == name) found = w;
+			});
+			return found;
+		}
+
+		static void Reopen(string dir)
+		{
+			ProgramHost.AnswerFile(Path.Combine(dir, "GCDB.smdb"));
+			ProgramHost.Do(f => ProgramHost.Click(f, "mnuOpenDB"));
+		}
+
+		[Fact]
+		public void WaypointIsViewedEditedAndTheEditReadBack()
+		{
+			string dir = ProgramHost.NewDatabase();
+			ProgramHost.ImportGpx(ProgramHost.Data("pq.gpx"));
+			ProgramHost.Do(f =>
+			{
+				MapController.Setts.LatLongFormat = STool.Settings.LatLongFormats.DD;
+				Select(f, "HOME");
+				ProgramHost.Click(f, "mnuWaypointView");
+			});
+			Assert.StartsWith("Name: HOME (Residence)\nType: Waypoint\n", Assert.Single(ProgramHost.Messages));
+
+			ProgramHost.AnswerForm<frmWaypoint>(x =>
+			{
+				ProgramHost.Field<TextBox>(x, "txtName").Text = "Home2";
+				ProgramHost.Field<TextBox>(x, "txtLatitude").Text = "45.25";
+				x.Close();
+			});
+			ProgramHost.Do(f => { Select(f, "HOME"); ProgramHost.Click(f, "mnuWaypointEdit"); Tap(f, "pbWPClear"); });
+			Assert.Empty(ProgramHost.Messages);
+
+			Reopen(dir);
+			Assert.Null(Named("HOME (Residence)"));
+			Assert.Equal(45.25, Named("Home2").Waypoint.Position.Y);
+		}
+	}
+}
