@@ -77,5 +77,48 @@ namespace Smache.Tests
 			Assert.Null(Named("HOME (Residence)"));
 			Assert.Equal(45.25, Named("Home2").Waypoint.Position.Y);
 		}
+
+		[Fact]
+		public void CheckedWaypointIsDeletedFromTheListMenuAndStaysGone()
+		{
+			string dir = ProgramHost.NewDatabase();
+			ProgramHost.ImportGpx(ProgramHost.Data("pq.gpx"));
+			ProgramHost.AnswerMessage("Yes");
+			ProgramHost.Do(f =>
+			{
+				Select(f, "HOME").Waypoint.LVI.Checked = true;
+				ProgramHost.Click(f, "mnuWaypointDelete");
+				Tap(f, "pbWPClear");
+			});
+			Assert.Equal("Permanently delete 1 waypoints?", Assert.Single(ProgramHost.Messages));
+			Assert.Null(Named("HOME (Residence)"));
+
+			Reopen(dir);
+			Assert.Null(Named("HOME (Residence)"));
+			Assert.Empty(ProgramHost.Messages);
+		}
+
+		[Fact]
+		public void WaypointLatLongIsCopiedAndItBecomesHome()
+		{
+			ProgramHost.NewDatabase();
+			ProgramHost.ImportGpx(ProgramHost.Data("pq.gpx"));
+			string copied = null;
+			WaypointX home = null;
+			ProgramHost.Do(f =>
+			{
+				MapController.Setts.LatLongFormat = STool.Settings.LatLongFormats.DD;
+				home = Select(f, "HOME");
+				ProgramHost.Click(f, "mnuWaypointCopy");
+				copied = Clipboard.GetText();
+				ProgramHost.Click(f, "mnuWaypointCenter");
+				Tap(f, "pbWPClear");
+			});
+			Assert.Empty(ProgramHost.Messages);
+			Assert.Equal(home.Waypoint.Position.Y + ", " + home.Waypoint.Position.X, copied);
+			Assert.Equal(home.Waypoint.Position.Y, MapController.Setts.Home.Y);
+			Assert.Equal(home.Waypoint.Position.X, MapController.Setts.Home.X);
+			Assert.Equal(0, home.Waypoint.Distance(MapController.Setts.Home));
+		}
 	}
 }
