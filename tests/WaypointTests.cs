@@ -120,5 +120,63 @@ namespace Smache.Tests
 			Assert.Equal(home.Waypoint.Position.X, MapController.Setts.Home.X);
 			Assert.Equal(0, home.Waypoint.Distance(MapController.Setts.Home));
 		}
+
+		/// <summary>Adds a waypoint through frmWaypoint (New from X/Y) and returns it.</summary>
+		static WaypointX Add(string name, string lat, string lon)
+		{
+			ProgramHost.AnswerForm<frmWaypoint>(x =>
+			{
+				ProgramHost.Field<TextBox>(x, "txtName").Text = name;
+				ProgramHost.Field<TextBox>(x, "txtLatitude").Text = lat;
+				ProgramHost.Field<TextBox>(x, "txtLongitude").Text = lon;
+				x.Close();
+			});
+			ProgramHost.Do(f => Tap(f, "pbNewFromXY"));
+			return Named(name);
+		}
+
+		static string Names(ListView list)
+		{
+			string s = "";
+			foreach (ListViewItem i in list.Items)
+				s += MapController.sWaypoints[int.Parse(i.Text)].Waypoint.Name + ";";
+			return s;
+		}
+
+		[Fact]
+		public void WaypointListSortsByNameBothWaysAndFiltersByDistanceFromHome()
+		{
+			ProgramHost.NewDatabase();
+			Add("Bravo", "48.5", "11.5");
+			WaypointX alpha = Add("Alpha", "48.51", "11.5");
+			Add("Charlie", "10", "10");
+			string up = null, down = null, near = null;
+			ProgramHost.Do(f =>
+			{
+				ListView list = ProgramHost.Field<ListView>(f, "lvWaypoints");
+				Tap(f, "pbWPList");
+				Tap(f, "pbWPClear");
+				int name = list.Columns.IndexOf(ProgramHost.Field<ColumnHeader>(f, "clmWaypointsName"));
+				typeof(frmMain).GetField("WaypointsAsc", All).SetValue(f, true);
+				typeof(frmMain).GetMethod("lvWaypoints_ColumnClick", All).Invoke(f, new object[] { list, new ColumnClickEventArgs(name) });
+				up = Names(list);
+				typeof(frmMain).GetMethod("lvWaypoints_ColumnClick", All).Invoke(f, new object[] { list, new ColumnClickEventArgs(name) });
+				down = Names(list);
+
+				MapController.Setts.MetricMapUnits = 0;
+				MapController.Setts.Home = alpha.Waypoint.Position;
+				ProgramHost.Field<ComboBox>(f, "cmbWPField").SelectedItem = "Distance";
+				ProgramHost.Field<ComboBox>(f, "cmbWPOperator").SelectedItem = "<";
+				ProgramHost.Field<TextBox>(f, "txtWPValue").Text = "1";
+				Tap(f, "pbWPFilter");
+				near = Names(list);
+				Tap(f, "pbWPClear");
+			});
+			Assert.Empty(ProgramHost.Messages);
+			Assert.Equal("Alpha;Bravo;Charlie;", up);
+			Assert.Equal("Charlie;Bravo;Alpha;", down);
+			Assert.Equal(2, near.Split(';').Length - 1);
+			Assert.DoesNotContain("Charlie", near);
+		}
 	}
 }
