@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -177,6 +178,51 @@ namespace Smache.Tests
 			Assert.Equal("Charlie;Bravo;Alpha;", down);
 			Assert.Equal(2, near.Split(';').Length - 1);
 			Assert.DoesNotContain("Charlie", near);
+		}
+
+		[Fact]
+		public void DestinationOnTheMapGetsDistanceAndArrowFromTheGpsFix()
+		{
+			ProgramHost.NewDatabase();
+			Add("Dest", "48.1273", "11.516667");
+			using (GpsFeed gps = new GpsFeed())
+			{
+				Image before = null;
+				PictureBox arrow = null;
+				ProgramHost.Do(f =>
+				{
+					MapController.Setts.GPSPortName = gps.Port;
+					MapController.Setts.MetricMapUnits = 0;
+					Select(f, "Dest");
+					typeof(frmMain).GetMethod("cmnuWP_Popup", All).Invoke(f, new object[] { null, EventArgs.Empty });
+					ProgramHost.Click(f, "mnuWaypointAddToMap");
+					Tap(f, "pbNavigation");
+					arrow = ProgramHost.Field<PictureBox>(f, "pbDirectional");
+					before = arrow.Image;
+					ProgramHost.Field<ComboBox>(f, "cmbDistanceTo").SelectedItem = "Dest";
+					Tap(f, "pbGPS");
+				});
+				Assert.Empty(ProgramHost.Messages);
+				string distance = null;
+				DateTime end = DateTime.Now.AddSeconds(20);
+				// before the fix the distance is taken from Home
+				while (distance != "0.69 mi" && DateTime.Now < end)
+				{
+					System.Threading.Thread.Sleep(200);
+					ProgramHost.Do(f => distance = ProgramHost.Field<Label>(f, "lblDistanceTo").Text);
+				}
+				// 0.01 degree of latitude north of the fix is 0.69 miles
+				Assert.Equal("0.69 mi", distance);
+				Assert.NotNull(arrow.Image);
+				Assert.NotSame(before, arrow.Image);
+				// heading 84.4 puts north on the left, and the destination needle's disc is drawn there
+				Color needle = ProgramHost.Field<Color>(MapController.Direct, "DColor"), left = Color.Empty, right = Color.Empty;
+				ProgramHost.Do(f => { left = ((Bitmap)arrow.Image).GetPixel(5, 31); right = ((Bitmap)arrow.Image).GetPixel(61, 35); });
+				Assert.Equal(needle.ToArgb(), left.ToArgb());
+				Assert.NotEqual(needle.ToArgb(), right.ToArgb());
+				ProgramHost.Do(f => { Tap(f, "pbGPS"); Tap(f, "pbWPClear"); });
+				Assert.Empty(ProgramHost.Messages);
+			}
 		}
 	}
 }
