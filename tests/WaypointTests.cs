@@ -100,6 +100,28 @@ namespace Smache.Tests
 		}
 
 		[Fact]
+		public void DeleteWithNothingCheckedAndANonNumericDistanceChangeNothing()
+		{
+			ProgramHost.NewDatabase();
+			ProgramHost.ImportGpx(ProgramHost.Data("pq.gpx"));
+			int listed = -1;
+			ProgramHost.Do(f =>
+			{
+				Select(f, "HOME");
+				ProgramHost.Click(f, "mnuWaypointDelete");
+				ProgramHost.Field<ComboBox>(f, "cmbWPField").SelectedItem = "Distance";
+				ProgramHost.Field<TextBox>(f, "txtWPValue").Text = "far";
+				Tap(f, "pbWPFilter");
+				listed = ProgramHost.Field<ListView>(f, "lvWaypoints").Items.Count;
+				Tap(f, "pbWPClear");
+			});
+			Assert.Equal(new[] { "No waypoints have been checked.  This function removes checked waypoints only.",
+				"You must give a numeric distance filter value." }, ProgramHost.Messages);
+			Assert.Equal(1, listed);
+			Assert.NotNull(Named("HOME (Residence)"));
+		}
+
+		[Fact]
 		public void WaypointLatLongIsCopiedAndItBecomesHome()
 		{
 			ProgramHost.NewDatabase();
