@@ -246,5 +246,35 @@ namespace Smache.Tests
 				Assert.Empty(ProgramHost.Messages);
 			}
 		}
+
+		[Fact]
+		public void MapMenuItemAddsThenRemovesTheWaypointAndItsDestinationEntry()
+		{
+			ProgramHost.NewDatabase();
+			Add("Pin", "10", "10");
+			string first = null, second = null;
+			int listed = -1, left = -1;
+			ProgramHost.Do(f =>
+			{
+				ComboBox to = ProgramHost.Field<ComboBox>(f, "cmbDistanceTo");
+				MethodInfo popup = typeof(frmMain).GetMethod("cmnuWP_Popup", All);
+				Select(f, "Pin");
+				popup.Invoke(f, new object[] { null, EventArgs.Empty });
+				first = ProgramHost.Field<MenuItem>(f, "mnuWaypointAddToMap").Text;
+				ProgramHost.Click(f, "mnuWaypointAddToMap");
+				listed = to.Items.Count;
+				popup.Invoke(f, new object[] { null, EventArgs.Empty });
+				second = ProgramHost.Field<MenuItem>(f, "mnuWaypointAddToMap").Text;
+				ProgramHost.Click(f, "mnuWaypointAddToMap");
+				left = to.Items.Count;
+				Tap(f, "pbWPClear");
+			});
+			Assert.Empty(ProgramHost.Messages);
+			Assert.Equal("Add to Map", first);
+			Assert.Equal("Remove from Map", second);
+			Assert.Equal(2, listed);
+			Assert.Equal(1, left);
+			Assert.False(MapController.MapWaypoints.ContainsKey(Named("Pin").ID.ToString()));
+		}
 	}
 }
