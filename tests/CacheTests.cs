@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
+using static Smache.Tests.ProgramHost;
 
 namespace Smache.Tests
 {
@@ -27,11 +28,6 @@ namespace Smache.Tests
 			ProgramHost.AnswerFile(Path.Combine(dir, "GCDB.smdb"));
 			ProgramHost.Do(f => ProgramHost.Click(f, "mnuOpenDB"));
 			Assert.Empty(ProgramHost.Messages);
-		}
-
-		static object Call(object o, string method, params object[] args)
-		{
-			return o.GetType().GetMethod(method, All).Invoke(o, args);
 		}
 
 		static void Set(object o, string field, object value)

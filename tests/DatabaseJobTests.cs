@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -56,8 +55,7 @@ namespace Smache.Tests
 				ProgramHost.Field<ComboBox>(m, "cmbUnits").SelectedItem = "Miles";
 				m.Close();
 			});
-			ProgramHost.Do(f => typeof(frmMain).GetMethod("pbNewLocation_MouseUp", BindingFlags.Instance | BindingFlags.NonPublic)
-				.Invoke(f, new object[] { null, null }));
+			ProgramHost.Do(f => ProgramHost.Call(f, "pbNewLocation_MouseUp", null, null));
 		}
 
 		[Fact]

@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using SDS;
 using Xunit;
+using static Smache.Tests.ProgramHost;
 
 namespace Smache.Tests
 {
@@ -69,16 +70,6 @@ namespace Smache.Tests
 
 	public class GpsTests
 	{
-		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
-		static void Tap(frmMain f, string button)
-		{
-			MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0);
-			MethodInfo down = typeof(frmMain).GetMethod(button + "_MouseDown", All);
-			if (down != null) down.Invoke(f, new object[] { null, e });
-			typeof(frmMain).GetMethod(button + "_MouseUp", All).Invoke(f, new object[] { null, e });
-		}
-
 		static void Until(Func<bool> done, string what)
 		{
 			DateTime end = DateTime.Now.AddSeconds(20);

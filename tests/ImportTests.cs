@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
+using static Smache.Tests.ProgramHost;
 
 namespace Smache.Tests
 {
@@ -25,11 +26,6 @@ namespace Smache.Tests
 			ProgramHost.AnswerForm<frmImportResults>(r => { text = ProgramHost.Field<TextBox>(r, "txtResults").Text; ProgramHost.Click(r, "mnuOK"); });
 			ProgramHost.Do(f => ProgramHost.Click(f, "mnuImportGPX"));
 			return text;
-		}
-
-		static object Call(frmMain f, string method, params object[] args)
-		{
-			return typeof(frmMain).GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(f, args);
 		}
 
 		/// <summary>

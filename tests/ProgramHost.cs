@@ -199,6 +199,21 @@ namespace Smache.Tests
 			Do(f => Click(f, "mnuImportGPX"));
 		}
 
+		/// <summary>Calls a method of the form that no menu item reaches, as its event would.</summary>
+		public static object Call(object o, string method, params object[] args)
+		{
+			return o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(o, args);
+		}
+
+		/// <summary>Taps a picture-box button: its MouseDown, where it has one, then its MouseUp.</summary>
+		public static void Tap(frmMain f, string button)
+		{
+			MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0);
+			if (typeof(frmMain).GetMethod(button + "_MouseDown", BindingFlags.Instance | BindingFlags.NonPublic) != null)
+				Call(f, button + "_MouseDown", null, e);
+			Call(f, button + "_MouseUp", null, e);
+		}
+
 		/// <summary>Clicks the menu item held in the named field of the form.</summary>
 		public static void Click(Form form, string menuItem)
 		{

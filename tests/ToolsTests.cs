@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
+using static Smache.Tests.ProgramHost;
 
 namespace Smache.Tests
 {
@@ -9,11 +10,6 @@ namespace Smache.Tests
 	public class ToolsTests
 	{
 		static readonly MouseEventArgs Tap = new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0);
-
-		static object Call(object target, string method, params object[] args)
-		{
-			return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
-		}
 
 		static void TapAt(frmMain f, string pictureBox, int x, int y)
 		{

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using SDS;
 using Xunit;
+using static Smache.Tests.ProgramHost;
 
 namespace Smache.Tests
 {
@@ -12,14 +13,6 @@ namespace Smache.Tests
 	public class WaypointTests
 	{
 		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
-		static void Tap(frmMain f, string button)
-		{
-			MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0);
-			MethodInfo down = typeof(frmMain).GetMethod(button + "_MouseDown", All);
-			if (down != null) down.Invoke(f, new object[] { null, e });
-			typeof(frmMain).GetMethod(button + "_MouseUp", All).Invoke(f, new object[] { null, e });
-		}
 
 		/// <summary>Lists the waypoints whose name holds the text and selects the first, as a tap on it does.</summary>
 		static WaypointX Select(frmMain f, string name)
