@@ -57,10 +57,12 @@ namespace Smache.Tests
 		static string[] AddVisit(int cache, int type, bool logged)
 		{
 			string[] types = null;
+			bool fits = false;
 			ProgramHost.AnswerForm<frmVisit>(v =>
 			{
 				ComboBox combo = ProgramHost.Field<ComboBox>(v, "cmbType");
 				types = combo.Items.Cast<object>().Select(o => o.ToString()).ToArray();
+				fits = v.ClientRectangle.Contains(ProgramHost.Field<Button>(v, "btnNew").Bounds) && v.ClientRectangle.Contains(ProgramHost.Field<Button>(v, "btnRemove").Bounds);
 				Call(v, "btnNewVisit_Click", null, null);
 				combo.SelectedIndex = type;
 				ProgramHost.Field<TextBox>(v, "txtDate").Text = new DateTime(2020, 1, 1 + type).ToString("M/d/yyyy");
@@ -69,6 +71,7 @@ namespace Smache.Tests
 			});
 			ProgramHost.Do(f => { Activate(f, "Total Caches"); Set(f, "SelCacheID", cache); ProgramHost.Click(f, "mnuVisits"); });
 			Assert.Empty(ProgramHost.Messages);
+			Assert.True(fits, "New and Remove lie inside the dialog");
 			return types;
 		}
 

@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using Xunit;
@@ -14,6 +15,19 @@ namespace Smache.Tests
 			Assert.Contains(ProgramHost.StartupMessages, m => m.StartsWith("A database file could not be found."));
 			ToolBar tb = ProgramHost.Field<ToolBar>(ProgramHost.Main, "tbMain");
 			Assert.Equal(5, tb.Buttons.Count);
+
+			// What a user clicks lies inside the window: the toolbar, with no panel over it, and
+			// the GPS and Tools sub-tab buttons above it.
+			Form main = ProgramHost.Main;
+			Assert.True(main.ClientRectangle.Contains(tb.Bounds), tb.Bounds + " in " + main.ClientRectangle);
+			foreach (string panel in new[] { "pnlLocations", "pnlCaches", "pnlDetails", "pnlGPS", "pnlTools" })
+				Assert.False(ProgramHost.Field<Panel>(main, panel).Bounds.IntersectsWith(tb.Bounds), panel);
+			foreach (string button in new[] { "pbStatus", "pbGPS", "pbSignal", "pbPosition", "pbWPList", "pbNewWaypoint", "pbNewTrack", "pbNavigation", "pbDistance", "pbConversion", "pbEncrypt", "pbNotes" })
+			{
+				Control b = ProgramHost.Field<Control>(main, button);
+				Rectangle r = new Rectangle(b.Left + b.Parent.Left, b.Top + b.Parent.Top, b.Width, b.Height);
+				Assert.True(main.ClientRectangle.Contains(r) && r.Bottom <= tb.Top, button + " " + r);
+			}
 		}
 	}
 

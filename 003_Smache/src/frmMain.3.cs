@@ -18,6 +18,13 @@ namespace Smache
 				int H = Screen.PrimaryScreen.WorkingArea.Height - 26;
 				this.Width = W;
 				this.Height = H;
+				this.StartPosition = FormStartPosition.Manual;
+				this.Location = Screen.PrimaryScreen.WorkingArea.Location;
+				// On a desktop the menu bar and borders take part of the window, and the toolbar
+				// docks below the panels inside it.
+				W = this.ClientSize.Width;
+				H = this.ClientSize.Height - 26;
+				tbMain.Dock = DockStyle.Bottom;
 				this.pnlLocations.Width = W;
 				this.pnlLocations.Height = H;
 				this.pnlCaches.Width = W;

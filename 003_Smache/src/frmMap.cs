@@ -339,6 +339,8 @@ namespace Smache
                 // The panels and fields are resized at run time so the layout fits the device's
                 // actual screen width. The designer sizes assume a 240-pixel width.
                 int ScreenWidth = Screen.PrimaryScreen.WorkingArea.Width;
+                this.StartPosition = FormStartPosition.Manual;
+                this.Bounds = Screen.PrimaryScreen.WorkingArea;
                 this.pnlFromDistance.Width = ScreenWidth;
                 this.pnlFromSquare.Width = ScreenWidth;
                 // This is called on every SetDialog call and adds the Click handlers again each

@@ -217,6 +217,8 @@ namespace Smache
 			// no page uses. Every page height and the small-screen test below are based on this
 			// reduced value.
 			H = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height - 26;
+			this.StartPosition = FormStartPosition.Manual;
+			this.Bounds = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea;
 			htCPSP = new Hashtable();
 			htCMPL = new Hashtable();
 			// The page selector takes all the width except 144 pixels. The Previous and Next

@@ -230,6 +230,8 @@ namespace Smache
 			try
 			{
 				Frm = MainForm;
+				this.StartPosition = FormStartPosition.Manual;
+				this.Bounds = Screen.PrimaryScreen.WorkingArea;
 				SetCBContextMenus();
 
 				// Fields stretch to the screen width with an 8 pixel right margin. At width 240:
@@ -246,7 +248,7 @@ namespace Smache
 
 				// Notes must fit both above the on-screen keyboard and inside the form. With a
 				// VisibleDesktop height of 188 and top 108, the height is 188 - 112 = 76.
-				txtNotes.Height = Math.Min(IP.VisibleDesktop.Height - (txtNotes.Top + 4), Height - (txtNotes.Top + 4));
+				txtNotes.Height = Math.Min(IP.VisibleDesktop.Height - (txtNotes.Top + 4), ClientSize.Height - (txtNotes.Top + 4));
 
 				cmbType.Items.Add(Visits.TypeToText(Visits.VisitTypes.FirstToFind));
 				cmbType.Items.Add(Visits.TypeToText(Visits.VisitTypes.Found));
@@ -348,7 +350,7 @@ namespace Smache
 			{
 				// The notes height is recomputed each time the keyboard shows or hides, using the
 				// same rule as in SetDialog.
-				txtNotes.Height = Math.Min(IP.VisibleDesktop.Height - (txtNotes.Top + 4), Height - (txtNotes.Top + 4));
+				txtNotes.Height = Math.Min(IP.VisibleDesktop.Height - (txtNotes.Top + 4), ClientSize.Height - (txtNotes.Top + 4));
 			}
 			catch
 			{

@@ -208,6 +208,8 @@ namespace Smache
 				// clipboard:
 				SetCBContextMenus();
 
+				this.StartPosition = FormStartPosition.Manual;
+				this.Bounds = Screen.PrimaryScreen.WorkingArea;
 				// Stretch the boxes to the screen width with an 8 pixel right margin, e.g. a 240
 				// wide screen and Left 68 gives 164.
 				txtName.Width = Screen.PrimaryScreen.WorkingArea.Width - (txtName.Left + 8);
