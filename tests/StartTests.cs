@@ -1,5 +1,8 @@
+using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -28,6 +31,22 @@ namespace Smache.Tests
 				Rectangle r = new Rectangle(b.Left + b.Parent.Left, b.Top + b.Parent.Top, b.Width, b.Height);
 				Assert.True(main.ClientRectangle.Contains(r) && r.Bottom <= tb.Top, button + " " + r);
 			}
+		}
+
+		[Fact]
+		public void EveryOpeningOfMenuShowsTheSameItems()
+		{
+			ProgramHost.Start();
+			MenuItem menu = ProgramHost.Field<MenuItem>(ProgramHost.Main, "mnuMenu");
+			string[] items = null;
+			ProgramHost.Do(f =>
+			{
+				for (int i = 0; i < 5; i++)
+					typeof(MenuItem).GetMethod("OnPopup", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, new object[] { EventArgs.Empty });
+				items = menu.MenuItems.Cast<MenuItem>().Select(m => m.Text).ToArray();
+			});
+			Assert.Equal(new[] { "Settings...", "-", "About", "Help", "-", "Exit" }, items.Skip(items.Length - 6));
+			Assert.DoesNotContain(ProgramHost.Field<MenuItem>(ProgramHost.Main, "mnuRegister").Text, items);
 		}
 	}
 

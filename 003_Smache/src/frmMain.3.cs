@@ -564,7 +564,7 @@ namespace Smache
 		private void mnuMenu_Popup(object sender, System.EventArgs e)
 		{
 			mnuImport.Enabled = !MapController.GPSOn && MapController.Setts.ValidDB;
-            if (Registered) mnuMenu.MenuItems.Remove(mnuRegister);
+            if (Registered && mnuMenu.MenuItems.Contains(mnuRegister)) mnuMenu.MenuItems.Remove(mnuRegister);
 		}
 
         private void EnableForImport(bool Enable)
