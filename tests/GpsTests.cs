@@ -87,17 +87,6 @@ namespace Smache.Tests
 			return text;
 		}
 
-		static WaypointX Named(string name)
-		{
-			WaypointX found = null;
-			ProgramHost.Do(f =>
-			{
-				foreach (WaypointX w in MapController.sWaypoints)
-					if (w.Waypoint != null && w.Waypoint.Name == name) found = w;
-			});
-			return found;
-		}
-
 		[Fact]
 		public void GpsFollowsTheNmeaOnTheStatusAndPositionTabsAndStops()
 		{

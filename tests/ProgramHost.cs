@@ -199,6 +199,18 @@ namespace Smache.Tests
 			Do(f => Click(f, "mnuImportGPX"));
 		}
 
+		/// <summary>The waypoint of that name in the loaded collection, or null.</summary>
+		public static SDS.WaypointX Named(string name)
+		{
+			SDS.WaypointX found = null;
+			Do(f =>
+			{
+				foreach (SDS.WaypointX w in MapController.sWaypoints)
+					if (w.Waypoint != null && w.Waypoint.Name == name) found = w;
+			});
+			return found;
+		}
+
 		/// <summary>Calls a method of the form that no menu item reaches, as its event would.</summary>
 		public static object Call(object o, string method, params object[] args)
 		{

@@ -28,17 +28,6 @@ namespace Smache.Tests
 			return (WaypointX)MapController.sWaypoints[int.Parse(list.Items[0].Text)];
 		}
 
-		static WaypointX Named(string name)
-		{
-			WaypointX found = null;
-			ProgramHost.Do(f =>
-			{
-				foreach (WaypointX w in MapController.sWaypoints)
-					if (w.Waypoint != null && w.Waypoint.Name == name) found = w;
-			});
-			return found;
-		}
-
 		static void Reopen(string dir)
 		{
 			ProgramHost.AnswerFile(Path.Combine(dir, "GCDB.smdb"));
