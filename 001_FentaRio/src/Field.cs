@@ -114,9 +114,8 @@ namespace FentaRio
 				byte[] Result = new byte[32];
 
 				// Name is padded to 10 characters plus a NUL terminator, filling bytes 0 to 10. A
-				// name longer than 10 characters makes the copy overrun into the type byte and
-				// beyond.
-				ShapeSet.StringToByte(Name.PadRight(10) + "\0").CopyTo(Result,0);
+				// name longer than 10 characters is cut to its first 10.
+				ShapeSet.StringToByte(Name.PadRight(10).Substring(0,10) + "\0").CopyTo(Result,0);
 				
 				Result[11] = (byte)((int)Type);
 				ShapeSet.Zeros(4).CopyTo(Result,12);
