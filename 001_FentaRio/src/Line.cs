@@ -406,12 +406,16 @@ namespace FentaRio
 						TheString = (TempBool?"T":"F");
 						break;
 					default:
-						TheString = Values[F.Name].ToString();
+						TheString = Convert.ToString(Values[F.Name], System.Globalization.CultureInfo.InvariantCulture);
 						break;
 				}
 				// Values are left-aligned and space-padded to the field width. Rectified values
 				// never exceed it, except double and integer ToString forms and pre-1000 dates,
-				// which are not trimmed here.
+				// which are cut to the field width here.
+				if(TheString.Length > F.Length)
+				{
+					TheString = TheString.Substring(0, F.Length);
+				}
 				ShapeSet.StringToByte(TheString.PadRight(F.Length)).CopyTo(Result,NextByte);
 				NextByte += F.Length;
 			}
