@@ -295,6 +295,8 @@ namespace FentaRio
 			else
 			{
 				// As with integers, an over-wide value is cut to the field width before parsing.
+				// The text is culture-independent, as the dbf stores it.
+				Value = Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture);
 				if(Value.ToString().Length > TheLength)
 				{
 					Value = Value.ToString().Substring(0,TheLength);
@@ -302,7 +304,7 @@ namespace FentaRio
 				{
 					try
 					{
-						Result = double.Parse(Value.ToString());
+						Result = double.Parse(Value.ToString(), System.Globalization.CultureInfo.InvariantCulture);
 					}
 					catch
 					{

@@ -124,11 +124,15 @@ namespace FentaRio
 						TheString = (TempBool?"T":"F");
 						break;
 					default:
-						TheString = Values[F.Name].ToString();
+						TheString = Convert.ToString(Values[F.Name], System.Globalization.CultureInfo.InvariantCulture);
 						break;
 				}
 				// The pad keeps each value at exactly its field width, so fields stay aligned
 				// across records.
+				if(TheString.Length > F.Length)
+				{
+					TheString = TheString.Substring(0, F.Length);
+				}
 				ShapeSet.StringToByte(TheString.PadRight(F.Length)).CopyTo(Result,NextByte);
 				NextByte += F.Length;
 			}

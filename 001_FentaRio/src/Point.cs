@@ -184,8 +184,12 @@ namespace FentaRio
 						TheString = (TempBool?"T":"F");
 						break;
 					default:
-						TheString = Values[F.Name].ToString();
+						TheString = Convert.ToString(Values[F.Name], System.Globalization.CultureInfo.InvariantCulture);
 						break;
+				}
+				if(TheString.Length > F.Length)
+				{
+					TheString = TheString.Substring(0, F.Length);
 				}
 				ShapeSet.StringToByte(TheString.PadRight(F.Length)).CopyTo(Result,NextByte);
 				NextByte += F.Length;
