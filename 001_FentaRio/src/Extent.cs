@@ -105,6 +105,8 @@ namespace FentaRio
 		/// <param name="NewXY">The point to expand the bounding box to.</param>
 		public void Expand(XY NewXY)
 		{
+			// An empty part or shape has no corners and adds nothing.
+			if(NewXY == null) return;
 			if(vMin == null)
 			{
 				// The first point fills both corners through the Min setter, so the Max branch is

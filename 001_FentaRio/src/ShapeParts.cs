@@ -61,6 +61,7 @@ namespace FentaRio
 		public void Clear()
 		{
 			AL.Clear();
+			this.CalculateExtent();
 		}
 		
 		public int Count
