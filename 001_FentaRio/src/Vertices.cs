@@ -172,6 +172,10 @@ namespace FentaRio
 						else
 						{
 							vSecond.InSegment = this.LastVertex.OutSegment;
+							if(vSecond.InSegment != null)
+							{
+								vSecond.InSegment.ToVertex = vSecond;
+							}
 						}
 						AL.Remove(TheVertex);
 					}
@@ -185,6 +189,10 @@ namespace FentaRio
 						else
 						{
 							vFirst.OutSegment = this.FirstVertex.InSegment;
+							if(vFirst.OutSegment != null)
+							{
+								vFirst.OutSegment.FromVertex = vFirst;
+							}
 						}
 						AL.Remove(TheVertex);
 					}
@@ -259,6 +267,7 @@ namespace FentaRio
 		public void Clear()
 		{
 			AL.Clear();
+			this.CalculateExtent();
 		}
 
 		/// <summary>
