@@ -476,6 +476,7 @@ namespace Smache
 			{
 				// Complete once every part from 1 up to the total has been seen; with a total of 0
 				// it is true.
+				if (vMsgCnt[0] >= vMsgCnt.Length) return false;
 				for (int i = 1; i <= vMsgCnt[0]; i++)
 					if (vMsgCnt[i] == 0) return false;
 				return true;
