@@ -840,8 +840,11 @@ namespace Smache
 						Elapsed % this.vTrackInterval == 0)
 					{
 						// skip it if already sampled on this second
-						if((vWP.LastTrackSample).Second != DateTime.Now.Second) 
+						if((vWP.LastTrackSample).Ticks / TimeSpan.TicksPerSecond != DateTime.Now.Ticks / TimeSpan.TicksPerSecond) 
 						{
+							// set time of last sample
+							this.vWP.LastTrackSample = DateTime.Now;
+
 							// add to the track
 							this.vWP.CurTrack.Waypoint.AddToTrack(this.vLon, this.vLat);
 
