@@ -295,16 +295,15 @@ namespace Smache
 			switch(LookupTables.GpsCache[t] is int ? (int)LookupTables.GpsCache[t] : -1)
 			{
 				case (0): //Recent GC IDs
-					// The recent lists read CurLoc without a null check, so a current location
-					// must exist before these fields are chosen.
-					Filters = new string[MapController.CurLoc.Recent.Count];
-					for(i=0;i<MapController.CurLoc.Recent.Count;i++)
+					// With no current location, the recent lists are empty.
+					Filters = new string[MapController.CurLoc == null ? 0 : MapController.CurLoc.Recent.Count];
+					for(i=0;i<Filters.Length;i++)
 						Filters[i] = MapController.CurLoc.Recent[i].GCID;
                     SetFilters(FilterTypes.ComboNormal, "=".Split('|'), "=", Filters);
 					break;
 				case (1): //Recent Names
-					Filters = new string[MapController.CurLoc.Recent.Count];
-					for(i=0;i<MapController.CurLoc.Recent.Count;i++)
+					Filters = new string[MapController.CurLoc == null ? 0 : MapController.CurLoc.Recent.Count];
+					for(i=0;i<Filters.Length;i++)
 						Filters[i] = MapController.CurLoc.Recent[i].Name;
                     SetFilters(FilterTypes.ComboNormal, "=".Split('|'), "=", Filters);
 					break;
