@@ -365,12 +365,13 @@ namespace Smache
                 this.cmbUnits.Left = txtLong.Left;
                 this.cmbUnits.Width = txtLong.Width;
 
-                // Every existing location opens in distance mode, whatever its saved Type. Saving
-                // without switching panels replaces the bounds with a square derived from the
-                // centre and radius.
-                radFromDistance.Checked = true;
-                this.pnlFromSquare.Visible = false;
-                this.pnlFromDistance.Visible = true;
+                // An existing square location opens in square mode; every other location opens in
+                // distance mode.
+                bool OpenSquare = (TheLoc != null && TheLoc.Type == SDS.Locations.Types.FromRect);
+                radFromDistance.Checked = !OpenSquare;
+                radFromSquare.Checked = OpenSquare;
+                this.pnlFromSquare.Visible = OpenSquare;
+                this.pnlFromDistance.Visible = !OpenSquare;
 
                 if (TheLoc == null)
 				{
@@ -539,6 +540,7 @@ namespace Smache
             double MinY, MaxY, MinX, MaxX;
             SDS.LocationX OEL = null;
             double cLat, cLon, rLat, rLon, dL;
+            bool Added = false;
 
             try
             {
@@ -689,6 +691,7 @@ namespace Smache
                         EditLoc.MinX = MinX;
                         EditLoc.MaxX = MaxX;
                         MapController.sLocations.Add(EditLoc);
+                        Added = true;
                         if (pnlFromSquare.Visible == true)
                             EditLoc.Type = SDS.Locations.Types.FromRect;
                         else
@@ -733,12 +736,15 @@ namespace Smache
             catch (Exception Ex) 
             {
                 MapController.ShowError(Ex, "Error editing location.");
-                try
+                if (Added)
                 {
-                    MapController.sLocations.Remove(this.txtLocationName.Text);
+                    try
+                    {
+                        MapController.sLocations.Remove(this.txtLocationName.Text);
+                    }
+                    catch
+                    {}
                 }
-                catch
-                {}
                 this.DialogResult = DialogResult.Cancel;
             }
         }
