@@ -23,6 +23,8 @@ namespace Smache
 			// skipped; nothing has been written back yet at this point.
 			if(DoCancel) {DialogResult = DialogResult.Cancel; return;}
 
+			string portName = (radExisting.Checked?cmbPortName.SelectedItem.ToString():txtPortName.Text);
+
 
 			S.UserName = txtUserName.Text;
 			// Home.Y holds latitude and Home.X longitude, so the two text boxes must not be
@@ -80,7 +82,7 @@ S.TrackLen=STool.stool.BoolToInt(chkLabelLength.Checked);
 			// With radExisting checked the port comes from the combo box, otherwise from the free
 			// text box; SelectedItem must be set in the first case or ToString throws and the
 			// catch below reports the error.
-			S.GPSPortName   = (radExisting.Checked?cmbPortName.SelectedItem.ToString():txtPortName.Text);
+			S.GPSPortName   = portName;
 			// Baud rate items must be plain integer text for int.Parse; a non-numeric item throws
 			// and aborts the save, so WriteSettings is not reached.
 			S.GPSBaudRate   = int.Parse(cmbBaudRate.SelectedItem.ToString());
@@ -149,7 +151,7 @@ S.TrackLen=STool.stool.BoolToInt(chkLabelLength.Checked);
 			// above skips both the write and DialogResult.OK.
 			S.WriteSettings();
 			DialogResult = DialogResult.OK;
-			}catch(Exception XX){MapController.ShowError(XX,"Error reading new settings.");}
+			}catch(Exception XX){e.Cancel = true; MapController.ShowError(XX,"Error reading new settings.");}
 		}
 
 		private void EnableIpOnEnter(object sender, System.EventArgs e)
