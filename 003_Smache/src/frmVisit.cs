@@ -39,6 +39,7 @@ namespace Smache
 		bool			DoUpdate = false;
 		bool			DoCancel = false;
 		string			VisitSelection = "";
+		bool			SelectionCancelled = false;
 
 		/// <summary>
 		/// Constructor for dialog.
@@ -383,6 +384,7 @@ namespace Smache
 								// keep their current contents.
 								if (res == DialogResult.Cancel)
 								{
+									SelectionCancelled = true;
 									return;
 								}
 								else if (res == DialogResult.Yes)
@@ -650,8 +652,17 @@ namespace Smache
 			// Setting SelectedItem fires the selection handler while VisitSelection still names
 			// the previous entry, so edits to that visit are offered for saving first. The handler
 			// then disables the fields on "New Visit", and they are re-enabled below.
-			cmbVisit.Items.Add("New Visit");
+			SelectionCancelled = false;
+			int		newIndex = cmbVisit.Items.Add("New Visit");
 			cmbVisit.SelectedItem = "New Visit";
+			if (SelectionCancelled)
+			{
+				cmbVisit.SelectedIndexChanged -= new System.EventHandler(this.cmbVisitList_SelectedIndexChanged);
+				cmbVisit.SelectedItem = VisitSelection;
+				cmbVisit.Items.RemoveAt(newIndex);
+				cmbVisit.SelectedIndexChanged += new System.EventHandler(this.cmbVisitList_SelectedIndexChanged);
+				return;
+			}
 			VisitSelection = cmbVisit.SelectedItem == null ? "" : cmbVisit.SelectedItem.ToString();
 			CurVisit = null;
 			txtDate.Text = DateTime.Now.ToString(STool.stool.DATEFORMAT);
