@@ -183,8 +183,9 @@ namespace SDS
             set
             {
                 // Only the first five lowercased characters are matched. A value shorter than five
-                // characters makes Substring throw.
-                string shortText = value.ToLower().Substring(0, 5);
+                // characters is matched whole.
+                string lowerText = value.ToLower();
+                string shortText = lowerText.Substring(0, Math.Min(5, lowerText.Length));
                 switch (shortText)
                 {
                     case "multi":
@@ -211,6 +212,7 @@ namespace SDS
                     // Text beginning with "cache" maps to code 8, which the getter shows as
                     // "CITO".
                     case "cache":
+                    case "cito":
                         vType = 8;
                         break;
                     case "lette":
@@ -860,12 +862,12 @@ namespace SDS
             {
                 DateTime OldestVisit = DateTime.MinValue;
                 Visit_1000 TheVisit = null;
-                foreach (Visit_1000 iVisit in vVisits)
+                foreach (VisitX1000 iVisit in vVisits)
                 {
-                    if (iVisit.VisitDate > OldestVisit)
+                    if (iVisit.Visit.VisitDate > OldestVisit)
                     {
-                        OldestVisit = iVisit.VisitDate;
-                        TheVisit = iVisit;
+                        OldestVisit = iVisit.Visit.VisitDate;
+                        TheVisit = iVisit.Visit;
                     }
                 }
                 // Null when no visits are loaded, unlike the cache's abbreviated lookup.
