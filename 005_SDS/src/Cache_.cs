@@ -148,12 +148,11 @@ namespace SDS
 				}
 			}
 
-			// Only the first five lowercase letters are matched, so the value must be at least
-			// five characters long or Substring throws; "Cache In Trash Out" maps to 8, which
-			// reads back as "CITO".
+			// Only the first five lowercase letters are matched; shorter input is padded with
+			// spaces. "Cache In Trash Out" maps to 8, which reads back as "CITO".
 			set
 			{
-				switch(value.ToLower().Substring(0,5))
+				switch(value.ToLower().PadRight(5).Substring(0,5))
 				{
 					case "multi": { vType = 4; break; }
 					case "tradi": { vType = 1; break; }
@@ -163,6 +162,7 @@ namespace SDS
 					case "locat": { vType = 6; break; }
 					case "webca": { vType = 7; break; }
 					case "cache": { vType = 8; break; }
+					case "cito ": { vType = 8; break; }
 					case "lette": { vType = 9; break; }
 					default: { vType = 0; break; }
 				}

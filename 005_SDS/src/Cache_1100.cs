@@ -116,10 +116,9 @@ namespace SDS
 			}
 			set
 			{
-				// Only the first five lowercased letters are matched, so the input must be at
-				// least five characters or Substring throws. "Cache In Trash Out" maps to 8, which
-				// reads back as "CITO".
-				switch(value.ToLower().Substring(0, 5))
+				// Only the first five lowercased letters are matched; shorter input is padded
+				// with spaces. "Cache In Trash Out" maps to 8, which reads back as "CITO".
+				switch(value.ToLower().PadRight(5).Substring(0, 5))
 				{
 					case ("multi") : vType=(byte)4;break;
 					case ("tradi") : vType=(byte)1;break;
@@ -129,6 +128,7 @@ namespace SDS
 					case ("locat") : vType=(byte)6;break;
 					case ("webca") : vType=(byte)7;break;
 					case ("cache") : vType=(byte)8;break;
+					case ("cito ") : vType=(byte)8;break;
 					case ("lette") : vType=(byte)9;break;
 					default: vType=(byte)0;break;
 				}
