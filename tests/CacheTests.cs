@@ -126,6 +126,11 @@ namespace Smache.Tests
 
 			Reopen(dir);
 			Assert.Equal(SDS.Locations.Types.FromRect, MapController.sLocations["South"].Type);
+			// A square location opened and closed unchanged keeps its bounds.
+			ProgramHost.AnswerForm<frmMap>(m => m.Close());
+			ProgramHost.Do(f => { Set(f, "SelMapName", "South"); ProgramHost.Click(f, "mnuEditLocation"); });
+			Assert.Equal(27.55, MapController.sLocations["South"].MaxY, 9);
+			Assert.Equal(-82.55, MapController.sLocations["South"].MinX, 9);
 			ProgramHost.Do(f => Activate(f, "Walk"));
 			Assert.Equal(new[] { "1001" }, Listed());
 
@@ -175,13 +180,24 @@ namespace Smache.Tests
 			// Read back as the next Open Database does, and shown again in the dialog's visit list.
 			Reopen(dir);
 			List<string> shown = new List<string>();
+			string kept = null;
+			// An edited visit stays on screen when New is cancelled at the prompt to save it.
 			ProgramHost.AnswerForm<frmVisit>(v =>
 			{
 				foreach (object o in ProgramHost.Field<ComboBox>(v, "cmbVisit").Items) shown.Add(o.ToString());
+				ProgramHost.Field<TextBox>(v, "txtNotes").Text = "edited";
+				v.BeginInvoke(new MethodInvoker(ProgramHost.Field<Button>(v, "btnNew").PerformClick));
+			});
+			ProgramHost.AnswerMessage("Cancel");
+			ProgramHost.AnswerForm<frmVisit>(v =>
+			{
+				ComboBox visit = ProgramHost.Field<ComboBox>(v, "cmbVisit");
+				kept = ProgramHost.Field<TextBox>(v, "txtNotes").Text + "; " + visit.Items.Count + " " + visit.SelectedIndex;
 				Set(v, "DoCancel", true);
 				v.Close();
 			});
 			ProgramHost.Do(f => { Activate(f, "Total Caches"); Set(f, "SelCacheID", 1001); ProgramHost.Click(f, "mnuVisits"); });
+			Assert.Equal("edited; " + types.Length + " 0", kept);
 			for (int i = 0; i < types.Length; i++)
 			{
 				Assert.Contains(new DateTime(2020, 1, 1 + i).ToString(STool.stool.DATEFORMAT) + "; " + types[i], shown);
@@ -257,6 +273,9 @@ namespace Smache.Tests
 			ProgramHost.Do(f => Activate(f, "Bay"));
 			Assert.Equal(new[] { "1002" }, Filter("Recent IDs", "=", "GC1002"));
 			Assert.Equal(new[] { "1002" }, Filter("Recent Names", "=", "Old Fort"));
+			// A view that is no location offers no recent caches.
+			ProgramHost.Do(f => { ProgramHost.Click(f, "mnuViewBookmarked"); ProgramHost.Field<ComboBox>(f, "cmbField").SelectedItem = "Recent IDs"; });
+			Assert.Empty(ProgramHost.Field<ComboBox>(ProgramHost.Main, "cmbFilter").Items);
 		}
 
 		[Fact]

@@ -1,5 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Text;
+using System.Threading;
 using FentaRio;
 using Xunit;
 
@@ -71,6 +74,33 @@ namespace Smache.Tests
 			Assert.Equal("Last", Read[2].GetValue("NAME"));
 			Assert.Equal(42L, Read[2].GetValue("COUNT"));
 			Assert.Equal(false, Read[2].GetValue("FOUND"));
+		}
+
+		[Fact]
+		public void NumbersAreWrittenWithAPointAndReadBackInACommaCulture()
+		{
+			CultureInfo Was = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				ShapeSet Set = new ShapeSet(ShapeTypes.Point);
+				Set.Fields.Add("SIZE", FieldTypes.Double, 6, null);
+				Point First = (Point) Set.NewShape();
+				First.Position = new XY(1, 2);
+				First.SetValue("SIZE", 3.25);
+				string FileName = Path.Combine(Folder, "Comma.shp");
+				Set.WriteToFile(FileName);
+
+				ShapeSet Read = new ShapeSet();
+				Read.ReadFromFile(FileName);
+
+				Assert.Contains("3.25  ", Encoding.ASCII.GetString(File.ReadAllBytes(Path.Combine(Folder, "Comma.dbf"))));
+				Assert.Equal(3.25, Read[0].GetValue("SIZE"));
+			}
+			finally
+			{
+				Thread.CurrentThread.CurrentCulture = Was;
+			}
 		}
 
 		[Theory]

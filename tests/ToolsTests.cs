@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -325,11 +327,21 @@ namespace Smache.Tests
 				ProgramHost.Field<ComboBox>(s, "cmbDistanceUnits").SelectedItem = "Metric";
 				ProgramHost.Field<CheckBox>(s, "chkTrackSample").Checked = true;
 				ProgramHost.Field<ComboBox>(s, "cmbBaudRate").SelectedItem = "9600";
+				// An existing port with none chosen is refused, and the dialog stays open.
+				ProgramHost.Field<RadioButton>(s, "radExisting").Checked = true;
+				ProgramHost.Field<ComboBox>(s, "cmbPortName").SelectedIndex = -1;
+				s.BeginInvoke(new MethodInvoker(s.Close));
+			});
+			ProgramHost.AnswerForm<frmSettings>(s =>
+			{
+				ProgramHost.Field<RadioButton>(s, "radExisting").Checked = false;
 				s.Close();
 			});
 			ProgramHost.Do(f => ProgramHost.Click(f, "mnuSettings"));
 			// Serial ports are listed from the device's driver keys; a machine with none says so.
-			Assert.All(ProgramHost.Messages, m => Assert.StartsWith("Error reading ports.", m));
+			List<string> shown = ProgramHost.Messages;
+			Assert.StartsWith("Error reading new settings.", shown.Last());
+			Assert.All(shown.Take(shown.Count - 1), m => Assert.StartsWith("Error reading ports.", m));
 
 			ProgramHost.Do(f =>
 			{
