@@ -3,7 +3,7 @@ using System;
 namespace FentaRio
 {
 	 public delegate void	TypeChangedEventHandler (string FieldName,FieldTypes NewType,int NewLength);
-	 public delegate void	NameChangedEventHandler (string NewName,string OldName);
+	 public delegate void	NameChangedEventHandler (string OldName,string NewName);
 
 	/// <summary>
 	/// A dbf column definition: name, type, width and a default kept valid for that type and width.
@@ -73,7 +73,7 @@ namespace FentaRio
 				// Check for nameupdate event
 				if(this.NameChanged != null)
 				{
-					// Old name is passed second; listeners use it to find the existing value under
+					// Old name is passed first; listeners use it to find the existing value under
 					// the old key.
 					this.NameChanged(SaveName,this.vName);
 				}
