@@ -4,13 +4,13 @@
 /// </summary>
 internal class LookupTables
 {
-    internal static System.Collections.Hashtable GpsCache;
+    internal static System.Collections.Hashtable CacheFilterFields;
     internal static System.Collections.Hashtable SettingsTable;
     internal static System.Collections.Hashtable ItemTable;
     internal static System.Collections.Hashtable ErrorTable;
-    internal static System.Collections.Hashtable KeyTable;
-    internal static System.Collections.Hashtable LookupIndex;
-    internal static System.Collections.Hashtable ValueTable;
+    internal static System.Collections.Hashtable CacheColumnNames;
+    internal static System.Collections.Hashtable DetailNames;
+    internal static System.Collections.Hashtable ExportPanelNames;
 }
 
 namespace Smache

@@ -262,7 +262,7 @@ namespace Smache
 		{
 			// The field-name-to-case lookup is built once and cached. With load factor 0.5, 28
 			// buckets leave plenty of room for the 13 entries.
-			if(LookupTables.GpsCache == null)
+			if(LookupTables.CacheFilterFields == null)
 			{
 				Hashtable Fields = new Hashtable(28, (float)0.5);
 
@@ -279,7 +279,7 @@ namespace Smache
 				Fields.Add("Distance", 10);
 				Fields.Add("Travelbugs", 11);
 				Fields.Add("Stale", 12);
-				LookupTables.GpsCache = Fields;
+				LookupTables.CacheFilterFields = Fields;
 			}
 			if(cmbField.SelectedItem == null)
 			{
@@ -292,7 +292,7 @@ namespace Smache
 			int i;
 
 			// Fields missing from the table give -1 and fall to the free-text default.
-			switch(LookupTables.GpsCache[t] is int ? (int)LookupTables.GpsCache[t] : -1)
+			switch(LookupTables.CacheFilterFields[t] is int ? (int)LookupTables.CacheFilterFields[t] : -1)
 			{
 				case (0): //Recent GC IDs
 					// With no current location, the recent lists are empty.

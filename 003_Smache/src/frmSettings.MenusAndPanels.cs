@@ -392,9 +392,9 @@ namespace Smache
 
 		private void SwitchPanel(string s)
 		{
-			if (LookupTables.ValueTable == null)
+			if (LookupTables.ExportPanelNames == null)
 			{
-				// The lookup table is built once and shared through LookupTables.ValueTable. The
+				// The lookup table is built once and shared through LookupTables.ExportPanelNames. The
 				// keys must match the combo box items and the Less/More strings exactly, or no
 				// panel is shown.
 				Hashtable hm = new Hashtable(32, 0.50F);
@@ -414,7 +414,7 @@ namespace Smache
 				hm.Add("Waypoint: Mapopolis MORE", 13);
 				hm.Add("Waypoint: Shapefile", 14);
 				hm.Add("Waypoint: Text", 15);
-				LookupTables.ValueTable = hm;
+				LookupTables.ExportPanelNames = hm;
 			}
 			// Every panel is hidden first, so at most one is visible afterwards. An unknown or
 			// null key leaves all of them hidden.
@@ -434,7 +434,7 @@ namespace Smache
 			pnlWptMPLMore.Visible = false;
 			pnlWptSHP.Visible = false;
 			pnlWptText.Visible = false;
-			object index = (s == null) ? null : LookupTables.ValueTable[s];
+			object index = (s == null) ? null : LookupTables.ExportPanelNames[s];
 			if (index != null)
 			{
 				switch ((int)index)

@@ -324,7 +324,7 @@ if(pnlCaches.Visible)		cmbPage.SelectedItem="Details";
 		{
 			int		cnt=0;
 			// The text-to-index table is built once and kept in LookupTables for later calls.
-			if(LookupTables.KeyTable==null) 
+			if(LookupTables.CacheColumnNames==null) 
 			{
 				Hashtable H = new Hashtable(26,0.5f);
 				H.Add("Available",0);
@@ -340,7 +340,7 @@ if(pnlCaches.Visible)		cmbPage.SelectedItem="Details";
 				H.Add("Distance",10);
 				H.Add("Travelbugs",11);
 				H.Add("Stale",12);
-				LookupTables.KeyTable=H;
+				LookupTables.CacheColumnNames=H;
 			}
 
 			try{
@@ -358,8 +358,8 @@ if(pnlCaches.Visible)		cmbPage.SelectedItem="Details";
 					cnt++;
 					// Text not found in the table leaves its slot at 0, which is the value of the
 					// first heading.
-					if(LookupTables.KeyTable[lvi.Text]!=null)
-					switch((int)LookupTables.KeyTable[lvi.Text])
+					if(LookupTables.CacheColumnNames[lvi.Text]!=null)
+					switch((int)LookupTables.CacheColumnNames[lvi.Text])
 					{
 						case 0 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.Available; break;
 						case 1 : MapController.Setts.CacheColumns[cnt]=(byte)STool.Settings.CacheColumnHeadings.CacheID; break;
@@ -499,7 +499,7 @@ if(pnlCaches.Visible)		cmbPage.SelectedItem="Details";
 		/// </summary>
 		private void GetDetailsList()
 		{
-			if(LookupTables.LookupIndex==null)
+			if(LookupTables.DetailNames==null)
 			{
 				Hashtable H = new Hashtable(34,0.5f);
 				H.Add("Available",0);
@@ -519,7 +519,7 @@ if(pnlCaches.Visible)		cmbPage.SelectedItem="Details";
 				H.Add("Terrain",14);
 				H.Add("Type",15);
 				H.Add("Visit Status",16);
-				LookupTables.LookupIndex=H;
+				LookupTables.DetailNames=H;
 			}
 
 
@@ -532,8 +532,8 @@ if(pnlCaches.Visible)		cmbPage.SelectedItem="Details";
 				if(lvi.Checked) 
 				{ 
 					cnt++;
-					if(LookupTables.LookupIndex[lvi.Text]!=null)
-					switch((int)LookupTables.LookupIndex[lvi.Text])
+					if(LookupTables.DetailNames[lvi.Text]!=null)
+					switch((int)LookupTables.DetailNames[lvi.Text])
 					{
 						case 0 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.Available; break;
 						case 1 : MapController.Setts.Details[cnt]=(byte)STool.Settings.DetailHeadings.Country; break;
