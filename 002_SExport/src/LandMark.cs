@@ -133,8 +133,8 @@ namespace SExport
 			byte[] Val = new byte[this.Length];
 			// Byte 1 holds the record length modulo 256. A 36-byte record gives 0 in byte 0 and 36
 			// in byte 1.
-			Val[1] = (byte) (this.Length % (int) 256);
-			Val[0] = (this.Length > 255) ? (byte) (this.Length / (int) 256) : (byte) 0;
+			Val[1] = (byte) (this.Length % 256);
+			Val[0] = (this.Length > 255) ? (byte) (this.Length / 256) : (byte) 0;
 			// The same X and Y values are written twice, as two-byte pairs at offsets 2-5 and
 			// again at 6-9, and later as three-byte forms at 19-24.
 			Bytes(this.XByteValue(XOrigin), false).CopyTo(Val, 2);
@@ -235,11 +235,11 @@ namespace SExport
 			// The value is split into whole units (high and middle byte) and a fraction scaled to
 			// 1/256 (low byte). For example, 16383.5 gives fraction 0.5 and whole 16383 = 63*256 +
 			// 255, so two bytes {63,255}, or three bytes {191,255,128}.
-			double DeciLower = Val % (int) 1;
+			double DeciLower = Val % 1;
 			double DecLower = Val - DeciLower;
-			double OLower = (DecLower % (int) 256);
-			byte Byte3 = (byte) ((DecLower - OLower) / (int) 256);
-			double IntLower = DeciLower * (int) 256;
+			double OLower = (DecLower % 256);
+			byte Byte3 = (byte) ((DecLower - OLower) / 256);
+			double IntLower = DeciLower * 256;
 			// A fraction that scales to 256 carries into the middle byte, and a middle byte of 256
 			// carries into the high byte, so no byte is left holding 256.
 			if (System.Math.Round(IntLower, 0) == 256)

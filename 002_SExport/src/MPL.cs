@@ -310,11 +310,11 @@ namespace SExport
 			// 65600.5 gives whole 65600 = 256*256 + 64 and fraction 128. Since the upper part is
 			// over 255, it becomes 0 and Byte1 becomes 0, so the result is {0,0,64,128}.
 			double DecLower, LowerByte, OriginUpperByte, LowestByte;
-			double DecimalLower = Val % (int) 1;
+			double DecimalLower = Val % 1;
 			DecLower = Val - DecimalLower;
-			LowerByte = (DecLower % (int) 256);
-			int UpperByte = (int) ((DecLower - LowerByte) / (int) 256);
-			double IntLower = DecimalLower * (int) 256;
+			LowerByte = (DecLower % 256);
+			int UpperByte = (int) ((DecLower - LowerByte) / 256);
+			double IntLower = DecimalLower * 256;
 			if (System.Math.Round(IntLower, 0) == 256)
 			{
 				LowerByte = LowerByte + 1;

@@ -264,7 +264,7 @@ namespace Smache
 			// buckets leave plenty of room for the 13 entries.
 			if(LookupTables.CacheFilterFields == null)
 			{
-				Hashtable Fields = new Hashtable(28, (float)0.5);
+				Hashtable Fields = new Hashtable(28, 0.5f);
 
 				Fields.Add("Recent IDs", 0);
 				Fields.Add("Recent Names", 1);
