@@ -23,6 +23,9 @@ namespace Smache
 			// skipped; nothing has been written back yet at this point.
 			if(DoCancel) {DialogResult = DialogResult.Cancel; return;}
 
+			// With radExisting checked the port comes from the combo box, otherwise from the free
+			// text box; SelectedItem must be set in the first case or ToString throws, before any
+			// setting changes, and the catch below reports the error and keeps the dialog open.
 			string portName = (radExisting.Checked?cmbPortName.SelectedItem.ToString():txtPortName.Text);
 
 
@@ -79,9 +82,6 @@ S.TrackLen=STool.stool.BoolToInt(chkLabelLength.Checked);
 				case "Imperial"	: S.MetricMapUnits=0; break;
 			}
 
-			// With radExisting checked the port comes from the combo box, otherwise from the free
-			// text box; SelectedItem must be set in the first case or ToString throws and the
-			// catch below reports the error.
 			S.GPSPortName   = portName;
 			// Baud rate items must be plain integer text for int.Parse; a non-numeric item throws
 			// and aborts the save, so WriteSettings is not reached.
