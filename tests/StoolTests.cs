@@ -40,6 +40,17 @@ namespace Smache.Tests
 			Assert.Equal(-33.87, stool.TextToDegree("S33 52.2"), 6);
 			Assert.Equal(-122.5125, stool.TextToDegree("W122 30 45"), 6);
 			Assert.Equal(-181, stool.TextToDegree("1 2 3 4"));
+			Assert.Equal(-0.5, stool.TextToDegree(stool.DDtoDM(-0.5, 4, true)), 6);
+			Assert.Equal(-0.508333, stool.TextToDegree(stool.DDtoDMS(-0.508333, 2, true)), 6);
+		}
+
+		[Fact]
+		public void AngleIsTheHeadingPlus90OnTheAxesAsInTheQuadrants()
+		{
+			// North 90, east 180, south 270, west 0; just north of east stays near 180
+			Assert.Equal(new double[] { 90, 180, 270, 0 }, new[] { stool.GetAngle(0, 0, 1, 0), stool.GetAngle(0, 0, 0, 1), stool.GetAngle(1, 0, 0, 0), stool.GetAngle(0, 1, 0, 0) });
+			Assert.Equal(180, stool.GetAngle(0, 0, 0.001, 1));
+			Assert.Equal(0, stool.GetAngle(0, 1, 0.001, 0));
 		}
 
 		[Fact]

@@ -237,6 +237,17 @@ namespace Smache.Tests
 				dm.Text = STool.stool.DDtoDM(27.25, 4, true);
 				Assert.Equal(STool.stool.DMtoDD(dm.Text, 5, true), ProgramHost.Field<TextBox>(f, "txtDDLat").Text);
 				Assert.Equal(STool.stool.DMtoDMS(dm.Text, 2, true), ProgramHost.Field<TextBox>(f, "txtDMSLat").Text);
+
+				// Under one degree west or south the sign stands on the zero degrees
+				TextBox dd = ProgramHost.Field<TextBox>(f, "txtDDLat");
+				dd.Focus();
+				dd.Text = "-0.5";
+				Assert.Equal("-0° 30'", dm.Text);
+				Assert.Equal("-0° 30' 0\"", ProgramHost.Field<TextBox>(f, "txtDMSLat").Text);
+				dm.Focus();
+				dm.Text = "W0° 30.5'";
+				Assert.Equal("-0.50833°", dd.Text);
+				Assert.Equal("-0° 30' 30\"", ProgramHost.Field<TextBox>(f, "txtDMSLat").Text);
 			});
 			Assert.Empty(ProgramHost.Messages);
 		}

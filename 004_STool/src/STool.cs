@@ -46,9 +46,9 @@ namespace STool
             if (RoundNumber >= 0)
                 MM = System.Math.Round(MM, RoundNumber);
             if (AddSymbols)
-                return Fix(DD).ToString() + "° " + System.Math.Abs(MM) + "'";
+                return (DD < 0 ? "-" : "") + Math.Abs(Fix(DD)) + "° " + System.Math.Abs(MM) + "'";
             else
-                return Fix(DD).ToString() + " " + System.Math.Abs(MM);
+                return (DD < 0 ? "-" : "") + Math.Abs(Fix(DD)) + " " + System.Math.Abs(MM);
         }
 
         /// <summary>
@@ -63,9 +63,9 @@ namespace STool
             if (RoundNumber >= 0)
                 SS = Math.Round(SS, RoundNumber);
             if (AddSymbols)
-                return Fix(DD).ToString() + "° " + System.Math.Abs(stool.Fix(MM)) + "' " + System.Math.Abs(SS) + "\"";
+                return (DD < 0 ? "-" : "") + Math.Abs(Fix(DD)) + "° " + System.Math.Abs(stool.Fix(MM)) + "' " + System.Math.Abs(SS) + "\"";
             else
-                return Fix(DD).ToString() + " " + System.Math.Abs(stool.Fix(MM)) + " " + System.Math.Abs(SS);
+                return (DD < 0 ? "-" : "") + Math.Abs(Fix(DD)) + " " + System.Math.Abs(stool.Fix(MM)) + " " + System.Math.Abs(SS);
 
         }
 
@@ -97,7 +97,7 @@ namespace STool
                     MM = double.Parse(Parts[1]);
             }
 
-            if ((DD < 0) || CoordIsNeg)
+            if ((DD < 0) || CoordIsNeg || DM.StartsWith("-"))
                 Sign = -1;
             else
                 Sign = 1;
@@ -140,7 +140,7 @@ namespace STool
                 }
             }
 
-            if ((DD < 0) || CoordIsNeg)
+            if ((DD < 0) || CoordIsNeg || DMS.StartsWith("-"))
                 Sign = -1;
             else
                 Sign = 1;
@@ -186,9 +186,9 @@ namespace STool
             if (RoundNumber >= 0)
                 SSa = Math.Round(SSa, RoundNumber);
             if (AddSymbols)
-                return Fix(DD).ToString() + "° " + System.Math.Abs(stool.Fix(MM)) + "' " + System.Math.Abs(SSa) + "\"";
+                return (CoordIsNeg || DM.StartsWith("-") ? "-" : "") + Math.Abs(Fix(DD)) + "° " + System.Math.Abs(stool.Fix(MM)) + "' " + System.Math.Abs(SSa) + "\"";
             else
-                return Fix(DD).ToString() + " " + System.Math.Abs(stool.Fix(MM)) + " " + System.Math.Abs(SSa);
+                return (CoordIsNeg || DM.StartsWith("-") ? "-" : "") + Math.Abs(Fix(DD)) + " " + System.Math.Abs(stool.Fix(MM)) + " " + System.Math.Abs(SSa);
         }
 
         /// <summary>
@@ -223,9 +223,9 @@ namespace STool
             if (RoundNumber >= 0)
                 MM = Math.Round(MM, RoundNumber);
             if (AddSymbols)
-                return DD + "° " + Math.Abs(MM) + "'";
+                return (CoordIsNeg || DMS.StartsWith("-") ? "-" : "") + Math.Abs(DD) + "° " + Math.Abs(MM) + "'";
             else
-                return DD + " " + Math.Abs(MM);
+                return (CoordIsNeg || DMS.StartsWith("-") ? "-" : "") + Math.Abs(DD) + " " + Math.Abs(MM);
         }
 
         /// <summary>
@@ -315,6 +315,8 @@ namespace STool
         {
             try
             {
+                // The result is the heading plus 90, as the compass's north needle takes it:
+                // north gives 90, east 180, south 270 and west 0.
                 // Xdir is the east-west leg measured along Lat1 and Ydir is the north-south leg
                 // along Lon1. Both are distances in feet and never negative, so the quadrant has
                 // to come from comparing the coordinates below.
@@ -332,9 +334,9 @@ namespace STool
                 if (Ydir == 0)
                 {
                     if (Lon1 < Lon2)
-                        return 0;
-                    else
                         return 180;
+                    else
+                        return 0;
                 }
                 // 57.2957... is degrees per radian. The int cast cuts the angle down to whole
                 // degrees, in the range 0 to 90.
