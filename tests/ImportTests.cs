@@ -137,7 +137,7 @@ namespace Smache.Tests
 		public void AllGpxFilesOfAFolderAreImportedWhenTheUserSaysYes()
 		{
 			ProgramHost.NewDatabase();
-			string dir = Folder("imp-a.gpx", "imp-b.gpx");
+			string dir = Folder("imp-a.gpx", "imp-b.gpx", "imp-compact.gpx");
 			string summary = null;
 			ProgramHost.AnswerFile(Path.Combine(dir, "imp-a.gpx"));
 			ProgramHost.AnswerMessage("Yes");
@@ -145,11 +145,12 @@ namespace Smache.Tests
 			ProgramHost.Do(f => ProgramHost.Click(f, "mnuImportGPX"));
 
 			Assert.Equal(new[] { "This directory contains multiple GPX files.  Would you like to import them all?" }, ProgramHost.Messages);
-			Assert.StartsWith("Files:\t2", summary);
+			// The compact file has no line of its own for its time, and is imported too
+			Assert.StartsWith("Files:\t3", summary);
 			List<int> total = new List<int>();
 			Details("Total Caches", 2002, total);
 			total.Sort();
-			Assert.Equal(new[] { 2001, 2002 }, total);
+			Assert.Equal(new[] { 2001, 2002, 2003, 2004 }, total);
 		}
 
 		[Fact]

@@ -208,7 +208,7 @@ namespace Smache
         /// Returns file names sorted by the first &lt;time&gt; value found near the top of each
         /// file, oldest first. A file is read only until its first &lt;time&gt; line or its first
         /// &lt;wpt&gt; line. A file that reaches &lt;wpt&gt; first, or has no &lt;time&gt; at all,
-        /// is not added to Hash and so does not appear in the result.
+        /// counts as the oldest.
         /// </summary>
         private string[] GetFilesInOrder(string[] InFiles)
         {
@@ -243,12 +243,9 @@ namespace Smache
                         break;
                     }
                 }
-                if (TimeDate > DateTime.MinValue)
-                {
-                    // Keys come from one directory listing, so file names are unique and Hash.Add
-                    // does not hit a duplicate key.
-                    Hash.Add(FName, TimeDate);
-                }
+                // Keys come from one directory listing, so file names are unique and Hash.Add
+                // does not hit a duplicate key. A file with no time keeps MinValue and goes first.
+                Hash.Add(FName, TimeDate);
                 FS.Close();
             }
             // This is a selection pass: each round finds the earliest remaining date, appends that
