@@ -71,6 +71,7 @@ namespace Smache.Tests
 		{
 			ProgramHost.Start();
 			Assert.Throws<SDSAuthorizedException>(() => new Bookmarks(Path.GetTempFileName()));
+			Assert.Throws<SExport.SExportAuthorizeException>(() => SExport.Importer.ImportGPSRecords(ProgramHost.Data("pq.gpx"), "1 of 1", null, null, null, null, null, 3, null, null, true));
 		}
 	}
 }

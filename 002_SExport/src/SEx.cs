@@ -316,7 +316,7 @@ namespace SExport
                         "<name id=\"" + Ca.Cache.CacheID + "\"><![CDATA[" +
                         ReplaceCacheValue(Ca, setts.CacheLOC.Name, ForbiddenVals, setts) +
                         "]]></name>\r\n" +
-                        "<coord lat=\"" + Ca.Position.Y + "\" lon=\"" + Ca.Position.X + "\"/>\r\n" +
+                        "<coord lat=\"" + XmlConvert.ToString(Ca.Position.Y) + "\" lon=\"" + XmlConvert.ToString(Ca.Position.X) + "\"/>\r\n" +
                         "<type>" +
                         SecurityElement.Escape(ReplaceCacheValue(Ca, setts.CacheLOC.Type, ForbiddenVals, setts)) +
                         "</type>\r\n" +
@@ -395,8 +395,8 @@ namespace SExport
                         "<name id=\"" + w.ID + "\"><![CDATA[" +
                         ReplaceWptValue(w, setts.WptLOC.Name, ForbiddenVals, setts) +
                         "]]></name>\r\n" +
-                        "<coord lat=\"" + w.Waypoint.Position.Y + "\"" +
-                        " lon=\"" + w.Waypoint.Position.X + "\"/>\r\n" +
+                        "<coord lat=\"" + XmlConvert.ToString(w.Waypoint.Position.Y) + "\"" +
+                        " lon=\"" + XmlConvert.ToString(w.Waypoint.Position.X) + "\"/>\r\n" +
                         "<type>" +
                         SecurityElement.Escape(ReplaceWptValue(w, setts.WptLOC.Type, ForbiddenVals, setts)) +
                         "</type>\r\n" +
@@ -529,10 +529,10 @@ namespace SExport
                 sw.Write("  <time>" + XmlConvert.ToString(DateTime.Now) + "</time>\r\n");
                 sw.Write("  <keywords>geocache, waypoints</keywords>\r\n");
                 sw.Write(
-                    "  <bounds minlat=\"" + minlat +
-                    "\" minlon=\"" + minlon +
-                    "\" maxlat=\"" + maxlat +
-                    "\" maxlon=\"" + maxlon + "\" />\r\n");
+                    "  <bounds minlat=\"" + XmlConvert.ToString(minlat) +
+                    "\" minlon=\"" + XmlConvert.ToString(minlon) +
+                    "\" maxlat=\"" + XmlConvert.ToString(maxlat) +
+                    "\" maxlon=\"" + XmlConvert.ToString(maxlon) + "\" />\r\n");
 
                 foreach (CacheX Ca in CacheList)
                 {
@@ -542,8 +542,8 @@ namespace SExport
                     t = SecurityElement.Escape(ReplaceCacheValue(Ca, setts.CacheGPX.Type, ForbiddenVals, setts));
 
                     sb = new StringBuilder("");
-                    sb.Append("  <wpt lat=\"" + Ca.Position.Y + "\"" +
-                             " lon=\"" + Ca.Position.X + "\">\r\n");
+                    sb.Append("  <wpt lat=\"" + XmlConvert.ToString(Ca.Position.Y) + "\"" +
+                             " lon=\"" + XmlConvert.ToString(Ca.Position.X) + "\">\r\n");
 
                     sb.Append("    <time>" + XmlConvert.ToString(Ca.Cache.Placed) + "</time>\r\n");
 
@@ -642,10 +642,10 @@ namespace SExport
                 sw.Write("  <time>" + XmlConvert.ToString(DateTime.Now) + "</time>\r\n");
                 sw.Write("  <keywords>waypoints</keywords>\r\n");
                 sw.Write(
-                    "  <bounds minlat=\"" + minlat +
-                    "\" minlon=\"" + minlon +
-                    "\" maxlat=\"" + maxlat +
-                    "\" maxlon=\"" + maxlon + "\" />\r\n");
+                    "  <bounds minlat=\"" + XmlConvert.ToString(minlat) +
+                    "\" minlon=\"" + XmlConvert.ToString(minlon) +
+                    "\" maxlat=\"" + XmlConvert.ToString(maxlat) +
+                    "\" maxlon=\"" + XmlConvert.ToString(maxlon) + "\" />\r\n");
 
                 foreach (WaypointX w in WaypointList)
                 {
@@ -653,8 +653,8 @@ namespace SExport
                     t = SecurityElement.Escape(ReplaceWptValue(w, setts.WptGPX.Type, ForbiddenVals, setts));
 
                     sb = new StringBuilder("");
-                    sb.Append("  <wpt lat=\"" + w.Waypoint.Position.Y + "\"" +
-                        " lon=\"" + w.Waypoint.Position.X + "\">\r\n");
+                    sb.Append("  <wpt lat=\"" + XmlConvert.ToString(w.Waypoint.Position.Y) + "\"" +
+                        " lon=\"" + XmlConvert.ToString(w.Waypoint.Position.X) + "\">\r\n");
 
                     // Waypoints carry no date in this code, so every wpt gets the export time.
                     sb.Append("    <time>" + XmlConvert.ToString(DateTime.Now) + "</time>\r\n");
@@ -1705,10 +1705,10 @@ namespace SExport
                 foreach (VisitX Vix in HT.Values)
                 {
                     // Each field, including the last one, is followed by the delimiter. The date
-                    // always uses the M/d/yyyy pattern, whatever the culture.
+                    // always uses the M/d/yyyy pattern and its '/', whatever the culture.
                     sw.Write(Vix.CacheID + delim +
                             Vix.Visit.TypeText + delim +
-                            Vix.Visit.VisitDate.ToString("M/d/yyyy") + delim +
+                            Vix.Visit.VisitDate.ToString("M/d/yyyy", System.Globalization.CultureInfo.InvariantCulture) + delim +
                             stool.YesOrNo(Vix.Logged) + delim +
                             Vix.Visit.Notes + delim);
                 }

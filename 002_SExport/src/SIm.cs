@@ -39,12 +39,12 @@ namespace SExport
 
 			ImportCounts cnts = new ImportCounts();
 
-			// The fast path runs its own Authorize check, which is why this one comes after the
-			// branch.
+			// The caller is checked before the branch: the fast path's own check sees this
+			// assembly as its caller.
+			Authorize(Assembly.GetCallingAssembly().FullName);
+
 			if(FastImport)
 				return ImportGPSRecordsFast(FName, FCount, Cs, Bs, Ls, Locs, CM, LogCnt, Ws, CWs);
-
-			Authorize(Assembly.GetCallingAssembly().FullName);
 	
 			try
 			{
@@ -775,9 +775,9 @@ namespace SExport
 			Cnts.TotalCaches = Cnts.TotalCaches + 1;
 
 			XR.MoveToAttribute("lat");
-			p.Y = double.Parse(XR.Value);
+			p.Y = double.Parse(XR.Value, System.Globalization.CultureInfo.InvariantCulture);
 			XR.MoveToAttribute("lon");
-			p.X = double.Parse(XR.Value);
+			p.X = double.Parse(XR.Value, System.Globalization.CultureInfo.InvariantCulture);
 			c.Position = p;
 
 			while(XR.Read())
@@ -1653,7 +1653,7 @@ namespace SExport
 		}
 
 		/// <summary>
-		/// Parses with the current culture only, so "2.5" can fail or misread under a comma-decimal
+		/// Parses with the invariant culture, so "2.5" reads the same under a comma-decimal
 		/// culture.
 		/// </summary>
 		private static double GetXMLDouble(ref XmlTextReader XR)
@@ -1667,7 +1667,7 @@ namespace SExport
 					switch (XR.NodeType)
 					{
 						case XmlNodeType.Text:
-							val = Double.Parse(XR.Value);
+							val = double.Parse(XR.Value, System.Globalization.CultureInfo.InvariantCulture);
 							break;
 						case XmlNodeType.EndElement:
 							return val;
@@ -1759,7 +1759,7 @@ namespace SExport
 					v.Logged = (vars[i+ 3] == "Yes");
 					v.Visit.Notes = vars[i + 4];
 					v.Visit.TypeText = vars[i + 1];
-					v.Visit.VisitDate = DateTime.Parse(vars[i + 2]);
+					v.Visit.VisitDate = DateTime.Parse(vars[i + 2], System.Globalization.CultureInfo.InvariantCulture);
 					Vs.Add(v);
 					ary.Add(v);
 				}
@@ -1897,9 +1897,9 @@ namespace SExport
 						if (XR.Name == "coord")
 						{
 							XR.MoveToAttribute("lat");
-							p.Y = double.Parse(XR.Value);
+							p.Y = double.Parse(XR.Value, System.Globalization.CultureInfo.InvariantCulture);
 							XR.MoveToAttribute("lon");
-							p.X = double.Parse(XR.Value);
+							p.X = double.Parse(XR.Value, System.Globalization.CultureInfo.InvariantCulture);
 
 							wx.Waypoint.Position = p;
 						}
@@ -2055,9 +2055,9 @@ namespace SExport
 			Cnts.TotalWaypoints = Cnts.TotalWaypoints + 1;
 
 			XR.MoveToAttribute("lat");
-			p.Y = double.Parse(XR.Value);
+			p.Y = double.Parse(XR.Value, System.Globalization.CultureInfo.InvariantCulture);
 			XR.MoveToAttribute("lon");
-			p.X = double.Parse(XR.Value);
+			p.X = double.Parse(XR.Value, System.Globalization.CultureInfo.InvariantCulture);
 			wx.Waypoint.Position = p;
 
 
@@ -2275,9 +2275,9 @@ namespace SExport
 			Cnts.TotalCacheWaypoints = Cnts.TotalCacheWaypoints + 1;
 
 			XR.MoveToAttribute("lat");
-			p.Y = double.Parse(XR.Value);
+			p.Y = double.Parse(XR.Value, System.Globalization.CultureInfo.InvariantCulture);
 			XR.MoveToAttribute("lon");
-			p.X = double.Parse(XR.Value);
+			p.X = double.Parse(XR.Value, System.Globalization.CultureInfo.InvariantCulture);
 			cw.CacheWaypoint.Position = p;
 
 
