@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using FentaRio;
 using Xunit;
@@ -163,20 +161,14 @@ namespace Smache.Tests
 			ProgramHost.Do(f => { ProgramHost.Field<ListView>(f, "lvCaches").Items[0].Selected = true; ProgramHost.Click(f, "mnuVisits"); });
 			string file = Path.Combine(Folder(), "Out.vis");
 			// A day-first culture writes and reads the month first all the same
-			CultureInfo was = Thread.CurrentThread.CurrentCulture;
-			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-			try
+			ProgramHost.InCommaCulture(() =>
 			{
 				Export("mnuExportVisits", file, false);
 				ProgramHost.NewDatabase();
 				ProgramHost.ImportGpx(ProgramHost.Data("pq.gpx"));
 				ProgramHost.AnswerFile(file);
 				ProgramHost.Do(f => ProgramHost.Click(f, "mnuImportVisits"));
-			}
-			finally
-			{
-				Thread.CurrentThread.CurrentCulture = was;
-			}
+			});
 			Assert.Contains("5/2/2006", File.ReadAllText(file));
 			List<string> visits = new List<string>();
 			ProgramHost.Do(f => { foreach (SDS.VisitX v in MapController.sVisits) visits.Add(v.CacheID + " " + v.Visit.TypeText + " " + v.Visit.VisitDate.ToString("yyyy-MM-dd") + " " + v.Visit.Notes); });
@@ -281,22 +273,15 @@ namespace Smache.Tests
 		{
 			Start(new[] { "amp.gpx" }, "lvCaches", "lvWaypoints");
 			string dir = Folder();
-			// The test thread's culture goes with each call it hands to the program's thread
-			CultureInfo was = Thread.CurrentThread.CurrentCulture;
-			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
 			List<double> at = new List<double>();
-			try
+			ProgramHost.InCommaCulture(() =>
 			{
 				Export("mnuCacheExpLOC", Path.Combine(dir, "Caches.loc"), true);
 				Export("mnuCacheExpGPX", Path.Combine(dir, "Caches.gpx"), true);
 				Export("mnuExportWptGPXFile", Path.Combine(dir, "Wpts.gpx"), true);
 				ImportLoc(Path.Combine(dir, "Caches.loc"));
 				ProgramHost.Do(f => { foreach (SDS.WaypointX w in MapController.sWaypoints) at.AddRange(new[] { w.Waypoint.Position.Y, w.Waypoint.Position.X }); });
-			}
-			finally
-			{
-				Thread.CurrentThread.CurrentCulture = was;
-			}
+			});
 			Assert.Contains("<coord lat=\"27.7\" lon=\"-82.3\"/>", Text(Path.Combine(dir, "Caches.loc")));
 			Assert.Contains("<bounds minlat=\"27.7\" minlon=\"-82.3\" maxlat=\"27.7\" maxlon=\"-82.3\" />", Text(Path.Combine(dir, "Caches.gpx")));
 			Assert.Contains("<wpt lat=\"28.1\" lon=\"-82.1\">", Text(Path.Combine(dir, "Wpts.gpx")));

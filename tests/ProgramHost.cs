@@ -181,6 +181,24 @@ namespace Smache.Tests
 			return dir;
 		}
 
+		/// <summary>
+		/// Runs Action under the comma-decimal, day-first de-DE culture. The test thread's culture
+		/// goes with each call it hands to the program's thread.
+		/// </summary>
+		public static void InCommaCulture(Action action)
+		{
+			System.Globalization.CultureInfo was = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try
+			{
+				action();
+			}
+			finally
+			{
+				Thread.CurrentThread.CurrentCulture = was;
+			}
+		}
+
 		/// <summary>Path of a file in tests/Data.</summary>
 		public static string Data(string name)
 		{

@@ -1,8 +1,6 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Text;
-using System.Threading;
 using FentaRio;
 using Xunit;
 
@@ -79,9 +77,7 @@ namespace Smache.Tests
 		[Fact]
 		public void NumbersAreWrittenWithAPointAndReadBackInACommaCulture()
 		{
-			CultureInfo Was = Thread.CurrentThread.CurrentCulture;
-			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-			try
+			ProgramHost.InCommaCulture(() =>
 			{
 				ShapeSet Set = new ShapeSet(ShapeTypes.Point);
 				Set.Fields.Add("SIZE", FieldTypes.Double, 6, null);
@@ -96,11 +92,7 @@ namespace Smache.Tests
 
 				Assert.Contains("3.25  ", Encoding.ASCII.GetString(File.ReadAllBytes(Path.Combine(Folder, "Comma.dbf"))));
 				Assert.Equal(3.25, Read[0].GetValue("SIZE"));
-			}
-			finally
-			{
-				Thread.CurrentThread.CurrentCulture = Was;
-			}
+			});
 		}
 
 		[Theory]
